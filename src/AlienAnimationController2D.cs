@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public class AlienAnimationController2D : EntityAnimationController2D {
+
+	#region Unity Events
+	
+	public override void Awake()
+	{
+		base.Awake();
+	}
+	
+	#endregion Unity Events
+	
+	#region Event Handlers
+	
+	protected override void AddEventHandlers ()
+	{
+		base.AddEventHandlers();
+	}
+	
+	protected override void RemoveEventHandlers ()
+	{
+		base.RemoveEventHandlers ();
+	}
+	
+	/// <summary>
+	/// State numbers match those in AlienController.OnSetState; 6 (alert) and 8 (dash) share the
+	/// attack clip. Other values leave the current clip playing.
+	/// </summary>
+	protected override void OnSetAnimationState(int state)
+	{
+		switch(state)
+		{
+			case 1:
+				this.spriteAnimation.Play("Walk");
+				break;
+			case 6:
+			case 8: // attack pose
+				this.spriteAnimation.Play("Attack");
+				break;
+			case 0:
+				this.spriteAnimation.Play("Idle");
+				break;
+		}
+	}
+	
+	#endregion
+	
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks the player dead and redirects straight to the ragdoll death.
+/// </summary>
+public class DeathFallState : BasePlayerState
+{
+    protected override void OnEnter()
+    {
+        ((PlayerData)data).IsDead = true;
+        data.State = (int)PlayerState.DeathRagdoll;
+    }
+}

@@ -1,0 +1,309 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Lays out every GameLevel entry as buttons, itemsPerPage to a page, and turns pages by swipe,
+/// buttons or drag.
+/// </summary>
+public class LevelSelectViewController : PagedViewController
+{
+	public int cellWidthPage = 650;
+	public int cellHeightPage;
+	
+	public int cellHeightItem = 200;
+	public int cellWidthItem = 200;
+		
+	public int itemsPerPage = 6;
+	
+	private UIGrid pageContainer;
+	
+	private List<UIGrid> pages;
+	private List<GameLevel> gameLevels;
+	
+	private UIPanel pagedContainer;
+	private UIDraggablePanel draggablePanel;
+	private LevelSelectCenterOnPage centerOnChild;
+	
+	private int numPages;
+	private int currentPageIndex;
+	
+	private Dictionary<GameLevel, LevelSelectButton> levelItems;
+	
+	private GameObject levelSelect;
+	
+	/// <summary>
+	/// Left empty so the base class does not hook swipe gestures; paging here uses the drag panel
+	/// instead.
+	/// </summary>
+	public override void OnEnable()
+	{
+	}
+	
+	public override void OnDisable()
+	{
+	}
+	
+	private void Start()
+	{
+		Time.timeScale = 1f;
+		
+		pagedContainer = GetComponent<UIPanel>();
+		draggablePanel = GetComponent<UIDraggablePanel>();
+		
+		gameLevels = new List<GameLevel>();
+		
+		LoadLevels();
+		
+		// With 13 levels and 6 per page, (13-1)/6 = 2 pages, so the last level gets no page; 7
+		// levels still give 1 page.
+		float value = ((gameLevels.Count-1) / (float)itemsPerPage);
+		
+		numPages = Mathf.CeilToInt(value);
+				
+		levelSelect = new GameObject("LevelSelect");
+		levelSelect.transform.parent = transform;
+		
+		levelSelect.transform.localScale = Vector3.one;
+		
+		levelSelect.transform.position = Vector3.zero;
+		
+		// Layer 13 is the interface layer; pages and items use the same layer.
+		levelSelect.layer = 13; //Interface Layer
+		
+		pagedContainer.clipRange = new Vector4(0f, 0f, cellWidthPage,cellHeightPage);
+		
+		centerOnChild = levelSelect.AddComponent<LevelSelectCenterOnPage>();	
+		
+		pageContainer = levelSelect.AddComponent<UIGrid>();
+		pageContainer.arrangement = UIGrid.Arrangement.Horizontal;
+		pageContainer.cellHeight = cellHeightPage;
+		pageContainer.cellWidth = cellWidthPage;
+		
+		// A finished drag snaps to the nearest page and updates the index from it.
+		draggablePanel.onDragFinished = ShowPage;
+		
+		pageContainer.sorted = true;
+		
+		pages = new List<UIGrid>();
+		
+		levelItems = new Dictionary<GameLevel, LevelSelectButton>();
+		
+		BuildPages();
+		
+		nextPage.Controller = this;
+		previousPage.Controller = this;
+		
+		draggablePanel.MoveAbsolute(Vector3.zero);
+		// This shift sets the starting view; InitPage then moves from here, so it must run first.
+		draggablePanel.MoveRelative(new Vector3(-cellHeightItem, cellHeightItem-100, 0));
+		
+		InitPage(GetPageFromLevel());
+		
+		PageTurnComplete();
+	}
+	
+	private void ShowPage()
+	{
+		UIGrid page = centerOnChild.Recenter().GetComponent<UIGrid>();
+		
+		// Gives -1 if the centred object is not one of the page grids.
+		currentPageIndex = pages.IndexOf(page);
+		
+		PageTurnComplete();
+	}
+	
+	private int GetPageFromLevel()
+	{
+		int levelId = GameData.Instance.CurrentGameLevel;
+		
+		GameLevel level = (GameLevel)levelId;
+		
+		int index = gameLevels.IndexOf(level);
+		
+		// A current level missing from the list falls back to the first page.
+		index = index < 0 ? 0 : index;
+		
+		// With 6 per page, index 7 is on page 1.
+		int page = Mathf.FloorToInt(index / (float)itemsPerPage);
+		
+		return page;
+	}
+	
+	public override void InitPage( int page )
+	{
+		currentPageIndex = page;
+		draggablePanel.MoveRelative(new Vector3(-((cellWidthPage) * page), 0, 0));
+	}
+
+	public override void NextPage()
+	{
+		if(currentPageIndex < (numPages-1))
+		{
+			currentPageIndex++;
+			Vector3 newPosition = new Vector3();
+			// The +300 and y 200 must match the start offset in Start, or spring-based and
+			// drag-based positions disagree.
+			newPosition.x = -((cellWidthPage*currentPageIndex)+300);
+			newPosition.y = 200;
+			SpringPanel.Begin (draggablePanel.gameObject, newPosition, 8f);
+			
+			PageTurnComplete();
+		}
+	}
+
+	public override void PreviousPage()
+	{
+		if(currentPageIndex > 0)
+		{
+			currentPageIndex--;
+			Vector3 newPosition = new Vector3();
+			newPosition.x = -((cellWidthPage*currentPageIndex)+300);
+			newPosition.y = 200;
+			SpringPanel.Begin (draggablePanel.gameObject, newPosition, 8f);
+			
+			PageTurnComplete();
+		}
+	}
+	
+	protected void PageTurnComplete()
+	{
+		
+		// Uses >= so that with zero pages (numPages-1 = -1) Next stays disabled.
+		if(currentPageIndex >= (numPages-1))
+		{
+			nextPage.Disable();
+		}
+		else
+		{
+			nextPage.Enable();
+		}
+		
+		if(currentPageIndex < 1)
+		{
+			previousPage.Disable();
+		}
+		else
+		{
+			previousPage.Enable();
+		}
+	
+	}
+	
+	protected void LoadLevels()
+	{
+		foreach(GameLevel level in System.Enum.GetValues(typeof(GameLevel)) )
+		{
+			// Only enum entries whose name contains "GameLevel" are listed, in enum order.
+			if(level.ToString().Contains("GameLevel"))
+			{
+				gameLevels.Add(level);
+			}
+		}
+	}
+	
+	protected void BuildPages()
+	{
+		for(int i = 0; i < numPages; i++)
+		{
+			BuildPage(i);
+		}
+	}
+	
+	protected void BuildPage( int pageIndex )
+	{
+		// The zero-padded name keeps the sorted grid in numeric order: Page-002 comes before
+		// Page-010.
+		string pageIndexString = pageIndex.ToString().PadLeft(3, System.Convert.ToChar("0"));
+				
+		GameObject pigSpriteContainer = new GameObject("Page-"+pageIndexString);
+		
+		pigSpriteContainer.layer = 13; //Interface Layer
+		pigSpriteContainer.transform.parent = pageContainer.gameObject.transform;
+		
+		pigSpriteContainer.transform.localScale = Vector3.one;
+		
+		pigSpriteContainer.AddComponent<UIDragPanelContents>();
+		
+		BoxCollider collider = pigSpriteContainer.AddComponent<BoxCollider>(); 
+		
+		// The collider covers the whole page so it can be dragged anywhere on it.
+		Vector3 colliderSize = new Vector3(cellWidthPage, 640, 0);
+		Vector3 colliderOffset = new Vector3(300, -140, 0);
+		
+		collider.size = colliderSize;
+		collider.center = colliderOffset;
+		collider.isTrigger = true;
+		
+		UIGrid spriteGrid = pigSpriteContainer.AddComponent<UIGrid>();	
+		spriteGrid.arrangement = UIGrid.Arrangement.Horizontal;
+		// Gives two rows: 6 per page makes 3 per line.
+		spriteGrid.maxPerLine = itemsPerPage/2;
+		spriteGrid.cellHeight = cellHeightItem;
+		spriteGrid.cellWidth = cellWidthItem;
+		spriteGrid.sorted = true;
+		
+		// The page is reparented onto the container after being created with it as parent; the
+		// parent is the same both times.
+		spriteGrid.transform.parent = pageContainer.transform;
+		
+		int offset = pageIndex*itemsPerPage;
+		
+		for(int i = offset; i < (offset+(itemsPerPage)) && i < gameLevels.Count; i++)
+		{
+			GameObject itemGameObject = BuildItem(i);
+			
+			itemGameObject.transform.parent = pigSpriteContainer.transform;
+			
+			itemGameObject.transform.localScale = new Vector3(1.35f, 1.35f, 1f);
+		
+		}
+		
+		pages.Add(spriteGrid);
+	
+		spriteGrid.Reposition();
+		
+		pageContainer.Reposition();
+	}
+	
+	protected GameObject BuildItem( int itemIndex )
+	{
+						
+		// Alternates the item prefab: even indices load LevelSelectItem-1 and odd ones
+		// LevelSelectItem-2.
+		int buttonType = (itemIndex % 2);
+		
+		buttonType++;
+		
+		string itemCountString = itemIndex.ToString().PadLeft(3, System.Convert.ToChar("0"));
+		
+		GameObject sceneGamObject = GameObject.Instantiate(Resources.Load("GUI/LevelSelect/LevelSelectItem-"+buttonType),  Vector3.zero, Quaternion.identity) as GameObject;
+		
+		sceneGamObject.name = "LevelItem-"+itemCountString;
+		
+		Vector3 offset = sceneGamObject.transform.position;
+		
+		offset.z = -0.5f;
+		
+		sceneGamObject.transform.position = offset;
+		
+		sceneGamObject.AddComponent<UIDragPanelContents>();
+		
+		LevelSelectButton levelSelectButton = sceneGamObject.GetComponent<LevelSelectButton>();
+		
+		levelSelectButton.level = gameLevels[itemIndex];
+		
+		// Labels count from 1, so index 0 shows as level 1.
+		int levelId = (itemIndex+1);
+		
+		levelSelectButton.levelId = levelId;
+		
+		// Throws if a GameLevel is added twice, so duplicate enum values would break the build.
+		levelItems.Add(levelSelectButton.level,levelSelectButton);
+		
+		return sceneGamObject;
+	}
+	
+	private void Update()
+	{
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Serializable so that entries can be edited in the inspector.
+/// </summary>
+[Serializable]
+public class PropStateSound : BaseEntityStateSound 
+{
+	// -----------------------------------------------------------------------------------------------
+	// Public Properties
+	// -----------------------------------------------------------------------------------------------
+	public PropState state;
+
+}

@@ -1,0 +1,17 @@
+/*
+ * An empty component whose Start and Update do nothing.
+ */
+using UnityEngine;
+
+public class RatingStar : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RocketPatrolState : FollowSplineState
+{
+	protected override void OnSplineNodeReached (SplineNode node)
+	{
+		base.OnSplineNodeReached (node);
+	}
+}

@@ -1,0 +1,11 @@
+/*
+ * An empty marker component with only an empty constructor.
+ */
+using UnityEngine;
+ 
+public class TitleScreenIntroSelector : MonoBehaviour
+{
+    public TitleScreenIntroSelector()
+    {
+    }
+}
