@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using infiMap;
 
 public class AlienAlertState : BaseEnemyState
 {

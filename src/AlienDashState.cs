@@ -1,5 +1,4 @@
 using UnityEngine;
-using infiMap;
 public class AlienDashState : CockroachWalkState
 {
 	protected float cachedSpeed;

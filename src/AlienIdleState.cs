@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using LANROTO.PathFinding;
-using infiMap;
 
 public class AlienIdleState : BaseEnemyState
 {

@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
-using LANROTO.MathTools;
 
 [RequireComponent(typeof(Rigidbody))]
 public class AttractableObject : MonoBehaviour

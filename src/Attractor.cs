@@ -8,7 +8,6 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
-using LANROTO.MathTools;
 
 /// <summary>
 /// Attractor's are the perfect way to simulate gravity inside of your games.

@@ -43,10 +43,10 @@ public class Balloon : MonoBehaviour
 	{
 		if (this.playerData != null)
 		{
-			this.playerData.State = PlayerData.STATE_DEAD;
+			this.playerData.State = PlayerData.DEATH_RAGDOLL;
 		}
 		
-		EntityData.SendNotification(EntityData.BALLOON_POPPED);
+		EntityData.SendNotification((int)EntityAction.Pop);
 	}
 	
 	protected void OnFingerTap( int fingerIndex, Vector2 position )

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LANROTO.Util;
 
 /// <summary>
 /// Shared base for boss states: resolves boss data and target on entry and kills tweens on exit.

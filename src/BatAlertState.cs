@@ -61,7 +61,7 @@ public class BatAlertState : BaseEnemyState
 		{
 			// With no target there is nothing to dash at, so the bat flies back to its route
 			// instead; base.OnEnter and the shake are skipped.
-			data.State = ((int)EnemyState.Return);
+			data.State = ((int)EnemyState.ReturnToPatrol);
 			return;
 		}
 

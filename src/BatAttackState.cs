@@ -52,7 +52,7 @@ public class BatAttackState : BaseEnemyState
 	{
 		yield return new WaitForSeconds(attackDuration);
 		
-		data.State = ((int)EnemyState.Return);
+		data.State = ((int)EnemyState.ReturnToPatrol);
 	}
 	
 	public override void Update()

@@ -76,7 +76,7 @@ public class BatController : EnemyController
 			case ((int)EnemyState.Dash):
 				currentState = dashState;
 				break;
-			case ((int)EnemyState.Return):
+			case ((int)EnemyState.ReturnToPatrol):
 				currentState = returnToPatrolState;
 				break;
 

@@ -50,7 +50,7 @@ public class BatDashState : BaseEnemyState
 		// sqrMagnitude 0.1 means a speed below about 0.32 units per second counts as stopped.
 		if(rigidbody.velocity.sqrMagnitude < 0.1f)
 		{
-			data.State = ((int)EnemyState.Return);
+			data.State = ((int)EnemyState.ReturnToPatrol);
 		}
 	}
 
@@ -60,7 +60,7 @@ public class BatDashState : BaseEnemyState
 
 		if(collision.gameObject.layer == LayerMask.NameToLayer("Environment"))
 		{
-			data.State = ((int)EnemyState.Return);
+			data.State = ((int)EnemyState.ReturnToPatrol);
 		}
 	}
 }

@@ -43,7 +43,7 @@ public class BeeAlertState : BaseEnemyState
 		else
 		{
 			// No target to dash at, so the bee returns to its route and base.OnEnter is skipped.
-			data.State = ((int)EnemyState.Return);
+			data.State = ((int)EnemyState.ReturnToPatrol);
 			return;
 		}
 

@@ -87,7 +87,7 @@ public class BeeAnimationController2D : EntityAnimationController2D
 		case ((int)EnemyState.Dash):
 			spriteAnimation.Play("Attack");
 			break;
-		case ((int)EnemyState.Return):
+		case ((int)EnemyState.ReturnToPatrol):
 			spriteAnimation.Play("Fly");
 			break;
 		}

@@ -149,7 +149,7 @@ public class BeeController : EnemyController
 		case ((int)EnemyState.Dash):
 			currentState = dashState;
 			break;
-		case ((int)EnemyState.Return):
+		case ((int)EnemyState.ReturnToPatrol):
 			currentState = returnToPatrolState;
 			break;
 		}

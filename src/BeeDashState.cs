@@ -23,7 +23,7 @@ public class BeeDashState : BaseEnemyState
 	{
 		if(rigidbody.velocity.sqrMagnitude < 0.1f)
 		{
-			data.State = ((int)EnemyState.Return);
+			data.State = ((int)EnemyState.ReturnToPatrol);
 		}
 	}
 }

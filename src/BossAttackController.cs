@@ -28,7 +28,7 @@ public class BossAttackController : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-        if (controller.data.State == (int)BossController.State.Dead)
+        if (controller.data.State == (int)EnemyState.Disabled)
         {
             // Each frame while dead, the timer is reset and any running attack coroutine is
             // stopped.

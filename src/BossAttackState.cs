@@ -18,7 +18,7 @@ public class BossAttackState : TweenedBossState
 
 		// Player state is set before the tween so the player is marked as attacked for the whole
 		// approach.
-		playerData.State = PlayerState.BOSS_ATTACKED;
+		playerData.State = PlayerData.BOSS_DEATH;
 		Attack();
     }
 
@@ -50,6 +50,6 @@ public class BossAttackState : TweenedBossState
 	/// </summary>
 	protected override void SetState()
 	{
-		data.State = EntityState.BOSS_ATTACK_RETREAT;
+		data.State = (int)EnemyState.AttackRetreat;
 	}
 }

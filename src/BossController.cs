@@ -52,11 +52,11 @@ public class BossController : EnemyController
 			return;
 		}
 		
-		// The boss's Death state maps to the disabled state; the check stops the state from being
+		// Once the player is dead the boss is disabled; the check stops the state from being
 		// set again each frame.
-		if(playerData.State == (int)EntityState.Death && bossData.State != (int)EntityState.Death)
+		if(playerData.IsDead && bossData.State != (int)EnemyState.Disabled)
 		{
-			bossData.State = (int)EntityState.Death;
+			bossData.State = (int)EnemyState.Disabled;
 		}
 		
 		base.Update();
@@ -108,7 +108,7 @@ public class BossController : EnemyController
 			currentState = attackRetreatState;
 			break;
 			
-		case (int)EnemyState.Death:
+		case (int)EnemyState.Disabled:
 			currentState = disabledState;
 			break;
 		default:

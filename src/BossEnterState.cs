@@ -80,6 +80,6 @@ public class BossEnterState : TweenedBossState
 
 	protected override void SetState()
 	{
-		data.State = EntityState.THREAT;
+		data.State = (int)EnemyState.Threat;
 	}
 }

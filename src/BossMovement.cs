@@ -1,8 +1,6 @@
 using LANROTO.PathFinding;
 using UnityEngine;
 
-using LANROTO.Util;
-
 public class BossMovement : Movement
 {
 	public EnemyPathFinder.Direction startDirection;

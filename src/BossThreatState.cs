@@ -49,14 +49,13 @@ public class BossThreatState : BaseBossState
 
 		base.Update();
 		
-		// Attacks only when the player is grounded and not hurt or carrying a springboard or
-		// enemy, so the grab cannot hit mid-air or during those actions.
+		// Attacks only when the player is grounded and not knocked out or holding a block, so
+		// the grab cannot hit mid-air or during those actions.
 		if (checkTime() && playerData.Movement.isGrounded &&
-			playerData.State != PlayerState.HURT &&
-			playerData.State != PlayerState.CARRY_SPRINGBOARD &&
-			playerData.State != PlayerState.CARRY_ENEMY)
+			playerData.State != PlayerData.KNOCKED_OUT &&
+			playerData.State != PlayerData.PUSH_PULL)
 		{
-			data.State = EntityState.BOSS_ATTACK;
+			data.State = (int)EnemyState.Attack;
 		}
 	}
 

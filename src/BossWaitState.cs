@@ -41,7 +41,7 @@ public class BossWaitState : BaseBossState
 	{
 		if (Time.timeSinceLevelLoad >= startTime)
 		{
-			data.State = EntityState.BOSS_THREAT;
+			data.State = (int)EnemyState.Threat;
 		}
 	}
 }

@@ -49,14 +49,14 @@ public class Cactus : IEnemy
 
         if (val)
         {
-        	data.State = EntityState.IDLE;
+        	data.State = (int)EnemyState.Idle;
             // One second wind-up before Fire.
             StartCoroutine(PlayAndWaitForAnimation());
         }
         else
         {
-        	// BOSS_WAIT is used here only as the inactive state id.
-        	data.State = EntityState.BOSS_WAIT;
+        	// Wait is used here only as the inactive state id.
+        	data.State = (int)EnemyState.Wait;
         }
     }
 
@@ -157,7 +157,7 @@ public class Cactus : IEnemy
 			spriteAnimation.animationCompleteDelegate = HandleSpriteAnimationComplete;
 			spriteAnimation.Play("Attack");
 
-			data.State = EntityState.BOSS_ATTACK;
+			data.State = (int)EnemyState.Attack;
 		}
 	}
 	
@@ -178,7 +178,7 @@ public class Cactus : IEnemy
 	
 	private void HandleSpriteAnimationComplete(tk2dAnimatedSprite sprite, int clipId)
 	{
-		data.State = EntityState.IDLE;
+		data.State = (int)EnemyState.Idle;
     	spriteAnimation.animationCompleteDelegate = null;
 		spriteAnimation.Play("Idle");
 		

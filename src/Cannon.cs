@@ -4,7 +4,6 @@
  * transform, then links it both ways to the nearest ground node and copies that node's clearance.
  */
 using Easing;
-using LANROTO.MathTools;
 using LANROTO.PathFinding;
 using System.Collections.Generic;
 using UnityEngine;

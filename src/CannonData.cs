@@ -3,7 +3,6 @@
  * world rotation as Euler angles, which OriginalRotation exposes read-only.
  */
 using Easing;
-using LANROTO.MathTools;
 using LANROTO.PathFinding;
 using UnityEngine;
 

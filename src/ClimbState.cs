@@ -107,7 +107,7 @@ public class ClimbState : BasePlayerState
             // don't change states if the state was set by something else
             if (data.PreviousState == prevState)
             {
-                data.State = (int)LANROTO.PathFinding.Node.Type.Walk;
+                data.State = PlayerData.RUN;
             }
         }
     }

@@ -56,6 +56,6 @@ public class CockroachAlertState : BaseEnemyState
 		
 		yield return null;
 		
-		data.State = EntityState.DASH;
+		data.State = (int)EnemyState.Dash;
 	}
 }

@@ -28,18 +28,18 @@ public class CockroachAnimationController2D : EntityAnimationController2D
 
 	protected override void OnSetAnimationState(int state)
 	{
-		switch((EntityState)state)
+		switch((EnemyState)state)
 		{
-			case EntityState.MOVE:
+			case EnemyState.Walk:
 				spriteAnimation.Play("Walk");
 				break;
-			case EntityState.ALERT:
+			case EnemyState.Alert:
 				spriteAnimation.Play("Alert");
 				break;
-			case EntityState.DASH:
+			case EnemyState.Dash:
 				spriteAnimation.Play("Dash");
 				break;
-			case EntityState.IDLE:
+			case EnemyState.Idle:
 				spriteAnimation.Play("Idle");
 				break;		}
 	}

@@ -35,7 +35,7 @@ public class CockroachController : EnemyController
 		// Any start direction other than Right gives left.
 		data.Movement.direction = DirectionToVector3(((CockroachMovement)data.Movement).startDirection);
 		// Every spawn begins idle; the first idle leads to a walk and later ones to a turn.
-		data.State = EntityState.IDLE;
+		data.State = (int)EnemyState.Idle;
 	}
 
 	protected override void AddEventHandlers()
@@ -54,21 +54,21 @@ public class CockroachController : EnemyController
 	/// </summary>
 	protected override void OnSetState(int state)
 	{
-		switch ((EntityState)state)
+		switch ((EnemyState)state)
 		{
-		case EntityState.MOVE:
+		case EnemyState.Walk:
 			currentState = walkState;
 			break;
-		case EntityState.IDLE:
+		case EnemyState.Idle:
 			currentState = idleState;
 			break;
-		case EntityState.TURN:
+		case EnemyState.Turn:
 			currentState = turnState;
 			break;
-		case EntityState.ALERT:
+		case EnemyState.Alert:
 			currentState = alertState;
 			break;
-		case EntityState.DASH:
+		case EnemyState.Dash:
 			currentState = dashState;
 			break;
 		default:

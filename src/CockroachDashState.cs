@@ -49,7 +49,7 @@ public class CockroachDashState : CockroachWalkState
 	protected override void OnHitEnemy(GameObject gameObject)
 	{
 		// Set before the base handler so TURN is the state the walk logic sees.
-		data.State = EntityState.TURN;
+		data.State = (int)EnemyState.Turn;
 		base.OnHitEnemy(gameObject);
 	}
 }

@@ -27,7 +27,7 @@ public class CockroachIdleState : BaseEnemyState
         }
 
         // After a dash, sight stays off during this idle.
-        if (data.PreviousState == EntityState.DASH)
+        if (data.PreviousState == (int)EnemyState.Dash)
         {
         	viewFrustrum.enabled = false;
         }
@@ -60,12 +60,12 @@ public class CockroachIdleState : BaseEnemyState
 			// walk and goes straight to a turn.
 			if (isFirstTurn)
 			{
-				data.State = EntityState.MOVE;
+				data.State = (int)EnemyState.Walk;
 				isFirstTurn = false;
 			}
 			else
 			{
-				data.State = EntityState.TURN;
+				data.State = (int)EnemyState.Turn;
 			}
 		}
 	}

@@ -70,6 +70,6 @@ public class CockroachTurnState : BaseEnemyState
 
 		data.CurrentPath = path;
 
-		data.State = EntityState.MOVE;
+		data.State = (int)EnemyState.Walk;
 	}
 }

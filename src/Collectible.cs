@@ -48,9 +48,9 @@ public class Collectible : MonoBehaviour
 	{
 		// Only JellyBean and Seconds items send a notification; other item types send none.
 		if(ItemType == BaseStatisticVO.Item.JellyBean)
-			EntityData.SendNotification(EntityData.JELLY_BEAN_COLLECTED);
+			EntityData.SendNotification((int)EntityAction.JellyBeanPickup);
 		else if(ItemType == BaseStatisticVO.Item.Seconds)
-			EntityData.SendNotification(EntityData.SECONDS_COLLECTED);
+			EntityData.SendNotification((int)EntityAction.SecondsPickup);
 	}
 
 	protected virtual bool validCollection(Collider other)

@@ -32,13 +32,13 @@ public class CymbalMonkeyAnimationController2D : EntityAnimationController2D
     {
         switch (state)
         {
-            case Notifications.ENEMY_WALK:
+            case (int)EnemyState.Walk:
                 break;
-            case Notifications.ENEMY_ALERT:
+            case (int)EnemyState.Alert:
                 break;
-            case Notifications.ENEMY_RUN:
+            case (int)EnemyState.Run:
                 break;
-            case Notifications.ENEMY_IDLE:
+            case (int)EnemyState.Idle:
                 break;
             default:
                 break;

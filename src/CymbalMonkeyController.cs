@@ -28,7 +28,7 @@ public class CymbalMonkeyController : EnemyController
 	protected override void OnSpawn() {
 		data.Movement.direction = DirectionToVector3(((CymbalMonkeyMovement)data.Movement).startDirection);
 		
-		data.State = Notifications.ENEMY_IDLE;
+		data.State = (int)EnemyState.Idle;
 	}
 	
 	protected override void AddEventHandlers() {
@@ -45,19 +45,19 @@ public class CymbalMonkeyController : EnemyController
 	protected override void OnSetState(int state) {
         switch (state)
         {
-			case Notifications.ENEMY_WALK:
+			case (int)EnemyState.Walk:
 				currentState = walkState;
 				break;
-			case Notifications.ENEMY_IDLE:
+			case (int)EnemyState.Idle:
                 currentState = idleState;
                 break;
-			case Notifications.ENEMY_TURN:
+			case (int)EnemyState.Turn:
                 currentState = turnState;
 				break;
-			case Notifications.ENEMY_ALERT:
+			case (int)EnemyState.Alert:
 			    currentState = alertState;
 				break;
-			case Notifications.ENEMY_RUN:
+			case (int)EnemyState.Run:
 			    currentState = dashState;
 				break;
 			default:

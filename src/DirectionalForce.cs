@@ -19,6 +19,6 @@ public class DirectionalForce : MonoBehaviour {
 		var bounceForce = contact.normal * collision.gameObject.rigidbody.mass * force * -1;
 		collision.gameObject.rigidbody.AddForce(bounceForce + collision.gameObject.rigidbody.velocity);
 		
-		EntityData.SendNotification(Notifications.PLAYER_KNOCKBACK_RIGHT);
+		EntityData.SendNotification((int)EntityAction.Bounce);
 	}
 }

@@ -16,7 +16,7 @@ public class EnemyController : EntityController
 	
 	public void RespawnAfterTeleport() {
 		Debug.Log("Respawn");
-		data.State = Notifications.ENEMY_IDLE;
+		data.State = (int)EnemyState.Idle;
 	}
 	
 	protected override void OnSpawn() {
@@ -65,12 +65,12 @@ public class EnemyController : EntityController
     /// Ground nodes mean walk; null or any other node type gives idle.
     /// </summary>
     public override int GetStateFromNode(LANROTO.PathFinding.Node node, LANROTO.PathFinding.Node prev = null) {
-        int state = Notifications.ENEMY_IDLE;
+        int state = (int)EnemyState.Idle;
 
         if (node != null) {
             switch (node.type) {
                 case LANROTO.PathFinding.Node.Type.Ground:
-                    state = Notifications.ENEMY_WALK;
+                    state = (int)EnemyState.Walk;
                     break;
             }
         }

@@ -29,7 +29,7 @@ public abstract class EnemySpiderState : BaseEnemyState
 	protected override void OnEnter ()
 	{
 		EnemyState s = (EnemyState)data.State;
-		// Used only for naming. Ids that are SpiderState values still format through EnemyState.
+		// Used only for naming.
 		stateName = s.ToString ();
 		wasKilled = false;
 		spiderData = data as SpiderData;

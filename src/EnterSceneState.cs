@@ -35,7 +35,7 @@ public class EnterSceneState : BasePlayerState
 
     private IEnumerator DoSequence()
     {
-        EntityData.SendNotification(EntityData.NotificationCode.PlayerStep);
+        EntityData.SendNotification((int)EntityAction.PlayerStep);
 
         gameObject.animation.Play("run", PlayMode.StopAll);
         transform.rotation = Quaternion.LookRotation(Vector3.back);

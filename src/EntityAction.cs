@@ -1,5 +1,6 @@
 /*
- * Actions an entity can perform, starting from None, with groups for pickups, boxes and chains.
+ * Actions an entity can perform, starting from None, with groups for pickups, boxes, chains and
+ * the player's step. These are the ids passed to EntityData.SendNotification.
  */
 using UnityEngine;
 
@@ -24,5 +25,8 @@ public enum EntityAction
 	Pulling,
 	
 	// Chain
-	ChainPull
+	ChainPull,
+	
+	// Player
+	PlayerStep
 };

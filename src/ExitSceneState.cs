@@ -119,7 +119,7 @@ public class ExitSceneState : BasePlayerState
             // back in only if music is enabled.
             musicManager.FadeOut(0.0f, 0.2f, null);
 
-            EntityData.SendNotification(EntityData.NotificationCode.CharacterVictoryDance);
+            EntityData.SendNotification((int)EntityAction.VictoryDance);
             
             pac.Play("dance", 0.2f, PlayMode.StopAll);
 
@@ -137,7 +137,7 @@ public class ExitSceneState : BasePlayerState
 
         de.Open();
 
-        EntityData.SendNotification(EntityData.NotificationCode.PlayerStep);
+        EntityData.SendNotification((int)EntityAction.PlayerStep);
 
         controller.StartCoroutine(Rotate(Vector3.forward, 0.2f));
         

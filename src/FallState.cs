@@ -41,7 +41,7 @@ public class FallState : BasePlayerState
                 path.CurrentNode == null || 
                 path.CurrentNode.type == LANROTO.PathFinding.Node.Type.Fall)
             {
-                data.State = (int)LANROTO.PathFinding.Node.Type.Walk;
+                data.State = PlayerData.RUN;
             }
             // if the player is still navigating a path, rotate to location looking towards the
             // node, then follow the node's instruction, like the other non-fall states

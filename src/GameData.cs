@@ -461,7 +461,7 @@ public class GameData:MonoBehaviour
             else
             {
                 // From any other scene, back returns to level select through the transition.
-                GameData.Instance.SceneTransition.LoadScene((int)GameLevel.GameLevelSelect, "loading");
+                GameData.Instance.SceneTransition.LoadScene((int)GameLevel.LevelSelect, "loading");
             }
         }
     }

@@ -95,7 +95,7 @@ public class GameEndMenuController : MonoBehaviour {
 	
 	private void HandleGameDataLevelComplete(LevelAttributes levelAttributes, float timeComplete) {
 		if (playerData != null) {
-			playerData.State = PlayerState.InMenu;
+			playerData.State = PlayerData.IDLE;
 		}
 
 		// Setting timeScale to 0 pauses gameplay while the menu is up.

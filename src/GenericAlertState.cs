@@ -27,6 +27,6 @@ public class GenericAlertState : BaseEnemyState {
         // Fixed wait; the cached animation is not used to time it.
         yield return new WaitForSeconds(0.5f);
         
-        data.State = Notifications.ENEMY_RUN;
+        data.State = (int)EnemyState.Run;
     }
 }

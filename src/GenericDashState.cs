@@ -30,7 +30,7 @@ public class GenericDashState : CockroachWalkState {
 			data.CurrentPath = pathToLedge;
 		}
 		else {
-			data.State = Notifications.ENEMY_IDLE;
+			data.State = (int)EnemyState.Idle;
 			return;
 		}
 		
@@ -54,7 +54,7 @@ public class GenericDashState : CockroachWalkState {
 	/// Hitting another enemy while dashing makes this one turn around.
 	/// </summary>
 	protected override void OnHitEnemy(GameObject gameObject) {
-        data.State = Notifications.ENEMY_TURN;
+        data.State = (int)EnemyState.Turn;
 
 		base.OnHitEnemy(gameObject);
 	}

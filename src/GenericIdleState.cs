@@ -18,7 +18,7 @@ public class GenericIdleState : BaseEnemyState
 	protected override void OnEnter() {
         // Coming back from a dash leaves the view cone off; the walk state turns it on again one
         // frame after entry.
-        if (data.PreviousState == Notifications.ENEMY_RUN)
+        if (data.PreviousState == (int)EnemyState.Run)
         {
             var viewFrustrum = gameObject.GetComponentInChildren<ViewFrustrum>();
             viewFrustrum.enabled = false;
@@ -47,12 +47,12 @@ public class GenericIdleState : BaseEnemyState
             // Only the first idle walks straight off; later idles lead to a turn.
             if (isFirstTurn)
             {
-                data.State = Notifications.ENEMY_WALK;
+                data.State = (int)EnemyState.Walk;
                 isFirstTurn = false;
             }
             else
             {
-                data.State = Notifications.ENEMY_TURN;
+                data.State = (int)EnemyState.Turn;
             }
         }
 	}

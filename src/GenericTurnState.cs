@@ -50,7 +50,7 @@ public class GenericTurnState : BaseEnemyState
 		Path path = pathFinder.GetPathToEndOfPlatform(movement.direction);
 		data.CurrentPath = path;
 		
-		data.State = Notifications.ENEMY_WALK;
+		data.State = (int)EnemyState.Walk;
 	}
     
     private IEnumerator WaitAndExit() {

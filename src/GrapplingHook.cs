@@ -235,7 +235,7 @@ public class GrapplingHook : MonoBehaviour {
 			chain.append(fireTween);
 			chain.play();
 			
-			EntityData.SendNotification(1);
+			EntityData.SendNotification((int)EntityAction.GrapplingHookFire);
 
 			return true;
 

@@ -191,7 +191,7 @@ public class GrapplingHookTwo : MonoBehaviour {
 
             chain.play();
 	
-		    EntityData.SendNotification(EntityData.DranerexSounds.launch_grapplinghook);
+		    EntityData.SendNotification((int)EntityAction.GrapplingHookFire);
             
 			return true;
 		} else {

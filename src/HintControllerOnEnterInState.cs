@@ -45,7 +45,7 @@ public class HintControllerOnEnterInState : HintControllerBase {
 	
 	public IEnumerator WaitAndShowHint() {
 		// A missing playerData keeps the loop waiting, with one check per frame.
-		while (!isInTrigger || playerData == null || playerData.State != target) {
+		while (!isInTrigger || playerData == null || playerData.State != (int)target) {
 			yield return null;
 		}
 		
@@ -81,7 +81,7 @@ public class HintControllerOnEnterInState : HintControllerBase {
 	}
 	
 	public IEnumerator HideHint() {
-		while (isInTrigger && (playerData == null || playerData.State == target)) {
+		while (isInTrigger && (playerData == null || playerData.State == (int)target)) {
 			yield return null;
 		}
 		

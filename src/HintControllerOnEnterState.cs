@@ -26,7 +26,7 @@ public class HintControllerOnEnterState : HintControllerBase {
 	
 	public IEnumerator WaitAndShowHint() {
 		// A missing playerData keeps the loop waiting, with one check per frame.
-		while (playerData == null || playerData.State != target) {
+		while (playerData == null || playerData.State != (int)target) {
 			yield return null;
 		}
 		
@@ -60,7 +60,7 @@ public class HintControllerOnEnterState : HintControllerBase {
 	}
 	
 	public IEnumerator HideHint() {
-		while (playerData == null || playerData.State == target) {
+		while (playerData == null || playerData.State == (int)target) {
 			yield return null;
 		}
 		

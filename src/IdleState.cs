@@ -38,7 +38,7 @@ public class IdleState : BasePlayerState {
 		
 		// Re-entering idle from idle halves the velocity, so repeated entries slow the player
 		// down.
-		if (data.PreviousState == BasePlayerState.State.idle) {
+		if (data.PreviousState == PlayerData.IDLE) {
 			rigidbody.velocity *= 0.5f;
 		}
 	}
@@ -58,7 +58,7 @@ public class IdleState : BasePlayerState {
 			
 			// Any change in magnet state since entry drops the player into falling.
 			if (initialMagnetActiveState != magnet.IsActive) {
-				data.State = BasePlayerState.State.falling;
+				data.State = PlayerData.FALL;
 				
 			} else if (magnet.IsActive) {
 				transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(new Vector3(0f, 0f, -1f)), Time.deltaTime * movement.rotationSmoothing);
@@ -90,7 +90,7 @@ public class IdleState : BasePlayerState {
 	public override void FixedUpdate () {
 		base.FixedUpdate ();
 		
-		if (data.State == State.falling) {
+		if (data.State == PlayerData.FALL) {
 			HandleFall();
 		}
 	}

@@ -89,9 +89,9 @@ public class InventoryController : MonoBehaviour
 			switch(currentInventoryItemType.ToString())
 			{
 			case("Balloon"):
-				if(playerData.State != GnomeVO.State.balloonLoad)
+				if(playerData.State != PlayerData.BALLOON)
 				{
-					playerData.State = GnomeVO.State.balloonLoad;
+					playerData.State = PlayerData.BALLOON;
 					currentInventoryItemType = Parcel.Type.none;
 					// Removing and re-adding the same type fires the inventory change again, which
 					// redraws the view and clears the magnet.
@@ -100,9 +100,9 @@ public class InventoryController : MonoBehaviour
 				}
 				break;
 			case("GrapplingHook"):
-				if(playerData.State != GnomeVO.State.ropeShoot)
+				if(playerData.State != PlayerData.GRAPPLING_HOOK)
 				{
-					playerData.State = GnomeVO.State.ropeShoot;
+					playerData.State = PlayerData.GRAPPLING_HOOK;
 					currentInventoryItemType = Parcel.Type.none;
 					playerData.Inventory.RemoveItem(Parcel.Type.GrapplingHook);
 					playerData.Inventory.AddItem(Parcel.Type.GrapplingHook);
@@ -111,41 +111,36 @@ public class InventoryController : MonoBehaviour
 				{
 					// Using the hook again while it is already shooting cancels it back to idle
 					// without touching the inventory.
-					playerData.State = GnomeVO.State.idle;
+					playerData.State = PlayerData.IDLE;
 				}
 				break;
 			case("GrapplingHookTwo"):
-				if(playerData.State != GnomeVO.State.grappleShoot)
+				if(playerData.State != PlayerData.GRAPPLING_HOOK_TWO)
 				{
-					playerData.State = GnomeVO.State.grappleShoot;
+					playerData.State = PlayerData.GRAPPLING_HOOK_TWO;
 					currentInventoryItemType = Parcel.Type.none;
 					playerData.Inventory.RemoveItem(Parcel.Type.GrapplingHookTwo);
 					playerData.Inventory.AddItem(Parcel.Type.GrapplingHookTwo);
 				}
 				else
 				{
-					playerData.State = GnomeVO.State.idle;
+					playerData.State = PlayerData.IDLE;
 				}
 				break;
 			case("Camouflage"):
-				if(playerData.State != GnomeVO.State.wreatheStart && 
-					playerData.State != GnomeVO.State.wreatheFlying &&
-					playerData.State != GnomeVO.State.wreatheRocketing &&
-					playerData.State != GnomeVO.State.wreatheLanded )
+				if(playerData.State != PlayerData.CAMOUFLAGE && 
+					playerData.State != PlayerData.PROPULSION )
 				{
-					playerData.State = GnomeVO.State.wreatheStart;
+					playerData.State = PlayerData.CAMOUFLAGE;
 					currentInventoryItemType = Parcel.Type.none;
 					playerData.Inventory.RemoveItem(Parcel.Type.Camouflage);
 					playerData.Inventory.AddItem(Parcel.Type.Camouflage);
 				}
 				break;
 			case("Propulsion"):
-				if(playerData.State != GnomeVO.State.wreatheDive && 
-					playerData.State != GnomeVO.State.wreatheFlying &&
-					playerData.State != GnomeVO.State.wreatheRocketing &&
-					playerData.State != GnomeVO.State.wreatheLanded )
+				if(playerData.State != PlayerData.PROPULSION)
 				{
-					playerData.State = GnomeVO.State.wreatheDive;
+					playerData.State = PlayerData.PROPULSION;
 					currentInventoryItemType = Parcel.Type.none;
 					playerData.Inventory.RemoveItem(Parcel.Type.Propulsion);
 					playerData.Inventory.AddItem(Parcel.Type.Propulsion);
@@ -159,16 +154,16 @@ public class InventoryController : MonoBehaviour
 					break;
 				}
 			case("Teleport"):
-				if(playerData.State != GnomeVO.State.balloonHookShootStart)
+				if(playerData.State != PlayerData.TELEPORT)
 				{
-					playerData.State = GnomeVO.State.balloonHookShootStart;
+					playerData.State = PlayerData.TELEPORT;
 					currentInventoryItemType = Parcel.Type.none;
 					playerData.Inventory.RemoveItem(Parcel.Type.Teleport);
 					playerData.Inventory.AddItem(Parcel.Type.Teleport);
 				}
 				else
 				{
-					playerData.State = GnomeVO.State.idle;
+					playerData.State = PlayerData.IDLE;
 				}
 				break;
 			}

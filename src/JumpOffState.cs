@@ -41,7 +41,7 @@ public class JumpOffState : BasePlayerState {
 				targetVelocity.x = 0f;
 				rigidbody.velocity = targetVelocity;
 			}
-			data.State = BasePlayerState.State.onPath;
+			data.State = PlayerData.FALL;
 			base.Update ();
 		}
 		else {

@@ -23,7 +23,7 @@ public class JumpState : BasePlayerState {
 			// Set direction
 			JumpNode node = path.CurrentNode as JumpNode;
 			if (node == null) {
-				data.State = State.falling;
+				data.State = PlayerData.FALL;
 				return;
 			}
 			movement.direction.x = node.direction.x;
@@ -55,7 +55,7 @@ public class JumpState : BasePlayerState {
 		// returns to path following.
 		if (rigidbody.velocity.y <= 0f) {			
 			path.Increment();
-			data.State = BasePlayerState.State.onPath;
+			data.State = PlayerData.FALL;
 			base.Update ();
 		}
 		else {

@@ -11,7 +11,7 @@ public class KeyCollectible : Collectible {
 		
 		playerData.IsKeyCollected = true;
 		playerData.hint.Hide(true);
-		EntityData.SendNotification(EntityData.DranerexSounds.get_crate);
+		EntityData.SendNotification((int)EntityAction.KeyPickup);
 	}
 
 	#endregion

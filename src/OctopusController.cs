@@ -25,9 +25,9 @@ public class OctopusController : EnemyController
 	/// Sets the facing before the first state change so idle and walk start the right way.
 	/// </summary>
 	protected override void OnSpawn() {
-		data.Movement.direction = DirectionToVector3(((CymbalMonkeyMovement)data.Movement).startDirection);
+		data.Movement.direction = DirectionToVector3(((OctopusMovement)data.Movement).startDirection);
 		
-		data.State = Notifications.ENEMY_IDLE;
+		data.State = (int)EnemyState.Idle;
 	}
 	
 	protected override void AddEventHandlers() {
@@ -44,19 +44,19 @@ public class OctopusController : EnemyController
 	protected override void OnSetState(int state) {
         switch (state)
         {
-			case Notifications.ENEMY_WALK:
+			case (int)EnemyState.Walk:
 				currentState = walkState;
 				break;
-			case Notifications.ENEMY_IDLE:
+			case (int)EnemyState.Idle:
                 currentState = idleState;
                 break;
-			case Notifications.ENEMY_TURN:
+			case (int)EnemyState.Turn:
                 currentState = turnState;
 				break;
-			case Notifications.ENEMY_ALERT:
+			case (int)EnemyState.Alert:
 			    currentState = alertState;
 				break;
-			case Notifications.ENEMY_RUN:
+			case (int)EnemyState.Run:
 			    currentState = dashState;
 				break;
 			default:

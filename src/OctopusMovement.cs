@@ -1,17 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Tuning data for the octopus; registers itself as the entity's movement on Awake.
+/// Tuning data for the octopus: the monkey's fields, which the shared generic states read through
+/// CymbalMonkeyMovement; registers itself as the entity's movement on Awake.
 /// </summary>
-public class OctopusMovement : Movement 
+public class OctopusMovement : CymbalMonkeyMovement 
 {
-	public EnemyPathFinder.Direction startDirection;
-	/// <summary>
-	/// Idle time in seconds; x is the minimum and y the maximum.
-	/// </summary>
-	public Vector2 idleDurationRange = new Vector2(0.5f, 2.0f);
-	public Vector2 walkRange = new Vector2(3f, 5f);
-	
 	public OctopusMovement() : base() { }
 	
 	private void Awake() {

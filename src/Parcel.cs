@@ -34,7 +34,7 @@ public class Parcel : Collectible {
 			playerData.Inventory.Items.Clear();
 			playerData.Inventory.AddItem(type);
 			
-			EntityData.SendNotification(EntityData.DranerexSounds.get_inflatable_balloon);
+			EntityData.SendNotification((int)EntityAction.ParcelPickup);
 		}
 	}
 	

@@ -57,7 +57,7 @@ public class PathedWalkState : BaseEnemyState
 				continue;
 			}
 			
-			data.State = Notifications.ENEMY_IDLE;
+			data.State = (int)EnemyState.Idle;
 			break;
 		}
 	}
@@ -90,7 +90,7 @@ public class PathedWalkState : BaseEnemyState
 	
 	public override void Update() {
 		if (path == null || path.CurrentNode == null) {
-			data.State = Notifications.ENEMY_IDLE;
+			data.State = (int)EnemyState.Idle;
 			return;
 		}
 		
@@ -111,7 +111,7 @@ public class PathedWalkState : BaseEnemyState
 			if (!gameObject.rigidbody.isKinematic) {
 				gameObject.rigidbody.velocity *= 0;
 			}
-			data.State = Notifications.ENEMY_IDLE;
+			data.State = (int)EnemyState.Idle;
 			return;
 		}
 		
@@ -135,7 +135,7 @@ public class PathedWalkState : BaseEnemyState
 			if (!gameObject.rigidbody.isKinematic) {
 				gameObject.rigidbody.velocity *= 0;
 			}
-			data.State = Notifications.ENEMY_IDLE;
+			data.State = (int)EnemyState.Idle;
 			return;
 		}
 	}

@@ -7,6 +7,33 @@ using LANROTO.PathFinding;
 /// </summary>
 public class PlayerData : EntityData
 {
+	// State ids for EntityData.State: the PlayerState values as constants, for switch labels.
+	public const int RUN = (int)PlayerState.Run;
+	public const int JUMP = (int)PlayerState.Jump;
+	public const int FALL = (int)PlayerState.Fall;
+	public const int IDLE = (int)PlayerState.Idle;
+	public const int KNOCKED_OUT = (int)PlayerState.KnockedOut;
+	public const int CROUCH = (int)PlayerState.Crouch;
+	public const int CLIMB_OFF = (int)PlayerState.ClimbOff;
+	public const int CLIMB_LOW = (int)PlayerState.ClimbLow;
+	public const int CLIMB_HIGH = (int)PlayerState.ClimbHigh;
+	public const int PUSH_PULL = (int)PlayerState.PushPull;
+	public const int BALLOON = (int)PlayerState.Balloon;
+	public const int GRAPPLING_HOOK = (int)PlayerState.GrapplingHook;
+	public const int SPIDER_DEATH = (int)PlayerState.SpiderDeath;
+	public const int ENTER_SCENE = (int)PlayerState.EnterScene;
+	public const int CAMOUFLAGE = (int)PlayerState.Camouflage;
+	public const int DEATH_FORWARD = (int)PlayerState.DeathForward;
+	public const int DEATH_BACKWARD = (int)PlayerState.DeathBackward;
+	public const int DEATH_FALL = (int)PlayerState.DeathFall;
+	public const int EXIT_SCENE = (int)PlayerState.ExitScene;
+	public const int PROPULSION = (int)PlayerState.Propulsion;
+	public const int DEATH_RAGDOLL = (int)PlayerState.DeathRagdoll;
+	public const int GRAPPLING_HOOK_TWO = (int)PlayerState.GrapplingHookTwo;
+	public const int CANNON = (int)PlayerState.Cannon;
+	public const int TELEPORT = (int)PlayerState.Teleport;
+	public const int BOSS_DEATH = (int)PlayerState.BossDeath;
+
 	public delegate void MagnetActiveStateChangeHandler(bool isActive);
 	public event MagnetActiveStateChangeHandler MagnetActiveStateChange;
 

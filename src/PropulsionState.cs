@@ -100,7 +100,7 @@ public class PropulsionState : BasePlayerState {
 			// After landing, the state is kept until the player has stayed grounded for 0.8
 			// seconds.
 			if (didLand && groundedDuration >= exitStateEpsilon) {
-				data.State = State.falling;
+				data.State = PlayerData.FALL;
 				return;
 			}
 			
@@ -190,7 +190,7 @@ public class PropulsionState : BasePlayerState {
 		// The selector is only enabled for the hit test; tapping it while grounded leaves
 		// propulsion for path following.
 		if (propulsion.selector.gameObject.IsTouchTarget(fingerPos, SideScrollingCamera.GetActiveCamera().camera, 100f, 1 << LayerMask.NameToLayer("ItemSelector")) && movement.isGrounded) {
-			data.State = State.onPath;
+			data.State = PlayerData.FALL;
 			return;
 		}
 		propulsion.selector.enabled = false;

@@ -33,7 +33,7 @@ public class Pulley : MonoBehaviour
             target = positionB;
             speed = toSpeed;
             if (!hasPlayed) {
-                EntityData.SendNotification(EntityData.DranerexSounds.balloon_point_end);
+                EntityData.SendNotification((int)EntityAction.ChainPull);
                 hasPlayed = true;
             }
         }

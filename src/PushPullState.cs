@@ -54,13 +54,13 @@ public class PushPullState : BasePlayerState {
         // Entry needs a path whose current node is the interactive node of the block; anything
         // else drops straight to Stop before any component is touched.
         if (path == null || path.Nodes == null || path.Nodes.Count == 0) {
-            data.State = States.Stop;
+            data.State = PlayerData.IDLE;
             return;
         }
 
         iNode = path.CurrentNode as InteractiveNode;
         if (iNode == null) {
-            data.State = States.Stop;
+            data.State = PlayerData.IDLE;
             return;
         }
 
@@ -125,7 +125,7 @@ public class PushPullState : BasePlayerState {
         }else{
             
             //  this is a safety, because we're picking up null nodes somewhere - sometimes we end up next to it, not inside it
-            data.State = States.Stop;
+            data.State = PlayerData.IDLE;
             return;
         
         }   
@@ -205,7 +205,7 @@ public class PushPullState : BasePlayerState {
         if ((data.IsContextualPressed && data.InputContextual.HasReleased) || Input.GetButtonDown("Jump")) {
 
             data.InputContextual.HasReleased = false;
-            data.State = States.Stop;
+            data.State = PlayerData.IDLE;
             return;
         }
         
@@ -267,7 +267,7 @@ public class PushPullState : BasePlayerState {
         // drops off a ledge, the interaction ends.
         if (Mathf.Abs(pushObject.transform.position.y - transform.position.y) > 0.1f) {
 
-            data.State = States.Stop;
+            data.State = PlayerData.IDLE;
             return;
         }
     }
@@ -327,7 +327,7 @@ public class PushPullState : BasePlayerState {
 
             // if the selected node is the interactive one we are attached to, just return to Idle state
             if (last == iNode) {
-                data.State = States.Stop;
+                data.State = PlayerData.IDLE;
                 return;
             }
             

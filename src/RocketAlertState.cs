@@ -31,7 +31,7 @@ public class RocketAlertState : BaseEnemyState
             finalColor.a = 0;
 
             TweenConfig c = new TweenConfig();
-            c.addTweenProperty(new MaterialColorTweenProperty(finalColor, MaterialColorType._Color));
+            c.addTweenProperty(new MaterialColorTweenProperty(finalColor, MaterialColorType.Color));
 
             // Earlier colour tweens are killed so the fade-out does not fight an unfinished
             // fade-in.

@@ -21,7 +21,7 @@ public class RocketReturnToPatrolState : BaseEnemyState
             finalColor.a = (this.controller as RocketController).cachedMaterialAlpha;
 
             TweenConfig c = new TweenConfig();
-            c.addTweenProperty(new MaterialColorTweenProperty(finalColor, MaterialColorType._Color));
+            c.addTweenProperty(new MaterialColorTweenProperty(finalColor, MaterialColorType.Color));
 
             Go.killAllTweensWithTarget(vf.renderer.material);
             // The fade-in waits 0.4 seconds and then takes 2 seconds.

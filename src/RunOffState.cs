@@ -26,7 +26,7 @@ public class RunOffState : BasePlayerState {
 
         if(path == null || path.Nodes == null || path.Nodes.Count == 0) {
             
-            data.State = States.Stop;
+            data.State = PlayerData.IDLE;
             return;
         }
 
@@ -51,7 +51,7 @@ public class RunOffState : BasePlayerState {
             targetVelocity.x = 0;
             rigidbody.velocity = targetVelocity;
             path.Increment();
-            data.State = States.Jumping;
+            data.State = PlayerData.JUMP;
             return;
 
         }

@@ -22,7 +22,7 @@ public class RunState : BasePlayerState
     protected override void OnEnter() {
 
         // Speed carries over only when coming from Idle; every other state starts from zero.
-        if (data.PreviousState != States.Idle) {
+        if (data.PreviousState != PlayerData.IDLE) {
             currentSpeed = 0;
         }
 
@@ -30,7 +30,7 @@ public class RunState : BasePlayerState
         base.OnEnter();
 
         if(path == null || path.Nodes == null || path.Nodes.Count == 0) {
-            data.State = States.Stop;
+            data.State = PlayerData.IDLE;
             return;
         }
 
@@ -99,20 +99,20 @@ public class RunState : BasePlayerState
     {
         if (!movement.isGrounded) {
 
-            data.State = States.Jumping;
+            data.State = PlayerData.JUMP;
             return;
         }
         
         if(path == null) {
             
-            data.State = States.Stop;
+            data.State = PlayerData.IDLE;
             return;
         }
 
         targetNode = path.CurrentNode;
         if(targetNode == null) {
 
-            data.State = States.Stop;
+            data.State = PlayerData.IDLE;
             return;
         }
 
@@ -120,7 +120,7 @@ public class RunState : BasePlayerState
             // we have a target points, but it does not validate against the current nodepath 
             // may be because the player tabbed several times successive and the last one is at another height than the current path..
             path.RemoveAllNodes();
-            data.State = States.Stop;
+            data.State = PlayerData.IDLE;
             return;
         }
 

@@ -35,7 +35,7 @@ public class SpiderAnimationController : MonoBehaviour
         // Facing is only corrected every frame while RUNNING; the other states set the facing
         // once, when they are entered.
         int state = enemyData.State;
-        if (state == (int)EnemyState.RUNNING)
+        if (state == (int)EnemyState.Run)
         {
             Movement movement = enemyData.Movement;
             // A scale of exactly zero counts as facing left, so a rightward or zero direction
@@ -72,39 +72,39 @@ public class SpiderAnimationController : MonoBehaviour
 
         switch (state)
         {
-            case (int)EnemyState.IDLE:
+            case (int)EnemyState.Idle:
                 OnIdle();
                 break;
-            case (int)EnemyState.LANDING:
+            case (int)EnemyState.Land:
                 OnLand();
                 break;
-            case (int)EnemyState.RUNNING:
+            case (int)EnemyState.Run:
                 OnRun();
                 break;
-            case (int)EnemyState.WALKING:
+            case (int)EnemyState.Walk:
                 OnWalk();
                 break;
-            case (int)EnemyState.CLIMBING:
+            case (int)EnemyState.Climb:
                 OnClimb();
                 break;
-            case (int)EnemyState.CLIMBING_OFF:
+            case (int)EnemyState.ClimbOff:
                 OnClimbOff();
                 break;
-            case (int)EnemyState.ATTACKING:
+            case (int)EnemyState.Attack:
                 OnAttack();
                 break;
-            case (int)SpiderState.THREAT:
+            case (int)EnemyState.Threat:
                 OnThreat();
                 break;
-            case (int)SpiderState.ENTER:
+            case (int)EnemyState.Enter:
                 OnEnter();
                 break;
-            case (int)SpiderState.RETREAT:
+            case (int)EnemyState.AttackRetreat:
                 break;
-            case (int)SpiderState.ANTICIPATE_RETREAT:
+            case (int)EnemyState.AnticipateRetreat:
                 OnAnticipateRetreat();
                 break;
-            case (int)EnemyState.DISABLED:
+            case (int)EnemyState.Disabled:
                 OnDisabled();
                 break;
         }

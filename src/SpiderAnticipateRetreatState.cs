@@ -126,7 +126,7 @@ public class SpiderAnticipateRetreatState : EnemySpiderState {
 		Object.Destroy (webLineEnd);
 		// Detach puts the spider at pushTarget, with gravity off and no velocity, ready for THREAT
 		// to move it again.
-		data.State = (int)EnemyState.THREAT;
+		data.State = (int)EnemyState.Threat;
 		rigidbody.useGravity = false;
 		transform.position = pushTarget;
 		rigidbody.velocity = Vector3.zero;

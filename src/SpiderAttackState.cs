@@ -13,7 +13,7 @@ public class SpiderAttackState : TweenedSpiderState
 	{
 		base.OnEnter ();
 		// The player's state is set first so its own logic stops before the pounce.
-		playerData.State = (int)EnemyState.ATTACKING;
+		playerData.State = PlayerData.SPIDER_DEATH;
 		gameObject.rigidbody.velocity = Vector3.zero;
 		gameObject.collider.enabled = false;
 		spiderData.spiderTarget.collider.enabled = false;
@@ -48,6 +48,6 @@ public class SpiderAttackState : TweenedSpiderState
 
 	protected override void SetState ()
 	{
-		data.State = (int)SpiderState.RETREAT;
+		data.State = (int)EnemyState.AttackRetreat;
 	}
 }

@@ -34,7 +34,7 @@ public class SpiderClimbOffState : TweenedSpiderState
 
 		} else {
 			// With no next node there is nothing to climb to, so the spider idles.
-			data.State = (int)EnemyState.IDLE;
+			data.State = (int)EnemyState.Idle;
 		}
 	}
 
@@ -51,7 +51,7 @@ public class SpiderClimbOffState : TweenedSpiderState
 			path.Increment ();
 			data.State = GetStateFromNode (path.CurrentNode);
 		} else {
-			data.State = (int)EnemyState.IDLE;
+			data.State = (int)EnemyState.Idle;
 		}
 	}
 }

@@ -32,7 +32,7 @@ public class SpiderClimbState : TweenedSpiderState
 			tweenChain.play ();
 
 		} else {
-			data.State = (int)EnemyState.IDLE;
+			data.State = (int)EnemyState.Idle;
 		}
 	}
 
@@ -56,7 +56,7 @@ public class SpiderClimbState : TweenedSpiderState
 			path.Increment ();
 			data.State = GetStateFromNode (path.CurrentNode);
 		} else {
-			data.State = (int)EnemyState.IDLE;
+			data.State = (int)EnemyState.Idle;
 		}
 	}
 }

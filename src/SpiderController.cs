@@ -43,10 +43,10 @@ public class SpiderController : EnemyController
 
 	public override void Update ()
 	{
-		// When the player is disabled, the spider is disabled too. The state check keeps it from
-		// setting the same state again every frame.
-		if (playerData.State == (int)EnemyState.DISABLED && spiderData.State != (int)EnemyState.DISABLED) {
-			spiderData.State = (int)EnemyState.DISABLED;
+		// When the player exits the scene, the spider is disabled too. The state check keeps it
+		// from setting the same state again every frame.
+		if (playerData.State == PlayerData.EXIT_SCENE && spiderData.State != (int)EnemyState.Disabled) {
+			spiderData.State = (int)EnemyState.Disabled;
 		}
 		base.Update ();
 	}
@@ -56,7 +56,7 @@ public class SpiderController : EnemyController
 		// Every spawn points the spider along its configured start direction, then puts it in WAIT
 		// off screen.
 		data.Movement.direction = DirectionToVector3 (((SpiderMovement)data.Movement).startDirection);
-		data.State = (int)EnemyState.WAIT;
+		data.State = (int)EnemyState.Wait;
 	}
 	protected override void AddEventHandlers ()
 	{
@@ -74,43 +74,43 @@ public class SpiderController : EnemyController
 	
 		switch (state) {
 		
-			case (int)EnemyState.WAIT:
+			case (int)EnemyState.Wait:
 				currentState = waitState;
 				break;
-			case (int)SpiderState.THREAT:
+			case (int)EnemyState.Threat:
 				currentState = threatState;
 				break;
-			case (int)EnemyState.LANDING:
+			case (int)EnemyState.Land:
 				currentState = landState;
 				break;
-			case (int)SpiderState.ENTER:
+			case (int)EnemyState.Enter:
 				currentState = enterState;
 				break;
-			case (int)EnemyState.WALKING:
+			case (int)EnemyState.Walk:
 				currentState = walkState;
 				break;
-			case (int)EnemyState.CLIMBING:
+			case (int)EnemyState.Climb:
 				currentState = climbState;
 				break;
-			case (int)EnemyState.CLIMBING_OFF:
+			case (int)EnemyState.ClimbOff:
 				currentState = climbOffState;
 				break;
-			case (int)EnemyState.RUNNING:
+			case (int)EnemyState.Run:
 				currentState = runState;
 				break;
-			case (int)EnemyState.IDLE:
+			case (int)EnemyState.Idle:
 				currentState = idleState;
 				break;
-			case (int)EnemyState.ATTACKING:
+			case (int)EnemyState.Attack:
 				currentState = attackState;
 				break;
-			case (int)SpiderState.ANTICIPATE_RETREAT:
+			case (int)EnemyState.AnticipateRetreat:
 				currentState = anticipateRetreatState;
 				break;
-			case (int)SpiderState.RETREAT:
+			case (int)EnemyState.AttackRetreat:
 				currentState = attackRetreatState;
 				break;
-			case (int)EnemyState.DISABLED:
+			case (int)EnemyState.Disabled:
 				currentState = disabledState;
 				break;
 			default:
@@ -133,27 +133,27 @@ public class SpiderController : EnemyController
 	}
 
 	/// <summary>
-	/// A null node, or a node type not listed, gives FALLING.
+	/// A null node, or a node type not listed, gives Idle, as does a jump node.
 	/// </summary>
 	public override int GetStateFromNode (Node node,Node prev=null)
 	{
-		int state = (int)EnemyState.FALLING;
+		int state = (int)EnemyState.Idle;
 		if (node == null) {
 			Debug.Log ("Cannot find state for a null node. Defaulting to Idle.");
 		}
 		if (node != null) {
 			switch (node.type) {
 				case Node.Type.Climb:
-					state = (int)EnemyState.CLIMBING;
+					state = (int)EnemyState.Climb;
 					break;
 				case Node.Type.Fall:
-					state = (int)EnemyState.CLIMBING_OFF;
+					state = (int)EnemyState.ClimbOff;
 					break;
 				case Node.Type.Ground:
-					state = (int)EnemyState.WALKING;
+					state = (int)EnemyState.Walk;
 					break;
 				case Node.Type.Jump:
-					state = (int)EnemyState.FALLING;
+					state = (int)EnemyState.Idle;
 					break;
 			}
 		}

@@ -66,6 +66,6 @@ public class SpiderEnterState : TweenedSpiderState
 
 	protected override void SetState ()
 	{
-		data.State = (int)EnemyState.LANDING;
+		data.State = (int)EnemyState.Land;
 	}
 }

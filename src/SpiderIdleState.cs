@@ -35,7 +35,7 @@ public class SpiderIdleState : EnemySpiderState
 			// A null path means the player cannot be reached, so the spider retreats up its web.
 			Path fullPath = pathFinder.GetPathToTarget (target.transform.position);
 			if(fullPath == null){
-				data.State = (int)EnemyState.ANTICIPATE_RETREAT;
+				data.State = (int)EnemyState.AnticipateRetreat;
 			}else{
 				data.CurrentPath = fullPath;
 				// A path with no next node leaves the spider in IDLE, which restarts the wait.
@@ -43,7 +43,7 @@ public class SpiderIdleState : EnemySpiderState
 					path.Increment ();
 					data.State = GetStateFromNode (path.CurrentNode);
 				} else {
-					data.State = (int)EnemyState.IDLE;
+					data.State = (int)EnemyState.Idle;
 				}
 			}
 		}

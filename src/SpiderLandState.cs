@@ -11,7 +11,7 @@ public class SpiderLandState : TweenedSpiderState
 	{
 		base.OnEnter ();
 		spiderData.spiderSenses.Enable ();
-		data.State = (int)EnemyState.IDLE;
+		data.State = (int)EnemyState.Idle;
 	}
 
 	protected override void CleanUp ()
@@ -23,6 +23,6 @@ public class SpiderLandState : TweenedSpiderState
 
 	protected override void SetState ()
 	{
-		data.State = (int)EnemyState.IDLE;
+		data.State = (int)EnemyState.Idle;
 	}
 }

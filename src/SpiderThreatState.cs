@@ -45,7 +45,7 @@ public class SpiderThreatState : EnemySpiderState {
 			Vector3 cameraPosition = camera.ScreenToWorldPoint(new Vector2(0,Screen.height-20));
 			transform.position = new Vector3(enterNodeCheck.position3.x,cameraPosition.y,0);
 			spiderData.EnterNode = enterNodeCheck;
-			data.State = (int)EnemyState.ENTERING;
+			data.State = (int)EnemyState.Enter;
 		}
 		base.Update ();
 	}

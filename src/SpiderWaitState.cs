@@ -24,7 +24,7 @@ public class SpiderWaitState : EnemySpiderState {
 
 	public override void Update(){
 		if (Time.timeSinceLevelLoad >= startTime) { //level attributes par time
-			data.State = (int)EnemyState.THREAT;
+			data.State = (int)EnemyState.Threat;
 		}
 	}
 }

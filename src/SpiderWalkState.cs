@@ -41,12 +41,12 @@ public class SpiderWalkState : BasePlayerState
 
 	public override void Update ()
     {
-        SpiderData spiderData = data as SpiderData;
+        SpiderData spiderData = gameObject.GetComponent<SpiderData>();
         // Once the time since entry passes chaseTime plus 5 seconds, the spider gives up and
-        // switches to the gyrator state; with chaseTime 10 that is after 15 seconds.
+        // retreats up its web; with chaseTime 10 that is after 15 seconds.
         if (Time.timeSinceLevelLoad - spiderData.EnterTime > (spiderData.chaseTime + 5))
         {
-            data.State = (int)EnemyState.Gyrator;
+            data.State = (int)EnemyState.AnticipateRetreat;
             return;
         }
 		if(path == null){

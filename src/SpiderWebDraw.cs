@@ -160,7 +160,7 @@ public class SpiderWebDraw : MonoBehaviour
         if( Physics.Raycast( posRay, out camRayHit ) )
         {
             // Only the first collider hit counts; anything in front of geometry blocks the drag.
-            return camRayHit.collider.gameObject.layer == (int)Layer.Geometry;
+            return camRayHit.collider.gameObject.layer == CollisionLayer.Environment;
         }
 
         return false;

@@ -12,7 +12,7 @@ public class SteppedMover : MonoBehaviour
     private int currentStep;
 
 	public float duration = 1.0f;
-	public EaseType easeType = EaseType.easeOutElastic;
+	public EaseType easeType = EaseType.ElasticOut;
 
     void OnEnable()
     {

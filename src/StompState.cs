@@ -35,7 +35,7 @@ public class StompState : BasePlayerState {
 
             // let stop state say player is idleing - as a kind of success message - that's why we set the state in here
             // normally, BasePlayerState would set the state to idle if the movement is not grounded
-            data.State = States.Idle;
+            data.State = PlayerData.IDLE;
             return;
         }
 

@@ -269,11 +269,11 @@ public class TeleportState : BasePlayerState
 		// If still nothing to do, play animation.
 		
 		isSwapping = false;				
-		// Nothing could be done: the shrug plays, and with empty hands the state returns to flying
+		// Nothing could be done: the shrug plays, and with empty hands the state returns to idle
 		// instead of waiting for another tap.
 		gameObject.SendMessage("Shrug", SendMessageOptions.DontRequireReceiver);
 				
-		if(teleportData.CurrentTeleportable == null) { data.State = BBInput.FLY; teleportData.HideVisuals(); }
+		if(teleportData.CurrentTeleportable == null) { data.State = PlayerData.IDLE; teleportData.HideVisuals(); }
 		else { canUse = true; }		
 	}
 	
@@ -414,7 +414,7 @@ public class TeleportState : BasePlayerState
 	{
 	    yield return new WaitForSeconds(1.0f);
 		teleportData.HideVisuals();
-		data.State = BBInput.FLY;		
+		data.State = PlayerData.IDLE;		
 	}
 
 	/// <summary>

@@ -18,7 +18,7 @@ public class UFOBossAttackState : TweenedBossState
         base.OnEnter();
 
 		// Marks the player attacked before the tween, as in BossAttackState.
-		playerData.State = PlayerState.BOSS_ATTACKED;
+		playerData.State = PlayerData.BOSS_DEATH;
 		effects = ((UFOBossController)controller).attackEffect;
 		// The beam stays on until UFOBossAttackRetreatState.Retreat turns it off.
 		effects.emit = true;
@@ -49,6 +49,6 @@ public class UFOBossAttackState : TweenedBossState
 
 	protected override void SetState()
 	{
-		data.State = EntityState.BOSS_ATTACK_RETREAT;
+		data.State = (int)EnemyState.AttackRetreat;
 	}
 }

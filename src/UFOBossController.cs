@@ -60,9 +60,9 @@ public class UFOBossController : EnemyController
         if (playerData == null) return;
 
         //Ignore this object if the player died
-        if (playerData.State == PlayerState.DYING && bossData.State != EntityState.BOSS_DISABLED)
+        if (playerData.IsDead && bossData.State != (int)EnemyState.Disabled)
         {
-            bossData.State = EntityState.BOSS_DISABLED;
+            bossData.State = (int)EnemyState.Disabled;
         }
         
         base.Update();
@@ -71,7 +71,7 @@ public class UFOBossController : EnemyController
 	protected override void OnSpawn()
 	{
 		// Each spawn begins hidden and waiting.
-		data.State = EntityState.BOSS_WAIT;
+		data.State = (int)EnemyState.Wait;
 	}
 
 	protected override void AddEventHandlers()
@@ -90,27 +90,27 @@ public class UFOBossController : EnemyController
 	/// </summary>
 	protected override void OnSetState(int state)
 	{
-		switch ((EntityState)state)
+		switch ((EnemyState)state)
 		{
-			case EntityState.BOSS_WAIT:
+			case EnemyState.Wait:
 				currentState = waitState;
 				break;
-			case EntityState.BOSS_THREAT:
+			case EnemyState.Threat:
 				currentState = threatState;
 				break;
-			case EntityState.BOSS_ENTER:
+			case EnemyState.Enter:
 				currentState = enterState;
 				break;
-			case EntityState.IDLE:
+			case EnemyState.Idle:
 				currentState = idleState;
 				break;
-			case EntityState.BOSS_ATTACK:
+			case EnemyState.Attack:
 				currentState = attackState;
 				break;
-			case EntityState.BOSS_ATTACK_RETREAT:
+			case EnemyState.AttackRetreat:
 				currentState = attackRetreatState;
 				break;
-			case EntityState.BOSS_DISABLED:
+			case EnemyState.Disabled:
 				currentState = disabledState;
 				break;
 			default:

@@ -33,12 +33,11 @@ public class UFOBossThreatState : BaseBossState
 		
 		// Waits for chaseTime and a grounded player who is free before attacking.
 		if (checkTime() && playerData.Movement.isGrounded &&
-			playerData.State != PlayerState.HURT &&
-			playerData.State != PlayerState.CARRY_SPRINGBOARD &&
-			playerData.State != PlayerState.CARRY_ENEMY)
+			playerData.State != PlayerData.KNOCKED_OUT &&
+			playerData.State != PlayerData.PUSH_PULL)
 		{
 			Debug.Log("State: " + (PlayerState)playerData.State);
-			data.State = EntityState.BOSS_ATTACK;
+			data.State = (int)EnemyState.Attack;
 		}
 	}
 

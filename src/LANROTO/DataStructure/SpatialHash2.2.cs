@@ -7,11 +7,11 @@ namespace LANROTO.DataStructure{
 	/// Buckets objects into unit cells covered by their Rect and remembers each object's Rect for
 	/// exact overlap tests.
 	/// </summary>
-	public class SpatialHash2 {
+	public partial class SpatialHash2 {
 		Array2D<List<object>> _array;
 		public Dictionary<object, Rect> _dictionary;
 		
-		public SpatialHash2(float size) {
+		void InitSetObjects(float size) {
 			_dictionary = new Dictionary<object, Rect>();
 			this._array = new Array2D<List<object>>(size);
 		}
@@ -39,7 +39,7 @@ namespace LANROTO.DataStructure{
 			}
 		}
 
-		public void Clear() {
+		void ClearSetObjects() {
 			this._array.Clear();
 			this._dictionary.Clear();
 		}
@@ -71,7 +71,7 @@ namespace LANROTO.DataStructure{
 		/// Cell hits are only candidates; each one is kept only if its stored Rect really overlaps
 		/// the query. The result list is appended to, not cleared.
 		/// </summary>
-		public List<object> GetObjectsForBox(Rect rect, List<object> result) {
+		List<object> GetSetObjectsForBox(Rect rect, List<object> result) {
 			List<object> list;
 			for(float x = rect.xMin; x <= rect.xMax; x++) {
 				for(float y = rect.yMin; y <= rect.yMax; y++) {

@@ -10,7 +10,7 @@ namespace LANROTO.DataStructure
 	/// floor(y/cell_size)). Buckets are never removed, only emptied.
 	/// </summary>
 	[System.Serializable]
-	public class SpatialHash2
+	public partial class SpatialHash2
 	{
 		float cell_size;  // length of a cell in the spatial hash
  		Hashtable contents;  // the contents of our spatial hash
@@ -22,6 +22,7 @@ namespace LANROTO.DataStructure
 		{		
 			this.cell_size		= cell_size;
 			contents			= new Hashtable();
+			InitSetObjects(cell_size);
 		}
 		
 		public void InsertObjectForPoint(float x, float y, object obj)
@@ -110,7 +111,7 @@ namespace LANROTO.DataStructure
 				}
 			}
 
-			return results;
+			return GetSetObjectsForBox(box, results);
 		}
 
 		public void RemoveObject(object obj)
@@ -142,6 +143,7 @@ namespace LANROTO.DataStructure
 			{
 				((List<object>) contents[key]).Clear();
 			}
+			ClearSetObjects();
 		}
 
 		/*

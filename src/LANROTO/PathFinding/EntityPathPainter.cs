@@ -11,7 +11,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using LANROTO.PathFinding;
-using LANROTO.Utilities;
 
 public class EntityPathPainter : MonoBehaviour
 {	

@@ -745,7 +745,7 @@ namespace LANROTO.PathFinding {
 				climbNode.clearance = ledge.clearance;
 				// The climb height is rounded to whole units, for example 2.96 becomes 3.
 				climbNode.climbHeight = Mathf.Round(validHeight);
-				climbNode.climbDirection = otherLedge.position3.x > climbNode.position3.x ? ClimbNode.Direction.Right : ClimbNode.Direction.Left;
+				climbNode.climbDirection = otherLedge.position3.x > climbNode.position3.x ? ClimbNode.Direction.right : ClimbNode.Direction.left;
 
 				
 				// Link the climb node to the platform above.
@@ -835,7 +835,7 @@ namespace LANROTO.PathFinding {
 									climbNode.ignoredObstructions.Add(hit.collider);
 									// The climb faces back toward the ledge, which is the opposite
 									// way to the fall.
-									climbNode.climbDirection = xDir > 0.0f ? ClimbNode.Direction.Left : ClimbNode.Direction.Right;
+									climbNode.climbDirection = xDir > 0.0f ? ClimbNode.Direction.left : ClimbNode.Direction.right;
 									LinkNodeFromTo(groundNode, climbNode);
 									LinkNodeFromTo(climbNode, ledge);
 									
