@@ -36,7 +36,11 @@ namespace StandIn
             Application.quitRequested = false;
             Screen.width = 1024; Screen.height = 768;
             PlayerPrefs.Forget();
+            Physics.Reset();
         }
+
+        /// <summary>Names a physics layer as the project's tag manager does (the built-in layers stay).</summary>
+        public static void RegisterLayer(int index, string name) { LayerMask.Register(index, name); }
 
         public static RuntimePlatform Platform { set { Application.platform = value; } }
         public static SystemLanguage Language { set { Application.systemLanguage = value; } }
