@@ -34,13 +34,16 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Color color = Color.white;
+        Color colorValue = Color.white;
+        public Color color { get { return colorValue; } set { colorValue = value; } }
         public Texture mainTexture;
         Vector2 textureOffset;
         public Material() { }
         public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; textureOffset = source.textureOffset; }
         public void SetTextureOffset(string propertyName, Vector2 offset) { textureOffset = offset; }
         public Vector2 GetTextureOffset(string propertyName) { return textureOffset; }
+        // The placeholder shader has a main colour and a main texture.
+        public bool HasProperty(string propertyName) { return propertyName == "_Color" || propertyName == "_MainTex"; }
     }
 
     public enum PhysicMaterialCombine { Average, Multiply, Minimum, Maximum }

@@ -1,0 +1,91 @@
+// Unity engine stand-in: AudioSource, silent playback that keeps time. A placeholder clip lasts AudioClip.length (1 s);
+// like Unity's audio it runs on unscaled time (Time.realtimeSinceStartup, which the stand-in simulates per frame).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AudioSource : Behaviour
+    {
+        float volumeValue = 1f, pitchValue = 1f;
+        bool looping;
+        [NonSerialized] bool playing, paused, wasRunning;
+        [NonSerialized] float position, lastSync;
+        [NonSerialized] List<float> oneShotEnds = new List<float>();
+
+        public AudioClip clip;
+        public bool mute;
+        public bool playOnAwake = true;
+        public float minDistance = 1f;
+        public float dopplerLevel = 1f;
+
+        public float volume { get { return volumeValue; } set { volumeValue = Mathf.Clamp01(value); } }
+        public float pitch { get { return pitchValue; } set { Sync(); pitchValue = value; } }
+        public bool loop { get { return looping; } set { Sync(); looping = value; } }
+
+        public bool isPlaying { get { Sync(); return playing || oneShotEnds.Count > 0; } }
+        public float time
+        {
+            get { Sync(); return position; }
+            set { Sync(); position = clip == null ? 0f : Mathf.Clamp(value, 0f, clip.length); }
+        }
+
+        // Starts the clip from the beginning, or resumes it after Pause.
+        public void Play()
+        {
+            Sync();
+            if (!CanPlay()) return;
+            if (clip == null) return;
+            if (!paused) position = 0f;
+            playing = true;
+            paused = false;
+        }
+        public void Stop() { Sync(); playing = paused = false; position = 0f; oneShotEnds.Clear(); }
+        public void Pause() { Sync(); if (playing) { playing = false; paused = true; } }
+
+        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            Sync();
+            if (!CanPlay() || clip == null) return;
+            oneShotEnds.Add(Time.realtimeSinceStartup + clip.length / Rate);
+        }
+
+        float Rate { get { return Mathf.Abs(pitchValue); } }
+
+        bool CanPlay()
+        {
+            if (enabledState) return true;
+            Debug.LogWarning("Can not play a disabled audio source");
+            return false;
+        }
+
+        // Brings playback up to the current time. Becoming enabled plays the clip when playOnAwake is set (seen here, at the
+        // first call after it); becoming disabled stops it, as Unity does.
+        void Sync()
+        {
+            float now = Time.realtimeSinceStartup;
+            bool running = enabledState;
+            if (running != wasRunning)
+            {
+                wasRunning = running;
+                lastSync = now;
+                if (running && playOnAwake && clip != null) { playing = true; paused = false; position = 0f; }
+                if (!running) { playing = paused = false; position = 0f; oneShotEnds.Clear(); }
+                return;
+            }
+            float dt = now - lastSync;
+            lastSync = now;
+            if (playing && dt > 0f && clip != null)
+            {
+                position += dt * Rate;
+                if (position >= clip.length)
+                {
+                    if (looping) position %= clip.length;
+                    else { playing = false; position = 0f; }
+                }
+            }
+            oneShotEnds.RemoveAll(end => end <= now);
+        }
+    }
+}
