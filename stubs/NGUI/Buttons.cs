@@ -1,0 +1,195 @@
+// NGUI replacement: the button scripts UIButtonColor, UIButton (isEnabled), UIButtonScale, UIButtonMessage and UIButtonTween, driven by UICamera's OnPress/OnHover/OnClick messages.
+using System;
+using UnityEngine;
+using AnimationOrTween;
+
+// Tints its target's widget on hover and press.
+public class UIButtonColor : MonoBehaviour
+{
+    public GameObject tweenTarget;
+    public Color hover = new Color(0.6f, 1f, 0.2f, 1f);
+    public Color pressed = Color.grey;
+    public float duration = 0.2f;
+
+    [NonSerialized] protected Color mColor = Color.white;
+    [NonSerialized] protected bool mStarted;
+    [NonSerialized] protected bool mHighlighted;
+
+    // The colour the target shows when idle.
+    public Color defaultColor { get { Init(); return mColor; } set { Init(); mColor = value; } }
+
+    void Start() { Init(); }
+
+    protected void Init()
+    {
+        if (mStarted) return;
+        mStarted = true;
+        if (tweenTarget == null) tweenTarget = gameObject;
+        UIWidget w = tweenTarget.GetComponentInChildren<UIWidget>();
+        if (w != null) mColor = w.color;
+    }
+
+    protected virtual void OnDisable()
+    {
+        if (!mStarted || tweenTarget == null) return;
+        TweenColor tc = tweenTarget.GetComponent<TweenColor>();
+        if (tc != null) { tc.color = mColor; tc.enabled = false; }
+    }
+
+    public virtual void OnPress(bool isPressed)
+    {
+        if (!enabled) return;
+        Init();
+        TweenColor.Begin(tweenTarget, duration, isPressed ? pressed : (UICamera.IsHighlighted(gameObject) ? hover : mColor));
+    }
+
+    public virtual void OnHover(bool isOver)
+    {
+        if (!enabled) return;
+        Init();
+        TweenColor.Begin(tweenTarget, duration, isOver ? hover : mColor);
+        mHighlighted = isOver;
+    }
+}
+
+// A button that can be switched off: isEnabled is its collider's state, and a disabled button shows disabledColor.
+public class UIButton : UIButtonColor
+{
+    public Color disabledColor = Color.grey;
+
+    public bool isEnabled
+    {
+        get { Collider col = GetComponent<Collider>(); return col != null && col.enabled; }
+        set
+        {
+            Collider col = GetComponent<Collider>();
+            if (col == null || col.enabled == value) return;
+            col.enabled = value;
+            UpdateColor(value, false);
+        }
+    }
+
+    void OnEnable() { if (!isEnabled && GetComponent<Collider>() != null) UpdateColor(false, true); }
+
+    public override void OnPress(bool isPressed) { if (isEnabled) base.OnPress(isPressed); }
+    public override void OnHover(bool isOver) { if (isEnabled) base.OnHover(isOver); }
+
+    public void UpdateColor(bool shouldBeEnabled, bool immediate)
+    {
+        Init();
+        Color c = shouldBeEnabled ? mColor : disabledColor;
+        TweenColor tc = TweenColor.Begin(tweenTarget, 0.15f, c);
+        if (immediate) { tc.color = c; tc.enabled = false; }
+    }
+}
+
+// Scales its target up on hover and press.
+public class UIButtonScale : MonoBehaviour
+{
+    public Transform tweenTarget;
+    public Vector3 hover = new Vector3(1.1f, 1.1f, 1.1f);
+    public Vector3 pressed = new Vector3(1.05f, 1.05f, 1.05f);
+    public float duration = 0.2f;
+
+    [NonSerialized] Vector3 mScale;
+    [NonSerialized] bool mStarted;
+
+    void Start() { Init(); }
+
+    void Init()
+    {
+        if (mStarted) return;
+        mStarted = true;
+        if (tweenTarget == null) tweenTarget = transform;
+        mScale = tweenTarget.localScale;
+    }
+
+    void OnDisable()
+    {
+        if (!mStarted || tweenTarget == null) return;
+        TweenScale ts = tweenTarget.GetComponent<TweenScale>();
+        if (ts != null) { ts.scale = mScale; ts.enabled = false; }
+    }
+
+    void OnPress(bool isPressed)
+    {
+        if (!enabled) return;
+        Init();
+        Vector3 target = isPressed ? Vector3.Scale(mScale, pressed) : (UICamera.IsHighlighted(gameObject) ? Vector3.Scale(mScale, hover) : mScale);
+        TweenScale.Begin(tweenTarget.gameObject, duration, target).method = UITweener.Method.EaseInOut;
+    }
+
+    void OnHover(bool isOver)
+    {
+        if (!enabled) return;
+        Init();
+        TweenScale.Begin(tweenTarget.gameObject, duration, isOver ? Vector3.Scale(mScale, hover) : mScale).method = UITweener.Method.EaseInOut;
+    }
+}
+
+// Sends functionName (with this button's object as the argument) to target when its trigger happens.
+public class UIButtonMessage : MonoBehaviour
+{
+    public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
+
+    public GameObject target;
+    public string functionName;
+    public Trigger trigger = Trigger.OnClick;
+    public bool includeChildren = false;
+
+    void OnHover(bool isOver)
+    {
+        if (enabled && ((isOver && trigger == Trigger.OnMouseOver) || (!isOver && trigger == Trigger.OnMouseOut))) Send();
+    }
+    void OnPress(bool isPressed)
+    {
+        if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease))) Send();
+    }
+    void OnClick() { if (enabled && trigger == Trigger.OnClick) Send(); }
+    void OnDoubleClick() { if (enabled && trigger == Trigger.OnDoubleClick) Send(); }
+
+    void Send()
+    {
+        if (string.IsNullOrEmpty(functionName)) return;
+        if (target == null) target = gameObject;
+        if (includeChildren)
+            foreach (Transform t in target.GetComponentsInChildren<Transform>())
+                t.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+        else
+            target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+    }
+}
+
+// Plays the tweens of tweenTarget (those of its tweenGroup) when its trigger happens.
+public class UIButtonTween : MonoBehaviour
+{
+    public GameObject tweenTarget;
+    public int tweenGroup = 0;
+    public Trigger trigger = Trigger.OnClick;
+    public Direction playDirection = Direction.Forward;
+    public bool includeChildren = false;
+
+    void OnHover(bool isOver)
+    {
+        if (enabled && (trigger == Trigger.OnHover || (trigger == Trigger.OnHoverTrue && isOver) || (trigger == Trigger.OnHoverFalse && !isOver))) Play(isOver);
+    }
+    void OnPress(bool isPressed)
+    {
+        if (enabled && (trigger == Trigger.OnPress || (trigger == Trigger.OnPressTrue && isPressed) || (trigger == Trigger.OnPressFalse && !isPressed))) Play(isPressed);
+    }
+    void OnClick() { if (enabled && trigger == Trigger.OnClick) Play(true); }
+    void OnDoubleClick() { if (enabled && trigger == Trigger.OnDoubleClick) Play(true); }
+
+    public void Play(bool forward)
+    {
+        GameObject go = tweenTarget == null ? gameObject : tweenTarget;
+        if (!go.activeInHierarchy) return;
+        UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>() : go.GetComponents<UITweener>();
+        if (playDirection == Direction.Reverse) forward = !forward;
+        foreach (UITweener tw in tweens)
+        {
+            if (tw.tweenGroup != tweenGroup) continue;
+            if (playDirection == Direction.Toggle) tw.Toggle(); else tw.Play(forward);
+        }
+    }
+}

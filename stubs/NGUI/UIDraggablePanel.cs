@@ -1,0 +1,168 @@
+// NGUI replacement: UIDraggablePanel, a clipped panel that drags by the touch (with momentum and a spring back inside its clip), and UIDragPanelContents, which forwards presses and drags on its object to it.
+using System;
+using UnityEngine;
+
+public class UIDraggablePanel : MonoBehaviour
+{
+    public enum DragEffect { None, Momentum, MomentumAndSpring }
+    public delegate void OnDragFinished();
+
+    public bool restrictWithinPanel = true;
+    public DragEffect dragEffect = DragEffect.MomentumAndSpring;
+    // Multiplies the drag along the panel's axes: (1, 0, 0) drags horizontally only.
+    public Vector3 scale = Vector3.one;
+    public float momentumAmount = 35f;
+    public OnDragFinished onDragFinished;
+
+    [NonSerialized] Vector3 mMomentum;
+    [NonSerialized] bool mPressed;
+    [NonSerialized] float mLastRealTime;
+
+    public UIPanel panel { get { return GetComponent<UIPanel>(); } }
+    public Vector3 currentMomentum { get { return mMomentum; } set { mMomentum = value; } }
+
+    // The panel's widgets, in the panel's space (empty bounds at the origin when there are none).
+    public Bounds bounds
+    {
+        get
+        {
+            bool any = false;
+            Bounds b = new Bounds(Vector3.zero, Vector3.zero);
+            foreach (UIWidget w in GetComponentsInChildren<UIWidget>())
+            {
+                Vector2 min, max;
+                w.GetLocalRect(out min, out max);
+                foreach (Vector3 corner in new[] { new Vector3(min.x, min.y), new Vector3(max.x, min.y), new Vector3(min.x, max.y), new Vector3(max.x, max.y) })
+                {
+                    Vector3 p = transform.InverseTransformPoint(w.transform.TransformPoint(corner));
+                    if (!any) { b = new Bounds(p, Vector3.zero); any = true; } else b.Encapsulate(p);
+                }
+            }
+            return b;
+        }
+    }
+
+    void OnEnable() { mLastRealTime = Time.realtimeSinceStartup; }
+
+    // Moves the panel in its parent's space; the clip rectangle moves the other way, so the visible window stays put.
+    public void MoveRelative(Vector3 relative)
+    {
+        transform.localPosition += relative;
+        UIPanel p = panel;
+        if (p == null) return;
+        Vector4 cr = p.clipRange;
+        cr.x -= relative.x;
+        cr.y -= relative.y;
+        p.clipRange = cr;
+    }
+
+    // Moves the panel by a world-space offset.
+    public void MoveAbsolute(Vector3 absolute)
+    {
+        Vector3 a = transform.InverseTransformPoint(absolute);
+        Vector3 b = transform.InverseTransformPoint(Vector3.zero);
+        MoveRelative(a - b);
+    }
+
+    // Brings the content back inside the clip: at once, or with a spring.
+    public void RestrictWithinBounds(bool instant)
+    {
+        UIPanel p = panel;
+        if (p == null || !p.isClipping) return;
+        Bounds b = bounds;
+        if (b.size == Vector3.zero) return;
+        Vector3 constraint = p.CalculateConstrainOffset(b.min, b.max);
+        if (constraint.magnitude <= 0.001f) return;
+        if (!instant && dragEffect == DragEffect.MomentumAndSpring)
+            SpringPanel.Begin(gameObject, transform.localPosition + constraint, 13f);
+        else
+        {
+            MoveRelative(constraint);
+            mMomentum = Vector3.zero;
+        }
+    }
+
+    void DisableSpring()
+    {
+        SpringPanel sp = GetComponent<SpringPanel>();
+        if (sp != null) sp.enabled = false;
+    }
+
+    // A touch went down on (true) or came up from (false) the panel's contents.
+    public void Press(bool pressed)
+    {
+        if (!enabled || !gameObject.activeInHierarchy) return;
+        mPressed = pressed;
+        if (pressed)
+        {
+            mMomentum = Vector3.zero;
+            DisableSpring();
+            return;
+        }
+        if (restrictWithinPanel && panel != null && panel.isClipping && dragEffect == DragEffect.MomentumAndSpring) RestrictWithinBounds(false);
+        if (onDragFinished != null) onDragFinished();
+    }
+
+    // The touch moved by delta (screen pixels): the panel follows it, and a click on the contents then depends on how far it went.
+    public void Drag(Vector2 delta)
+    {
+        if (!enabled || !gameObject.activeInHierarchy) return;
+        UICamera.currentTouch.clickNotification = UICamera.ClickNotification.BasedOnDelta;
+        Vector3 offset = UICamera.ScreenDeltaToWorld(UICamera.currentTouch.pos, delta, transform.position);
+        offset = transform.InverseTransformDirection(offset);
+        offset.Scale(scale);
+        offset = transform.TransformDirection(offset);
+        if (dragEffect != DragEffect.None) mMomentum = Vector3.Lerp(mMomentum, mMomentum + offset * (0.01f * momentumAmount), 0.67f);
+        MoveAbsolute(offset);
+        if (restrictWithinPanel && panel != null && panel.isClipping && dragEffect != DragEffect.MomentumAndSpring) RestrictWithinBounds(true);
+    }
+
+    // After release the panel coasts on its momentum, which dies away.
+    void LateUpdate()
+    {
+        float now = Time.realtimeSinceStartup;
+        float delta = Mathf.Clamp(now - mLastRealTime, 0f, 1f);
+        mLastRealTime = now;
+        if (!mPressed && mMomentum.magnitude > 0.0001f)
+        {
+            MoveAbsolute(SpringDampen(ref mMomentum, 9f, delta));
+            if (restrictWithinPanel && panel != null && panel.isClipping) RestrictWithinBounds(false);
+            return;
+        }
+        SpringDampen(ref mMomentum, 9f, delta);
+    }
+
+    // Each millisecond the velocity carries 0.06 of itself and loses strength/1000 of itself; returns the distance covered.
+    internal static Vector3 SpringDampen(ref Vector3 velocity, float strength, float deltaTime)
+    {
+        int ms = Mathf.RoundToInt(Mathf.Min(deltaTime, 1f) * 1000f);
+        float keep = 1f - strength * 0.001f;
+        float decay = Mathf.Pow(keep, ms);
+        Vector3 offset = velocity * (0.06f * (1f - decay) / (1f - keep));
+        velocity *= decay;
+        return offset;
+    }
+}
+
+public class UIDragPanelContents : MonoBehaviour
+{
+    public UIDraggablePanel draggablePanel;
+
+    void Start() { Find(); }
+
+    UIDraggablePanel Find()
+    {
+        for (Transform t = transform; draggablePanel == null && t != null; t = t.parent) draggablePanel = t.GetComponent<UIDraggablePanel>();
+        return draggablePanel;
+    }
+
+    void OnPress(bool pressed)
+    {
+        if (enabled && gameObject.activeInHierarchy && Find() != null) draggablePanel.Press(pressed);
+    }
+
+    void OnDrag(Vector2 delta)
+    {
+        if (enabled && gameObject.activeInHierarchy && Find() != null) draggablePanel.Drag(delta);
+    }
+}
