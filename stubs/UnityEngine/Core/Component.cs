@@ -9,6 +9,8 @@ namespace UnityEngine
     {
         internal GameObject owner;
         internal bool awoken, started, enabledState;
+        // The stand-in's own components hear here when they start or stop running.
+        internal virtual void EnabledChanged() { }
 
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner == null ? null : owner.transform; } }

@@ -22,6 +22,8 @@ namespace UnityEngine
             else task = client.GetByteArrayAsync(url);
         }
 
+        public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
+
         internal void WaitUntilDone()
         {
             if (finished) return;

@@ -186,7 +186,8 @@ namespace UnityEngine
         }
 
         // Brings the states up to Time.time; a state runs only while this component is enabled on an active object.
-        // Becoming enabled plays the default clip when playAutomatically is set (seen here, at the first call after it).
+        // Becoming enabled plays the default clip when playAutomatically is set.
+        internal override void EnabledChanged() { Sync(); }
         internal void Sync()
         {
             bool running = enabledState;

@@ -60,8 +60,8 @@ namespace UnityEngine
             return false;
         }
 
-        // Brings playback up to the current time. Becoming enabled plays the clip when playOnAwake is set (seen here, at the
-        // first call after it); becoming disabled stops it, as Unity does.
+        // Brings playback up to the current time. Becoming enabled plays the clip when playOnAwake is set; becoming disabled stops it, as Unity does.
+        internal override void EnabledChanged() { Sync(); }
         void Sync()
         {
             float now = Time.realtimeSinceStartup;

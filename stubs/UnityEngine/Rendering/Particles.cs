@@ -66,6 +66,7 @@ namespace UnityEngine
         }
 
         // Particles live and are emitted while the emitter is enabled on an active object.
+        internal override void EnabledChanged() { Sync(); }
         void Sync()
         {
             float now = Time.time;
@@ -124,8 +125,8 @@ namespace UnityEngine
                 if (ps != this) yield return ps;
         }
 
-        // Runs up to Time.time while the object is active. Becoming active plays the system when playOnAwake is set
-        // (seen here, at the first call after it).
+        // Runs up to Time.time while the object is active. Becoming active plays the system when playOnAwake is set.
+        internal override void EnabledChanged() { Sync(); }
         void Sync()
         {
             float now = Time.time;
