@@ -40,7 +40,6 @@ namespace StandIn
         }
 
         /// <summary>Names a physics layer as the project's tag manager does (the built-in layers stay).</summary>
-        public static void RegisterLayer(int index, string name) { LayerMask.Register(index, name); }
 
         public static RuntimePlatform Platform { set { Application.platform = value; } }
         public static SystemLanguage Language { set { Application.systemLanguage = value; } }

@@ -60,6 +60,15 @@ namespace UnityEngine
             Array.Clear(ignoredLayers, 0, ignoredLayers.Length);
             pairs.Clear();
             LayerMask.ResetNames();
+            // The project's layer names and the layer pairs that don't collide, as its settings give them.
+            string settings = System.IO.Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "Layers.txt");
+            if (!System.IO.File.Exists(settings)) return;
+            foreach (string line in System.IO.File.ReadAllLines(settings))
+            {
+                string[] words = line.Split(new[] { ' ' }, 3);
+                if (words[0] == "layer") LayerMask.Register(int.Parse(words[1]), words[2]);
+                else if (words[0] == "ignore") IgnoreLayerCollision(int.Parse(words[1]), int.Parse(words[2]));
+            }
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
@@ -105,12 +114,12 @@ namespace UnityEngine
             long key = PairKey(collider1, collider2);
             if (ignore) ignoredPairs.Add(key); else ignoredPairs.Remove(key);
         }
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        internal static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
             if (ignore) { ignoredLayers[layer1] |= 1 << layer2; ignoredLayers[layer2] |= 1 << layer1; }
             else { ignoredLayers[layer1] &= ~(1 << layer2); ignoredLayers[layer2] &= ~(1 << layer1); }
         }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (ignoredLayers[layer1] & (1 << layer2)) != 0; }
+        internal static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (ignoredLayers[layer1] & (1 << layer2)) != 0; }
 
         static long PairKey(Collider a, Collider b)
         {
