@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class BaseEntityStateSound {
+	protected int _state;
+	protected int _frequency;
+}

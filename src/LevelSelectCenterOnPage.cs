@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class LevelSelectCenterOnPage : MonoBehaviour {
+	public GameObject Recenter() { throw new System.NotImplementedException("pending"); }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class PlayerRagdoll : MonoBehaviour {
+	public GameObject Activate() { throw new System.NotImplementedException("pending"); }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TextureScroller : MonoBehaviour {
+	public Vector2 speed;
+	public Material material;
+}

@@ -1,0 +1,15 @@
+// Unity engine stand-in: Handheld. A full-screen movie returns at once (no device here).
+namespace UnityEngine
+{
+    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+    public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+
+    public static class Handheld
+    {
+        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
+        {
+            Debug.Log("PlayFullScreenMovie " + path);
+            return true;
+        }
+    }
+}
