@@ -27,12 +27,17 @@ public class PathRenderInfo
 		{
 			if( _path != null )
 			{
-				// Unsubscribes from the old path, but never subscribes to the new one; the setter
-				// raises a single update at once.
+				// Unsubscribes from the old path and listens to the new one; the setter raises an
+				// update at once.
 				_path.Change -= OnPathUpdate;
 			}
 			
 			_path = value;
+			
+			if( _path != null )
+			{
+				_path.Change += OnPathUpdate;
+			}
 			
 			OnPathUpdate(_path);
 		}
