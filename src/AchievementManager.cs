@@ -109,15 +109,16 @@ public partial class AchievementManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Unlike ProcessAchievements, this neither skips earned achievements nor filters by action or
-	/// item, and it evaluates against every statistic; the achieved check in the evaluators still
-	/// stops a second announcement.
+	/// Unlike ProcessAchievements, this neither skips earned achievements nor filters by item or
+	/// level, and it evaluates against every statistic of the goal's action; the achieved check in
+	/// the evaluators still stops a second announcement.
 	/// </summary>
 	public void UpdateAchievements ( )
 	{
-		List<BaseStatisticVO> stats = this.statistics.All;
+		List<BaseStatisticVO> all = this.statistics.All;
 		foreach( Achievement achievement in this.achievements )
 		{
+			List<BaseStatisticVO> stats = all.FindAll ( stat => stat.action==achievement.requirements.goal.action );
 			Vector2 progress = achievement.progress;
 			if ( progress.y==0 ){ progress = InitProgress ( progress, achievement ); }	// create target for progress.
 

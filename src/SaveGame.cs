@@ -55,7 +55,8 @@ public class SaveGame : MonoBehaviour
 
 		// StatisticData's constructor creates the AchievementManager, whose Init reads these
 		// statistics back through GameData, so the object is placed in the save data before its
-		// constructor runs. The saved records are added afterwards and the achievements updated.
+		// constructor runs. The saved records are added afterwards and the achievements initialised
+		// again: when the manager asked for this data, the constructor met it before its Init.
 		data.staticsticData = (StatisticData)RuntimeHelpers.GetUninitializedObject(typeof(StatisticData));
 		typeof(StatisticData).GetConstructor(Type.EmptyTypes).Invoke(data.staticsticData, null);
 
@@ -68,7 +69,7 @@ public class SaveGame : MonoBehaviour
 			data.staticsticData.levelCompletes = saved.levelCompletes;
 			data.staticsticData.longestGrappleSequence = saved.longestGrappleSequence;
 			data.staticsticData.longestTimeAirborne = saved.longestTimeAirborne;
-			GameData.Instance.AchievementManager.UpdateAchievements();
+			GameData.Instance.AchievementManager.Init(data.achievements);
 		}
 	}
 

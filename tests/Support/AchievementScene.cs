@@ -1,0 +1,105 @@
+// Scene pieces for the achievement tests: the AchievementManager prefab holding the definitions, the
+// achievement page with its item prefab, the notification pop-up, a game level and a language table.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using StandIn;
+using UnityEngine;
+
+public static class AchievementScene
+{
+    public const int Level = (int)GameLevel.GameLevel_G2_intro_controls_basic;
+
+    public static Achievement Define(string id, AchievementGoal.TargetType targetIs, BaseStatisticVO.Action action, BaseStatisticVO.Item item,
+        string target, AchievementGoal.TargetPreposition preposition = AchievementGoal.TargetPreposition.None, int inNumLevels = 0, params int[] forLevels)
+    {
+        return new Achievement
+        {
+            id = id, title = id + " title", description = id + " description",
+            requirements = new AchievementRequirements
+            {
+                goal = new AchievementGoal { targetIs = targetIs, action = action, item = item, target = target, targetPreposition = preposition },
+                inNumLevels = inNumLevels, forLevels = new List<int>(forLevels)
+            }
+        };
+    }
+
+    /// <summary>The game's scenes, with the first playable level holding its LevelAttributes, and the
+    /// AchievementManager prefab with these definitions; loads the level.</summary>
+    public static void StartGame(params Achievement[] definitions)
+    {
+        Host.RegisterScenes(Enum.GetNames(typeof(GameLevel)));
+        Host.RegisterScene(((GameLevel)Level).ToString(), () => new GameObject("Level").AddComponent<LevelAttributes>());
+        Host.RegisterPrefab("AchievementManager", () =>
+        {
+            GameObject go = new GameObject("AchievementManager");
+            go.AddComponent<AchievementManager>().achievements = definitions;
+            return go;
+        });
+        Host.LoadScene(Level);
+    }
+
+    /// <summary>The language table that LanguageData would read, holding English texts for these keys.</summary>
+    public static void Language(params string[] keysAndTexts)
+    {
+        Dictionary<string, object> table = new Dictionary<string, object>();
+        for (int i = 0; i < keysAndTexts.Length; i += 2)
+            table[keysAndTexts[i]] = new Dictionary<string, object> { { "English", keysAndTexts[i + 1] } };
+        LanguageData language = (LanguageData)RuntimeHelpers.GetUninitializedObject(typeof(LanguageData));
+        typeof(LanguageData).GetField("data", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(language, table);
+        language.LanguageCode = Application.systemLanguage.ToString();
+        typeof(GameData).GetField("languageList", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameData.Instance, language);
+    }
+
+    static T Child<T>(GameObject parent, string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go.AddComponent<T>();
+    }
+
+    /// <summary>The achievements page: a clipped draggable panel with the grid, and the item prefab it loads.</summary>
+    public static UIGrid BuildPage()
+    {
+        Host.RegisterPrefab("GUI/Achievements/AchievementItem", () =>
+        {
+            GameObject go = new GameObject("AchievementItem");
+            AchievementItemViewController item = go.AddComponent<AchievementItemViewController>();
+            item.title = Child<UILabel>(go, "Title");
+            item.description = Child<UILabel>(go, "Description");
+            item.tally = Child<UILabel>(go, "Tally");
+            item.icon = Child<UISprite>(go, "Icon");
+            item.award = Child<UISprite>(go, "Award");
+            return go;
+        });
+        return Host.Build(() =>
+        {
+            GameObject page = new GameObject("AchievementPage");
+            page.AddComponent<UIPanel>().clipRange = new Vector4(0f, 0f, 1024f, 600f);
+            page.AddComponent<UIDraggablePanel>();
+            AchievementPageViewController controller = page.AddComponent<AchievementPageViewController>();
+            controller.achievementGrid = Child<UIGrid>(page, "Grid");
+            return controller.achievementGrid;
+        });
+    }
+
+    /// <summary>The pop-up, out of sight at (0, 500) until its tween brings it to (0, 300).</summary>
+    public static AchievementNotificationViewController BuildNotification()
+    {
+        return Host.Build(() =>
+        {
+            GameObject go = new GameObject("AchievementNotification");
+            go.transform.localPosition = new Vector3(0f, 500f, 0f);
+            TweenPosition tween = go.AddComponent<TweenPosition>();
+            tween.from = new Vector3(0f, 500f, 0f);
+            tween.to = new Vector3(0f, 300f, 0f);
+            tween.enabled = false;
+            AchievementNotificationViewController notification = go.AddComponent<AchievementNotificationViewController>();
+            notification.title = Child<UILabel>(go, "Title");
+            notification.icon = Child<UISprite>(go, "Icon");
+            notification.award = Child<UISprite>(go, "Award");
+            return notification;
+        });
+    }
+}
