@@ -935,6 +935,7 @@ namespace LANROTO.PathFinding {
 			if (dynamicPlatforms.Contains(platform)) {
 				UnlinkPlatform(platform);
 				dynamicPlatforms.Remove(platform);
+				columnHash.RemoveObject(platform);
 			}
 			
 			jumpNodeManager.RemovePlatform(platform);
