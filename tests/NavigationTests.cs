@@ -152,8 +152,14 @@ public class NavigationTests : GameTest
         Assert.Contains(boxNode, left.linkedNodes);
         Assert.Contains(left, boxNode.linkedNodes);
 
-        box.rigidbody.velocity = new Vector3(3f, 0f, 0f);
-        Host.RunSeconds(1.5f);
+        // Pushed to the right until it stands against the far ledge's wall, then let go.
+        for (int frame = 0; frame < 90; frame++)
+        {
+            box.rigidbody.velocity = new Vector3(3f, 0f, 0f);
+            Host.Step(1);
+        }
+        box.rigidbody.velocity = Vector3.zero;
+        Host.Step(2);
         Assert.Equal(6.5f, boxNode.position3.x, 2);
         Assert.DoesNotContain(boxNode, left.linkedNodes);
         Assert.Same(level.NodeAt(3.5f, 1f), FallTarget(left));
