@@ -2,7 +2,7 @@ using UnityEngine;
 using LANROTO;
 using LANROTO.PathFinding;
 
-[RequireComponent(typeof(EntityPathFinder))]
+[RequireComponent(typeof(EntityPathPainter))]
 [RequireComponent(typeof(PlayerJump))]
 [RequireComponent(typeof(PlayerMovement))]
 [RequireComponent(typeof(PlayerData))]

@@ -12,6 +12,10 @@ public class SpiderWalkState : BasePlayerState
 	protected Node targetNode;
 		
 	protected Vector3 targetVelocity = Vector3.zero;
+
+	// The spider is no player: its data and controller are its own entity's, not the player types.
+	private new EntityData data { get { return gameObject.GetComponent<EntityData>(); } }
+	private new EntityController controller { get { return gameObject.GetComponent<EntityController>(); } }
 	
 	protected override void OnEnter ()
     {

@@ -176,18 +176,55 @@ namespace UnityEngine
                 Shift(a, n * (depth * share), solid);
                 Shift(b, -n * (depth * (1f - share)), solid);
                 Vector3 va = a.velocity, vb = b.velocity;
-                if (Vector3.Dot(va - vb, n) < 0f)
+                float closing = Vector3.Dot(va - vb, n);
+                if (closing < 0f)
                 {
                     float common = (a.Mass * Vector3.Dot(va, n) + b.Mass * Vector3.Dot(vb, n)) / (a.Mass + b.Mass);
                     a.velocity = va + n * (common - Vector3.Dot(va, n));
                     b.velocity = vb + n * (common - Vector3.Dot(vb, n));
+                    Vector3 slip = Friction(a.velocity - b.velocity, n, -closing, s.collider, o.collider);
+                    a.velocity -= slip * share;
+                    b.velocity += slip * (1f - share);
                 }
             }
             else
             {
                 Shift(a, n * depth, solid);
                 float into = Vector3.Dot(a.velocity, n);
-                if (into < 0f) a.velocity -= n * into;
+                if (into < 0f)
+                {
+                    a.velocity -= n * into;
+                    a.velocity -= Friction(a.velocity, n, -into, s.collider, o.collider);
+                }
+            }
+        }
+
+        // Dynamic friction: the sliding velocity along the surface loses up to the combined friction
+        // times the velocity stopped along the normal (a body resting under gravity slows by
+        // friction * g). A collider without a material has Unity's default (0.6, Average).
+        static Vector3 Friction(Vector3 relative, Vector3 n, float stopped, Collider a, Collider b)
+        {
+            Vector3 slide = relative - n * Vector3.Dot(relative, n);
+            float speed = slide.magnitude;
+            if (speed < 1e-6f) return Vector3.zero;
+            float loss = Mathf.Min(speed, stopped * CombinedFriction(a.sharedMaterial, b.sharedMaterial));
+            return slide * (loss / speed);
+        }
+
+        // Unity's rule: of the two combine modes the later in Average, Minimum, Multiply, Maximum wins.
+        static readonly PhysicMaterialCombine[] CombinePriority = { PhysicMaterialCombine.Average, PhysicMaterialCombine.Minimum, PhysicMaterialCombine.Multiply, PhysicMaterialCombine.Maximum };
+
+        static float CombinedFriction(PhysicMaterial a, PhysicMaterial b)
+        {
+            float fa = a != null ? a.dynamicFriction : 0.6f, fb = b != null ? b.dynamicFriction : 0.6f;
+            int ca = Array.IndexOf(CombinePriority, a != null ? a.frictionCombine : PhysicMaterialCombine.Average);
+            int cb = Array.IndexOf(CombinePriority, b != null ? b.frictionCombine : PhysicMaterialCombine.Average);
+            switch (CombinePriority[Math.Max(ca, cb)])
+            {
+                case PhysicMaterialCombine.Minimum: return Math.Min(fa, fb);
+                case PhysicMaterialCombine.Multiply: return fa * fb;
+                case PhysicMaterialCombine.Maximum: return Math.Max(fa, fb);
+                default: return (fa + fb) * 0.5f;
             }
         }
 
