@@ -1,5 +1,5 @@
 // Unity engine stand-in: the fixed physics step. It integrates rigidbodies, holds joints' locked axes, pushes
-// bodies out of the colliders they overlap, and sends OnCollision*/OnTrigger* for the pairs that touch.
+// bodies out of the colliders they overlap (friction slows their sliding), and sends OnCollision*/OnTrigger* for the pairs that touch.
 using System;
 using System.Collections.Generic;
 
