@@ -23,6 +23,9 @@ public class AndroidObbLoader : MonoBehaviour
 		if(!GooglePlayDownloader.RunningOnAndroid() || GameData.Instance.AndroidSingleBinary)
 		{
             GameData.Instance.AndroidObbFilesLoaded = true;
+			// The object goes at the end of the frame: without this, its Update would still run
+			// this frame and leave the title screen for the next scene.
+			this.enabled = false;
 			GameObject.Destroy( this.gameObject );
             return;
 		}

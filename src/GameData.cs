@@ -74,8 +74,8 @@ public class GameData:MonoBehaviour
 
     public bool AndroidDidDownloadObb
     {
-        get { return androidObbFilesLoaded; }
-        set { androidObbFilesLoaded = value; }
+        get { return androidDidDownloadObb; }
+        set { androidDidDownloadObb = value; }
     }
     
     public int CurrentPlayThroughCount

@@ -43,9 +43,9 @@ public class MarketingButtonViewController : SceneSelectButton
 		levelToLoad = (int)level;
 		
 		string marketingStatus = PlayerPrefs.GetString("marketing-status");
-				// Any saved status, even "false", becomes "true" here, so offline only the
-				// presence of the image gates the button.
-				marketingStatus = marketingStatus == string.Empty ? "false" : "true"; 
+				// No saved status counts as "false"; offline the button needs the saved image and a
+				// last status other than "false".
+				marketingStatus = marketingStatus == string.Empty ? "false" : marketingStatus; 
 				
 		if(Application.internetReachability == NetworkReachability.NotReachable)
 		{ 
