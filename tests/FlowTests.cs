@@ -1,4 +1,3 @@
-using System.IO;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -220,7 +219,7 @@ public class FlowTests : FlowTest
     {
         Host.Platform = RuntimePlatform.Android;
         Host.LoadScene((int)scene);
-        GameData.Instance.IsMusicOn.ToString();
+        Assert.NotNull(GameData.Instance);
         Host.Step(2);
         Host.PressKey(KeyCode.Escape);
         Host.Step(1);
