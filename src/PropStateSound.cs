@@ -10,6 +10,6 @@ public class PropStateSound : BaseEntityStateSound
 	// -----------------------------------------------------------------------------------------------
 	// Public Properties
 	// -----------------------------------------------------------------------------------------------
-	public PropState state;
+	public PropState state { get{ return (PropState) _state; } set{ _state = (int) value; } }
 
 }
