@@ -11,8 +11,6 @@ public class DeathTrigger : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other) {
 
-		mustEncapsulate = false;
-
 		// With tags, only the first matching tag sends and the loop then stops; an empty array
 		// sends to everything.
 		if(tags.Length > 0) {

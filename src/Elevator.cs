@@ -117,7 +117,7 @@ public class Elevator : MonoBehaviour {
 		// links are A to B and B to C only.
 		foreach(Transform t in transforms) {
 			last = node;
-			node = new Node ();
+			node = new GroundNode ();
 			node.type = Node.Type.Ground;
 			node.position3 = t.position;
 			node.clearance = 100000f;

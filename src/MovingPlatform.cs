@@ -107,10 +107,12 @@ public class MovingPlatform : MonoBehaviour, IStateHandler
     private void AddEventListeners()
     {
         FingerGestures.OnFingerDown += OnFingerDown;
+        foreach (Switch _switch in switches) _switch.StateChange += OnSwitch;
     }
     private void RemoveEventListeners()
     {
         FingerGestures.OnFingerDown -= OnFingerDown;        
+        foreach (Switch _switch in switches) _switch.StateChange -= OnSwitch;
     }
     
     protected Platform BuildPlatform(Transform[] transforms)
@@ -230,7 +232,7 @@ public class MovingPlatform : MonoBehaviour, IStateHandler
         }
     }
     
-    private void OnSwitch(Switch _switch)
+    private void OnSwitch(Switch _switch, Switch.State state)
     {
         if (switchesToggle)
         {

@@ -19,10 +19,9 @@ public class Oscillate : MonoBehaviour {
 	
 	void LateUpdate() {
 		float time = Time.timeSinceLevelLoad + timeOffset;
-		// oscillationsPerSecond is not used here, so this always runs at one cycle per second.
-		positionOffset.x = Mathf.Sin(2f * Mathf.PI * time) * amplitude.x;
-		positionOffset.y = Mathf.Sin(2f * Mathf.PI * time) * amplitude.y;
-		positionOffset.z = Mathf.Sin(2f * Mathf.PI * time) * amplitude.z;
+		positionOffset.x = Mathf.Sin(2f * Mathf.PI * time * oscillationsPerSecond) * amplitude.x;
+		positionOffset.y = Mathf.Sin(2f * Mathf.PI * time * oscillationsPerSecond) * amplitude.y;
+		positionOffset.z = Mathf.Sin(2f * Mathf.PI * time * oscillationsPerSecond) * amplitude.z;
 
 		// With no subObjects this object bobs around its start point; otherwise only the
 		// subObjects bob, offset from this object.
