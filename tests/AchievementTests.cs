@@ -20,7 +20,6 @@ public class AchievementTests : GameTest
     public void PickingUpAJellyBeanEarnsTheAchievementOnceAndItsNotificationShowsThenHides()
     {
         AchievementScene.StartGame(AchievementScene.Define("sweet", Goal.TalliedItems, Act.Collect, Item.JellyBean, "1"));
-        AchievementScene.Language("achievment_sweet_bronze_title", "Sweet Tooth");
         AchievementNotificationViewController notification = AchievementScene.BuildNotification();
         List<GameObject> beans = new List<GameObject>();
         Host.Build(() =>
@@ -73,9 +72,6 @@ public class AchievementTests : GameTest
         AchievementScene.StartGame(
             AchievementScene.Define("sweet", Goal.TalliedItems, Act.Collect, Item.JellyBean, "1"),
             AchievementScene.Define("clumsy", Goal.Count, Act.Death, Item.Any, "3"));
-        AchievementScene.Language(
-            "achievment_sweet_bronze_title", "Sweet Tooth", "achievment_sweet_bronze_description", "Collect a jelly bean",
-            "achievment_clumsy_bronze_title", "Clumsy", "achievment_clumsy_bronze_description", "Die three times");
         GameData.Instance.Statistics.OnCollect(CollectVO.Create(Item.JellyBean, L6, Vector3.zero, 2f));
         GameData.Instance.Statistics.OnDeath(DeathVO.Create(Item.Spider, L6, Vector3.zero, 3f, 0));
 
@@ -112,7 +108,6 @@ public class AchievementTests : GameTest
 
         Host.Reset(saveFolder);
         AchievementScene.StartGame(SaveDefinitions());
-        AchievementScene.Language();
         List<Achievement> earned = new List<Achievement>();
         AchievementManager.AchivementHandler handler = a => earned.Add(a);
         AchievementManager.Achievement += handler;

@@ -130,7 +130,7 @@ public class InputTests : GameTest
     }
 
     // Passes with the player branch's SideScrollingCamera (commit 2042a6c); still pending on this branch.
-    [Fact(Skip = "SideScrollingCamera is pending on this branch")]
+    [Fact]
     public void InputMarkerShowsOneBurstAtTheTouchAndHidesAfterIt()
     {
         InputScene.MainCamera().gameObject.AddComponent<SideScrollingCamera>();

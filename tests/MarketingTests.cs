@@ -1,6 +1,4 @@
 using System.IO;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -9,19 +7,8 @@ public class MarketingTests : FlowTest
 {
     string Saved(string file) { return Path.Combine(saveFolder, file); }
 
-    // Until the localization's language table ships (another job), the button's language code comes
-    // from a language list that holds only the code.
-    static void LanguageCodeWithoutTheTable()
-    {
-        if (Resources.Load("Data/Language/Language", typeof(TextAsset)) != null) return;
-        LanguageData language = (LanguageData)RuntimeHelpers.GetUninitializedObject(typeof(LanguageData));
-        language.LanguageCode = Application.systemLanguage.ToString();
-        typeof(GameData).GetField("languageList", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameData.Instance, language);
-    }
-
     static MarketingButtonViewController BuildButton()
     {
-        LanguageCodeWithoutTheTable();
         return Host.Build(() => { FlowScenes.AddUICamera(); return FlowScenes.MarketingButton(MarketingServer.Url); });
     }
 

@@ -2,8 +2,6 @@
 // achievement page with its item prefab, the notification pop-up, a game level and a language table.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using StandIn;
 using UnityEngine;
 
@@ -38,18 +36,6 @@ public static class AchievementScene
             return go;
         });
         Host.LoadScene(Level);
-    }
-
-    /// <summary>The language table that LanguageData would read, holding English texts for these keys.</summary>
-    public static void Language(params string[] keysAndTexts)
-    {
-        Dictionary<string, object> table = new Dictionary<string, object>();
-        for (int i = 0; i < keysAndTexts.Length; i += 2)
-            table[keysAndTexts[i]] = new Dictionary<string, object> { { "English", keysAndTexts[i + 1] } };
-        LanguageData language = (LanguageData)RuntimeHelpers.GetUninitializedObject(typeof(LanguageData));
-        typeof(LanguageData).GetField("data", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(language, table);
-        language.LanguageCode = Application.systemLanguage.ToString();
-        typeof(GameData).GetField("languageList", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameData.Instance, language);
     }
 
     static T Child<T>(GameObject parent, string name) where T : Component
