@@ -1,9 +1,10 @@
 /*
  * Tap-driven elevator that travels between its start position and endY, taking moveDuration
  * seconds per trip. Start builds a chain of ground nodes from the nodes transforms and registers
- * it with NodeGraphData, and Update copies the transform positions into those nodes every frame. A
+ * it with NodeGraphData, and Update moves those nodes to the transform positions every frame. A
  * FingerGestures tap on its selector starts a move, ElevatorView plays Down at the start and Up at
- * the end, and colliding entities are tagged with this elevator as their moving platform.
+ * the end, and colliding entities are tagged with this elevator as their moving platform; the
+ * player standing on it is told when the ride begins and completes.
  */
 using UnityEngine;
 using System.Collections;
@@ -27,6 +28,7 @@ public class Elevator : MonoBehaviour {
 	protected Vector3 positionA, positionB, destination;
 
 	protected ElevatorView elevatorView;
+	protected PlayerController rider;
 	
 	public void SetEnabled(bool val) {
 		isEnabled = val;
@@ -98,7 +100,10 @@ public class Elevator : MonoBehaviour {
 			// Pairs node i with nodes[i], which holds because BuildPlatform makes one node per
 			// transform in the same order.
 			Transform n = nodes[i];
+			// The graph's spatial hash is keyed by position, so the node is reinserted where it is now.
+			nodeGraphData.nodeGraph.SpatialHash.RemoveObjectForPoint(node.position3.x, node.position3.y, node);
 			node.position3 = n.position;
+			nodeGraphData.nodeGraph.SpatialHash.InsertObjectForPoint(node.position3.x, node.position3.y, node);
 		}
 	
 	}
@@ -150,6 +155,8 @@ public class Elevator : MonoBehaviour {
 			// EntityData is looked up anywhere under the colliding object, not only on the
 			// collider itself.
 			entityData.movingPlatform = gameObject;
+			// The player standing on the elevator is told when a ride begins and ends.
+			if(entityData is PlayerData) rider = entityData.GetComponent<PlayerController>();
 		}
 	}
 
@@ -160,6 +167,7 @@ public class Elevator : MonoBehaviour {
 		if(entityData != null) {
 			// Clears movingPlatform whatever it holds at that moment.
 			entityData.movingPlatform = null;
+			if(entityData is PlayerData) rider = null;
 		}
 	}
 
@@ -172,6 +180,7 @@ public class Elevator : MonoBehaviour {
 		// The coroutine waits the same time as the tween, then EndMove ends the move.
 		StartCoroutine(WaitAndComplete(moveDuration));
 		elevatorView.Down();
+		if(rider != null) rider.OnElevatorBegin(gameObject);
 	}
 
 	private IEnumerator WaitAndComplete(float duration) {
@@ -184,6 +193,7 @@ public class Elevator : MonoBehaviour {
 		// Snapping removes any float drift left by the tween.
 		transform.position = destination;
 		elevatorView.Up();
+		if(rider != null) rider.OnElevatorComplete();
 	}
 
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using LANROTO.PathFinding;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -369,5 +370,156 @@ public class PropTests : GameTest
         Host.Build(() => PropScenes.Box(new Vector3(-10f, 0.6f, 0f)));
         Host.RunSeconds(1.2f);
         Near(new Vector3(3f, 0.75f, 0f), crate.transform.position);
+    }
+
+    [Fact]
+    public void TapOnTheMovingPlatformMovesItBetweenItsPointsCrushingWhatItMeetsWithItsNodesFollowing()
+    {
+        MovingPlatform platform = null;
+        NodeGraphData graph = null;
+        GameObject roach = null;
+        Host.Build(() =>
+        {
+            graph = PlayerLevel.Tiles("################");
+            PlayerLevel.Camera(new Vector3(8f, 3f, 0f));
+            GameObject p = PropScenes.Lift("Platform", new Vector3(8f, 5f, 0f), new Vector3(3f, 1f, 1f));
+            p.AddComponent<DeathCollider>();
+            platform = p.AddComponent<MovingPlatform>();
+            platform.nodes = PropScenes.Nodes(p.transform, -1f, 1f);
+            platform.switches = new Switch[0];
+            platform.isEnabled = true;
+            platform.positionB = new Vector3(8f, 1.5f, 0f);
+            platform.moveDuration = 1f;
+            roach = PropScenes.Cockroach(new Vector3(8f, 1.25f, 0f));
+        });
+        Host.RunSeconds(0.5f);
+        ParticleEmitter puff = (ParticleEmitter)Object.FindObjectOfType(typeof(ParticleEmitter));
+        Assert.False(puff.emit);
+
+        PlayerLevel.TapAt(new Vector3(8f, 5f, 0f));
+        Host.RunSeconds(0.5f);
+        Assert.True(platform.isMoving);
+        Assert.Null(graph.nodeGraph.FindNearestNode(new Vector3(7f, 4f, 0f), Node.Type.Ground, true));
+        Assert.True(Host.RunUntil(() => !platform.isMoving, 1f));
+        Assert.True(roach == null);
+        Assert.True(puff.emit);
+        Near(new Vector3(8f, 1.25f, 0f), puff.transform.position, 0.1f);
+        Near(new Vector3(8f, 1.5f, 0f), platform.transform.position);
+        Host.Step();
+        Near(new Vector3(7f, 2f, 0f), graph.nodeGraph.FindNearestNode(new Vector3(7f, 2f, 0f), Node.Type.Ground).position3);
+
+        PlayerLevel.TapAt(new Vector3(8f, 1.5f, 0f));
+        Host.RunSeconds(1.2f);
+        Near(new Vector3(8f, 5f, 0f), platform.transform.position);
+        Near(new Vector3(9f, 5.5f, 0f), graph.nodeGraph.FindNearestNode(new Vector3(9f, 5.5f, 0f), Node.Type.Ground).position3);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TapOnTheElevatorRidesThePlayerUpAndDownAndTellsHimWhenTheRideIsOver()
+    {
+        PlayerController player = PlayerLevel.Build(
+            "................",
+            "................",
+            "................",
+            "..........######",
+            "................",
+            "................",
+            "........P.......",
+            "#######...######");
+        Elevator lift = Host.Build(() =>
+        {
+            GameObject go = PropScenes.Lift("Elevator", new Vector3(8.5f, 0.5f, 0f), new Vector3(3f, 1f, 1f));
+            Elevator e = go.AddComponent<Elevator>();
+            e.nodes = PropScenes.Nodes(go.transform, -1f, 0f, 1f);
+            e.endY = 4.5f;
+            e.isEnabled = true;
+            return e;
+        });
+        PlayerData data = player.GetComponent<PlayerData>();
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 3f));
+        for (int ride = 0; ride < 3; ride++)
+        {
+            PlayerLevel.TapAt(lift.transform.position);
+            Host.RunSeconds(1f);
+            Assert.InRange(player.transform.position.y, 2f, 4f);
+            Host.RunSeconds(1.5f);
+            Assert.Equal(ride % 2 == 0 ? 5f : 1f, player.transform.position.y, 1);
+            Assert.Equal(PlayerState.Idle, player.State());
+            Assert.Null(data.movingPlatform);
+        }
+
+        PlayerLevel.TapAt(new Vector3(13.5f, 5.5f, 0f));
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.Run, 0.5f));
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 3f));
+        Assert.InRange(player.transform.position.x, 13f, 14.5f);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TapOnTheFansButtonPushesTheBodiesInItsWind()
+    {
+        GameObject inWind = null, outside = null;
+        Host.Build(() =>
+        {
+            PlayerLevel.Tiles("................", "################");
+            PlayerLevel.Camera(new Vector3(8f, 3f, 0f));
+            PropScenes.Fan(new Vector3(4f, 1f, 0f), new Vector3(1f, 1.5f, 0f), 400f);
+            inWind = PropScenes.Box(new Vector3(4f, 1.5f, 0f));
+            outside = PropScenes.Box(new Vector3(12f, 1.5f, 0f));
+        });
+        Host.RunSeconds(0.5f);
+        PlayerLevel.TapAt(new Vector3(1f, 1.5f, 0f));
+        Host.RunSeconds(0.5f);
+        Assert.True(inWind.transform.position.y > 4f, "box at " + inWind.transform.position);
+        Assert.Equal(1.5f, outside.transform.position.y, 2);
+    }
+
+    [Fact]
+    public void StomperCrushesThePlayerBetweenItsPoints()
+    {
+        PropScenes.Achievements();
+        PlayerController player = PlayerLevel.Build(
+            "................",
+            "................",
+            "................",
+            "................",
+            "........P.......",
+            "################");
+        Host.Build(() =>
+        {
+            GameObject go = PropScenes.Block("Stomper", new Vector3(8.5f, 5f, 0f), new Vector3(2f, 1f, 1f));
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            Stomper s = go.AddComponent<Stomper>();
+            s.positionA = go.transform.position;
+            s.positionB = new Vector3(8.5f, 1.5f, 0f);
+            s.pauseTimePositionA = s.pauseTimePositionB = 1f;
+            s.speedForward = 0.5f;
+        });
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.DeathBackward, 3f));
+        Assert.True(Time.timeSinceLevelLoad > 1.5f);
+        Assert.Equal(BaseStatisticVO.Item.Stomper, GameData.Instance.Statistics.deaths[0].item);
+        Assert.Contains("Warning: Player got stomped.", Host.Log);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TapLaunchesThePlayerStandingOnTheBoxSpring()
+    {
+        PlayerController player = PlayerLevel.Build(
+            "................",
+            "................",
+            "................",
+            "........P.......",
+            "................",
+            "################");
+        Host.Build(() => PropScenes.Block("Spring", new Vector3(8.5f, 1.5f, 0f), Vector3.one).AddComponent<BoxSpring>().force = 0.5f);
+        player.rigidbody.drag = 1f;
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 3f));
+        PlayerLevel.TapAt(new Vector3(8.5f, 9f, 0f));
+        Assert.True(Host.RunUntil(() => player.transform.position.y > 4.5f, 1f));
+        Assert.Equal(PlayerState.Fall, player.State());
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 3f));
+        Assert.Equal(2f, player.transform.position.y, 2);
     }
 }

@@ -1,5 +1,6 @@
 // Scene pieces for the prop tests: blocks, boxes, pressure plates, a node graph.
 using System.Collections.Generic;
+using StandIn;
 using UnityEngine;
 
 static class PropScenes
@@ -56,5 +57,79 @@ static class PropScenes
             list.Add(t);
         }
         return list.ToArray();
+    }
+
+    /// <summary>A tagged trigger on the Selector layer under parent, where a tap works the prop.</summary>
+    public static GameObject Selector(Transform parent, Vector3 size)
+    {
+        GameObject go = Block("Selector", parent.position, size, true);
+        go.tag = "Selector";
+        go.layer = LayerMask.NameToLayer("Selector");
+        go.transform.parent = parent;
+        return go;
+    }
+
+    /// <summary>The lift's animated view (Up/Down clips) under parent.</summary>
+    public static ElevatorView View(Transform parent)
+    {
+        GameObject go = new GameObject("View");
+        go.transform.parent = parent;
+        go.AddComponent<tk2dAnimatedSprite>();
+        return go.AddComponent<ElevatorView>();
+    }
+
+    /// <summary>A platform block with its selector and view.</summary>
+    public static GameObject Lift(string name, Vector3 pos, Vector3 size)
+    {
+        GameObject go = Block(name, pos, size);
+        Selector(go.transform, new Vector3(size.x, size.y, 2f));
+        View(go.transform);
+        return go;
+    }
+
+    /// <summary>A cockroach that idles where it stands, with its puff of smoke (an emitter and its sound).</summary>
+    public static GameObject Cockroach(Vector3 pos)
+    {
+        GameObject go = Box(pos, "Cockroach");
+        go.layer = CollisionLayer.Enemy;
+        go.GetComponent<BoxCollider>().size = new Vector3(1f, 0.5f, 1f);
+        go.AddComponent<CockroachMovement>().idleDurationRange = new Vector2(10f, 10f);
+        go.AddComponent<CockroachController>();
+        go.AddComponent<PuffExplosion>().effectRef = Host.BuildAsset(() =>
+        {
+            GameObject puff = new GameObject("Puff");
+            puff.AddComponent<ParticleEmitter>();
+            puff.AddComponent<AudioSource>();
+            return puff;
+        });
+        return go;
+    }
+
+    /// <summary>A fan blowing up from pos, its wind generator there, its button (the selector) at button.</summary>
+    public static Fan Fan(Vector3 pos, Vector3 button, float force)
+    {
+        GameObject go = new GameObject("Fan");
+        go.transform.position = pos;
+        Selector(go.transform, Vector3.one).transform.position = button;
+        Fan fan = go.AddComponent<Fan>();
+        fan.windGenerator = new GameObject("Wind").transform;
+        fan.windGenerator.parent = go.transform;
+        fan.windGenerator.localPosition = Vector3.zero;
+        fan.windGenerator.gameObject.AddComponent<WindForce>();
+        fan.fanAnimation = go.AddComponent<tk2dAnimatedSprite>();
+        fan.buttonStateAnimation = new GameObject("Button").AddComponent<tk2dAnimatedSprite>();
+        fan.fanForce = force;
+        return fan;
+    }
+
+    /// <summary>The AchievementManager prefab (no achievements), which the statistics of a death need.</summary>
+    public static void Achievements()
+    {
+        Host.RegisterPrefab("AchievementManager", () =>
+        {
+            GameObject go = new GameObject("AchievementManager");
+            go.AddComponent<AchievementManager>().achievements = new Achievement[0];
+            return go;
+        });
     }
 }
