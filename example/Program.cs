@@ -1,9 +1,10 @@
 // The start: boots the game as Unity's player would. It registers the scene names in build order, the
 // builders of the scenes it visits and the prefabs they load (tests/Support/FlowScenes.cs, shared with
 // the tests), loads scene 0 and runs frames with scripted taps, printing what the game logs and what
-// its screens show. The save lives in the folder given as the first argument (by default a fixed folder
-// under the system's temp folder), so a second run starts from the first run's progress. The
-// cross-promotion button in the level select asks the local server that the README starts.
+// its screens show; in the first level it taps the player's way to the key and then to the exit door.
+// The save lives in the folder given as the first argument (by default a fixed folder under the
+// system's temp folder), so a second run starts from the first run's progress. The cross-promotion
+// button in the level select asks the local server that the README starts.
 using System;
 using System.IO;
 using StandIn;
@@ -18,6 +19,8 @@ static class Program
         FlowScenes.Register();
         // The level select also holds the cross-promotion button, set to the local server (README).
         Host.RegisterScene(GameLevel.LevelSelect.ToString(), () => { FlowScenes.LevelSelect(); FlowScenes.MarketingButton("http://localhost:8642/data.g"); });
+        // The first level holds the player, the key and the exit door; taps alone take him through it.
+        Host.RegisterScene(GameLevel.GameLevel_G2_intro_controls_basic.ToString(), () => FlowScenes.FirstLevel());
         Console.WriteLine("Save folder: " + saveFolder);
 
         Host.LoadScene(0);
@@ -39,13 +42,19 @@ static class Program
         FlowScenes.Click(GameObject.Find("LevelItem-000"));
 
         Host.RunUntil(() => FlowScenes.Arrived(GameLevel.GameLevel_G2_intro_controls_basic), 10f);
-        Host.RunSeconds(3f);
-        // The level's exit (the player's ExitSceneState) completes the level with its time.
-        Console.WriteLine("[" + Application.loadedLevelName + "] the player reaches the exit");
-        GameData.Instance.OnLevelComplete(Time.timeSinceLevelLoad);
-        Host.RunSeconds(1f);
-
+        PlayerController player = UnityEngine.Object.FindObjectOfType<PlayerController>();
+        PlayerData playerData = player.GetComponent<PlayerData>();
+        Host.RunUntil(() => player.State() == PlayerState.Idle, 5f);
+        Console.WriteLine("[" + Application.loadedLevelName + "] the player has run in at x " + player.transform.position.x + "; tap the key");
+        PlayerLevel.TapAt(GameObject.Find("Key").transform.position);
+        Host.RunUntil(() => playerData.IsKeyCollected && player.State() == PlayerState.Idle, 10f);
+        Console.WriteLine("[" + Application.loadedLevelName + "] the player " + (playerData.IsKeyCollected ? "has the key" : "has no key") + " at x " + player.transform.position.x + "; tap the door");
+        PlayerLevel.TapAt(FlowScenes.Find<InteractiveSelector>("Selector").collider.bounds.center);
         GameEndMenuController menu = FlowScenes.Find<GameEndMenuController>("GameEndMenu");
+        // The player's exit sequence completes the level, and the end menu slides in.
+        Host.RunUntil(() => menu.transform.position.y < 1f, 10f);
+        Console.WriteLine("[" + Application.loadedLevelName + "] the player went through the door (" + player.State() + ")");
+
         Console.WriteLine("[" + Application.loadedLevelName + "] end menu: " + menu.levelName.text + ", time " + menu.playedTime.text + " (par " + menu.parTime.text + "), tokens "
             + menu.tokensCollected.text + "/" + menu.tokensRequired.text + ", cogs " + menu.GetComponent<StarRating>().ratingStars.FindAll(star => star.isChecked).Count + "; tap next");
         FlowScenes.Click(GameObject.Find("Button Next"));

@@ -205,11 +205,11 @@ public class PlayerController : EntityController
 
 	public override void OnDeathTriggerEnter(Collider trigger)
 	{
-		// The death is recorded on every trigger entry, but the state is set only once.
-		GameData.Instance.Statistics.OnDeath(DeathVO.Create(BaseStatisticVO.Item.FallDeathTrigger, Application.loadedLevel, transform.position, Time.timeSinceLevelLoad, data.State));
-
-		if(playerData.State != PlayerData.DEATH_FALL)
+		// A trigger sends this on every step the player stays inside; the death is recorded, and the
+		// state set, only while he is not dead yet.
+		if(!playerData.IsDead)
 		{
+			GameData.Instance.Statistics.OnDeath(DeathVO.Create(BaseStatisticVO.Item.FallDeathTrigger, Application.loadedLevel, transform.position, Time.timeSinceLevelLoad, data.State));
 			Debug.LogWarning("Player fell to his death.");
 			playerData.State = PlayerData.DEATH_FALL;
 		}

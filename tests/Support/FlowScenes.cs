@@ -1,7 +1,8 @@
 // The host's side of the game's flow, shared by the tests and the start (example/): the scene names in
 // GameLevel order, the prefabs the menus load (AchievementManager, GUI/SceneTransitionNew,
 // GUI/LevelSelect/LevelSelectItem-1/-2) and the scenes the start visits, each holding just the objects
-// and components that the game's code looks up. The UI camera shows one world unit per screen pixel,
+// and components that the game's code looks up (the first level the start plays also holds the player,
+// the key and the exit door, built by PlayerLevel). The UI camera shows one world unit per screen pixel,
 // with the world's origin at the middle of the screen.
 using System;
 using System.Collections.Generic;
@@ -173,6 +174,19 @@ public static class FlowScenes
         Button("Button Replay", end, new Vector3(0f, -200f, -1f), new Vector3(120f, 120f, 1f)).AddComponent<ReplayButton>();
         Button("Button Next", end, new Vector3(200f, -200f, -1f), new Vector3(120f, 120f, 1f)).AddComponent<NextLevelButton>();
         return menu;
+    }
+
+    // The first level as the start plays it: the level's menus, and a floor on which the player
+    // walks to the key and then to the exit door.
+    public static PlayerController FirstLevel()
+    {
+        Level();
+        return PlayerLevel.Scene(
+            "................",
+            "................",
+            "................",
+            "..P....K....D...",
+            "################");
     }
 
     // The cross-promotion button, as a menu holds it.

@@ -1,18 +1,29 @@
 // Shared test support: a small level as a level scene holds it, with the player and the camera that
-// follows him: the tile map and its Environment colliders, the NodeGraphData, the LevelAttributes,
-// the HUD's contextual button, the camera, and the player with the components his controller needs.
+// follows him: the tile map and its Environment colliders (TileLevel), the NodeGraphData, the
+// LevelAttributes, the HUD's contextual button, the camera, the player with the components his
+// controller needs, and the level's key and exit door.
 using StandIn;
 using UnityEngine;
 
 public static class PlayerLevel
 {
     /// <summary>
-    /// Builds the level, and the prefab the player loads, in a scene build. The picture's top row comes
-    /// first; '#' is a solid tile, 'P' the player's spot (he stands on the tile below it), anything
-    /// else is empty. Tile (x, y) fills [x, x+1] x [y, y+1] with y = 0 the bottom row, so the player
-    /// at 'P' (x, y) stands at (x + 0.5, y).
+    /// Builds the level, with its LevelAttributes, in a scene build. The picture's top row comes first;
+    /// '#' is a solid tile, 'P' the player's spot (he stands on the tile below it), 'K' the key and 'D'
+    /// the exit door, anything else is empty. Tile (x, y) fills [x, x+1] x [y, y+1] with y = 0 the
+    /// bottom row, so the player at 'P' (x, y) stands at (x + 0.5, y).
     /// </summary>
     public static PlayerController Build(params string[] picture)
+    {
+        return Host.Build(() =>
+        {
+            new GameObject("LevelAttributes").AddComponent<LevelAttributes>();
+            return Scene(picture);
+        });
+    }
+
+    /// <summary>The level's objects of Build but the LevelAttributes, for a scene builder.</summary>
+    public static PlayerController Scene(params string[] picture)
     {
         Host.RegisterPrefab("GUI/GameHint", () =>
         {
@@ -20,48 +31,28 @@ public static class PlayerLevel
             hint.AddComponent<GameHint>().message = hint.AddComponent<tk2dAnimatedSprite>();
             return hint;
         });
-        return Host.Build(() =>
-        {
-            Vector3 spot = Vector3.zero;
-            for (int y = 0; y < picture.Length; y++)
+        Vector3 spot = Vector3.zero;
+        Tiles(picture);
+        for (int y = 0; y < picture.Length; y++)
+            for (int x = 0; x < picture[0].Length; x++)
             {
-                int x = picture[picture.Length - 1 - y].IndexOf('P');
-                if (x >= 0) spot = new Vector3(x + 0.5f, y, 0f);
+                Vector3 at = new Vector3(x + 0.5f, y, 0f);
+                switch (picture[picture.Length - 1 - y][x])
+                {
+                    case 'P': spot = at; break;
+                    case 'K': Key(at); break;
+                    case 'D': Door(at); break;
+                }
             }
-            Tiles(picture);
-            new GameObject("LevelAttributes").AddComponent<LevelAttributes>();
-            Contextual();
-            Camera(spot);
-            return Player(spot);
-        });
+        Contextual();
+        Camera(spot);
+        return Player(spot);
     }
 
-    /// <summary>The tile map of the picture, one BoxCollider per row's run of solid tiles, and the graph.</summary>
+    /// <summary>The tile map of the picture, its colliders and the graph (TileLevel.Build).</summary>
     public static NodeGraphData Tiles(params string[] picture)
     {
-        int height = picture.Length, width = picture[0].Length;
-        tk2dTileMap map = new GameObject("TileMap").AddComponent<tk2dTileMap>();
-        map.width = width;
-        map.height = height;
-        for (int y = 0; y < height; y++)
-        {
-            string row = picture[height - 1 - y];
-            for (int x = 0; x < width; x++)
-            {
-                if (row[x] != '#') continue;
-                int start = x;
-                for (; x < width && row[x] == '#'; x++) map.SetTile(x, y, 0, 0);
-                GameObject run = new GameObject("Ground");
-                run.layer = CollisionLayer.Environment;
-                run.tag = "Environment";
-                run.transform.parent = map.transform;
-                run.transform.position = new Vector3((start + x) * 0.5f, y + 0.5f, 0f);
-                run.AddComponent<BoxCollider>().size = new Vector3(x - start, 1f, 1f);
-            }
-        }
-        NodeGraphData graph = new GameObject("NodeGraph").AddComponent<NodeGraphData>();
-        graph.tileMap = map;
-        return graph;
+        return TileLevel.Build(picture);
     }
 
     /// <summary>The HUD's contextual button, which the idle player shows and reads.</summary>
@@ -86,7 +77,8 @@ public static class PlayerLevel
 
     /// <summary>
     /// The player, standing at position (his feet): a 0.8 x 1.8 capsule on the Player layer, his
-    /// controller with what it requires, the animation, camera target, ragdoll, input marker and root.
+    /// controller with what it requires, the animation, camera target, ragdoll, input marker and the
+    /// skeleton's root bone (seen by the camera) under the path the death states look it up by.
     /// </summary>
     public static PlayerController Player(Vector3 position)
     {
@@ -119,9 +111,16 @@ public static class PlayerLevel
         });
 
         PlayerData data = go.GetComponent<PlayerData>();
-        data.root = new GameObject("Root_M").transform;
-        data.root.parent = go.transform;
-        data.root.localPosition = Vector3.zero;
+        Transform bone = go.transform;
+        foreach (string name in new[] { "Main", "FKSystem", "CenterExtra_M", "Center_M", "Root_M" })
+        {
+            Transform child = new GameObject(name).transform;
+            child.parent = bone;
+            child.localPosition = Vector3.zero;
+            bone = child;
+        }
+        bone.gameObject.AddComponent<MeshRenderer>();
+        data.root = bone;
         data.handOfGod_Ref = Host.BuildAsset(() =>
         {
             GameObject marker = new GameObject("HandOfGod");
@@ -129,6 +128,47 @@ public static class PlayerLevel
             return marker;
         });
         return controller;
+    }
+
+    /// <summary>The level's key, a trigger the player collects, half a tile above the ground.</summary>
+    public static KeyCollectible Key(Vector3 ground)
+    {
+        GameObject go = new GameObject("Key");
+        go.transform.position = ground + Vector3.up * 0.5f;
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        KeyCollectible key = go.AddComponent<KeyCollectible>();
+        key.ItemType = BaseStatisticVO.Item.Key;
+        return key;
+    }
+
+    /// <summary>
+    /// The exit door standing on the ground: its swinging door, and its selector (a trigger on the
+    /// Selector layer that a tap finds) with the exit node at the door's foot.
+    /// </summary>
+    public static DoorEnd Door(Vector3 ground)
+    {
+        GameObject go = new GameObject("DoorEnd");
+        go.transform.position = ground;
+        DoorEnd door = go.AddComponent<DoorEnd>();
+        door.doorProp = go.AddComponent<DoorProp>();
+        door.doorProp.autoPlay = false;
+        door.doorProp.door = new GameObject("Door").transform;
+        door.doorProp.door.parent = go.transform;
+        door.doorProp.door.localPosition = Vector3.zero;
+
+        GameObject selector = new GameObject("Selector");
+        selector.tag = "Selector";
+        selector.layer = LayerMask.NameToLayer("Selector");
+        selector.transform.parent = go.transform;
+        selector.transform.localPosition = Vector3.up;
+        BoxCollider box = selector.AddComponent<BoxCollider>();
+        box.size = new Vector3(1f, 2f, 1f);
+        box.isTrigger = true;
+        door.interactiveSelector = selector.AddComponent<InteractiveSelector>();
+        door.interactiveSelector.nodeType = LANROTO.PathFinding.InteractiveNode.Type.Exit;
+        door.interactiveSelector.interactiveItem = go;
+        door.interactiveSelector.nodeTransform = go.transform;
+        return door;
     }
 
     /// <summary>Taps the screen where the camera shows a world point.</summary>

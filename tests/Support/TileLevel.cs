@@ -9,7 +9,7 @@ public static class TileLevel
     /// Builds the level; call it inside Host.Build, so NodeGraphData wakes once the map is filled.
     /// The picture's top row comes first; '#' is a solid tile, anything else is empty. Tile (x, y) fills
     /// [x, x+1] x [y, y+1], y = 0 being the bottom row, so a ground node stands at (x + 0.5, y + 1).
-    /// Each row's run of solid tiles gets one BoxCollider (depth 1) on the Environment layer.
+    /// Each row's run of solid tiles gets one BoxCollider (depth 1) on the Environment layer, tagged so.
     /// </summary>
     public static NodeGraphData Build(params string[] picture)
     {
@@ -27,6 +27,7 @@ public static class TileLevel
                 for (; x < width && row[x] == '#'; x++) map.SetTile(x, y, 0, 0);
                 GameObject run = new GameObject("Ground");
                 run.layer = CollisionLayer.Environment;
+                run.tag = "Environment";
                 run.transform.parent = map.transform;
                 run.transform.position = new Vector3((start + x) * 0.5f, y + 0.5f, 0f);
                 run.AddComponent<BoxCollider>().size = new Vector3(x - start, 1f, 1f);
