@@ -37,7 +37,7 @@ public class SpiderIdleState : EnemySpiderState
 			if(fullPath == null){
 				data.State = (int)EnemyState.AnticipateRetreat;
 			}else{
-				data.CurrentPath = fullPath;
+				data.CurrentPath = path = fullPath;
 				// A path with no next node leaves the spider in IDLE, which restarts the wait.
 				if (path != null && path.CanIncrement) {
 					path.Increment ();

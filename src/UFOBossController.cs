@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// UFO boss: shares the generic boss states and swaps in its own attack and retreat.
+/// UFO boss: shares the generic boss states and swaps in its own threat, attack and retreat.
 /// </summary>
 [RequireComponent(typeof(BossMovement))]
 [RequireComponent(typeof(Rigidbody))]
@@ -21,7 +21,7 @@ public class UFOBossController : EnemyController
 	private PlayerData playerData;
 
     private BossWaitState waitState = new BossWaitState();
-    private BossThreatState threatState = new BossThreatState();
+    private UFOBossThreatState threatState = new UFOBossThreatState();
 	private BossEnterState enterState = new BossEnterState();
 	private BossIdleState idleState = new BossIdleState();
 	private UFOBossAttackState attackState = new UFOBossAttackState();
