@@ -24,8 +24,8 @@ public class AlienAnimationController2D : EntityAnimationController2D {
 	}
 	
 	/// <summary>
-	/// State numbers match those in AlienController.OnSetState; 6 (alert) and 8 (dash) share the
-	/// attack clip. Other values leave the current clip playing.
+	/// State numbers match those in AlienController.OnSetState; 6 (alert) plays the clip that
+	/// AlienAlertState waits on, 8 (dash) the attack clip. Other values leave the current clip playing.
 	/// </summary>
 	protected override void OnSetAnimationState(int state)
 	{
@@ -35,6 +35,8 @@ public class AlienAnimationController2D : EntityAnimationController2D {
 				this.spriteAnimation.Play("Walk");
 				break;
 			case 6:
+				this.spriteAnimation.Play("Alert");
+				break;
 			case 8: // attack pose
 				this.spriteAnimation.Play("Attack");
 				break;

@@ -46,8 +46,9 @@ public class BatController : EnemyController
 		if(vf != null)
 		{
 			vf.dontTransitionFrom = new List<EnemyState>();
-			// Keeps the frustum from interrupting a dash in progress.
+			// Keeps the frustum from interrupting a dash or an attack in progress.
 			vf.dontTransitionFrom.Add(EnemyState.Dash);
+			vf.dontTransitionFrom.Add(EnemyState.Attack);
 			
 			cachedMaterialAlpha = vf.renderer.material.color.a;
 			

@@ -41,6 +41,9 @@ public class GenericDashState : CockroachWalkState {
 		movement.walkSpeed = movement.runSpeed;
 		
 		base.OnEnter();
+
+		// Cancels the walk's pending enable of the view cone, which would let it alert again mid-dash.
+		controller.StopAllCoroutines();
 	}
 
 	protected override void OnExit() {

@@ -9,8 +9,8 @@ using UnityEngine;
 public class SideScrollingCamera : MonoBehaviour {
 
 	/// <summary>
-	/// How far, in world units, the activation area reaches beyond each edge of the view, so that
-	/// enemies start just before they come on screen.
+	/// How far, in world units, the activation area stays inside each edge of the view, so that
+	/// enemies start once they are on screen (and are not taken for off screen as they start).
 	/// </summary>
 	public float activationDistance = 2f;
 
@@ -23,10 +23,10 @@ public class SideScrollingCamera : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Whether the collider lies, at least partly, within the view widened by activationDistance.
+	/// Whether the collider lies, at least partly, within the view narrowed by activationDistance.
 	/// </summary>
 	public static bool IsInActivationArea(Collider collider) {
-		return activeCamera.Overlaps(collider.bounds, activeCamera.activationDistance, true);
+		return activeCamera.Overlaps(collider.bounds, -activeCamera.activationDistance, true);
 	}
 
 	/// <summary>
