@@ -186,6 +186,19 @@ public abstract class BasePlayerState : BaseEntityState {
 		data.State = PlayerData.JUMP;
 	}
 
+	/// <summary>
+	/// Landing on an enemy from above tells it the player hit it (a stomped spine falls and bounces
+	/// him off).
+	/// </summary>
+	protected override void OnHitEnemy(GameObject gameObject)
+	{
+		IEnemy enemy = gameObject.GetComponent<IEnemy>();
+		if (enemy != null)
+		{
+			enemy.OnHitByPlayer(controller);
+		}
+	}
+
 	protected InteractiveSelector FindInteractiveSelector(Vector2 fingerPos)
 	{
 		GameObject obj = FindSelectorAtPoint(fingerPos);

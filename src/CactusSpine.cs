@@ -68,6 +68,12 @@ public class CactusSpine : IEnemy
 
     void OnCollisionEnter (Collision collision)
     {
+	    // Stomped in this physics step (OnHitByPlayer turned the collider off): it only falls.
+	    if (!collider.enabled)
+	    {
+	        return;
+	    }
+
 	    if (collision.gameObject.tag == "Player")
 	    {
 	        var playerController = collision.gameObject.GetComponentInChildren<PlayerController>();

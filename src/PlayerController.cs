@@ -103,6 +103,8 @@ public class PlayerController : EntityController
 
 	public void Bounce()
 	{
+		// Jumps from where he is, as a swipe jump does, rather than from a jump node.
+		playerData.Jump.isSwipeJump = true;
 		data.State = PlayerData.JUMP;
 	}
 	
