@@ -71,6 +71,12 @@ public class AlienBullet : IEnemy
 	
 	void OnCollisionEnter(Collision collision)
 	{
+		// Stomped in this physics step (OnHitByPlayer turned the collider off): it only falls.
+		if(!this.collider.enabled)
+		{
+			return;
+		}
+		
 		if(collision.gameObject.tag == "Player")
 		{
 			PlayerController player = collision.gameObject.GetComponentInChildren<PlayerController>();

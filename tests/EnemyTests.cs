@@ -14,10 +14,16 @@ public class EnemyTests : GameTest
         "..######......",
         "##############" };
 
-    static T Ground<T, TAnimation>(float x, float y, EnemyState alertState = EnemyState.Alert)
-        where T : EnemyController where TAnimation : EntityAnimationController2D
+    static T Ground<T, TAnimation>(float x, float y) where T : EnemyController where TAnimation : EntityAnimationController2D
     {
-        return Host.Build(() => EnemyScenes.Ground<T, TAnimation>(new Vector3(x, y, 0f), EnemyPathFinder.Direction.Right, alertState));
+        return Host.Build(() => EnemyScenes.Ground<T, TAnimation>(new Vector3(x, y, 0f), EnemyPathFinder.Direction.Right, EnemyState.Alert));
+    }
+
+    // The player's death animation waits on a model this level's player lacks (DeathState's own
+    // fault, outside the enemies); nothing else may fail.
+    static void NothingFailedButTheDeathAnimation()
+    {
+        Assert.All(Host.Exceptions, e => Assert.Contains("DeathState.WaitForAnimationComplete", e.StackTrace));
     }
 
     static readonly Dictionary<string, Func<EnemyController>> Walkers = new Dictionary<string, Func<EnemyController>>
@@ -76,6 +82,7 @@ public class EnemyTests : GameTest
         Assert.InRange(seenAt, 6.5f, 7.5f);   // the cone reaches 4 ahead of it, to the player's capsule
         Assert.InRange(enemy.transform.position.x, 10f, 11.5f);
         Assert.Equal(PlayerState.DeathForward, player.State());
+        NothingFailedButTheDeathAnimation();
     }
 
     [Fact]
@@ -108,6 +115,7 @@ public class EnemyTests : GameTest
         Host.Step(3);
         Assert.False(pool[0].activeSelf);   // back in the pool
         Assert.True(Host.RunUntil(() => states[states.Count - 1] == EnemyState.Idle, 0.5f));   // at the clip's end
+        NothingFailedButTheDeathAnimation();
     }
 
     [Theory]
@@ -142,10 +150,13 @@ public class EnemyTests : GameTest
         Assert.True(pool[0].activeSelf);
         Host.Step(3);
         Assert.False(pool[0].activeSelf);   // back in the pool
+        NothingFailedButTheDeathAnimation();
     }
 
-    [Fact]
-    public void PlayerJumpingOntoASpineStompsIt_ItFallsAndHeBouncesOff()
+    [Theory]
+    [InlineData(typeof(Cactus))]
+    [InlineData(typeof(AlienStatic))]
+    public void PlayerJumpingOntoASpineStompsIt_ItFallsAndHeBouncesOff(Type kind)
     {
         PlayerController player = EnemyScenes.Level(
             "................",
@@ -153,8 +164,10 @@ public class EnemyTests : GameTest
             "................",
             "..........P.....",
             "################");
-        Cactus cactus = Host.Build(() => EnemyScenes.Shooter<Cactus>(new Vector3(15.5f, 1f, 0f), Vector3.left, 2f));
-        List<GameObject> pool = EnemyScenes.Pool(cactus);
+        IEnemy shooter = Host.Build(() => kind == typeof(Cactus)
+            ? (IEnemy)EnemyScenes.Shooter<Cactus>(new Vector3(15.5f, 1f, 0f), Vector3.left, 2f)
+            : EnemyScenes.Shooter<AlienStatic>(new Vector3(15.5f, 1f, 0f), Vector3.left, 2f));
+        List<GameObject> pool = EnemyScenes.Pool(shooter);
         Assert.True(Host.RunUntil(() => pool.Count > 0 && pool[0].activeSelf, 3f));
         Transform spine = pool[0].transform;
         Assert.True(Host.RunUntil(() => spine.position.x < 12.1f, 2f));
@@ -169,6 +182,130 @@ public class EnemyTests : GameTest
         Assert.False(player.Data().IsDead);
         Assert.True(spine.position.y < stompedAt - 0.4f);   // it falls
         Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 2f));   // he lands, alive
+        Assert.Empty(Host.Exceptions);
+    }
+
+    // The flyer patrols 2.5 above the floor between x 7 and 14; the player stands at 10.5 below.
+    [Theory]
+    [InlineData(typeof(BatController))]
+    [InlineData(typeof(BeeController))]
+    [InlineData(typeof(RocketController))]
+    public void FlyerPatrolsItsSplineSeesThePlayerAndDashesAtHim(Type kind)
+    {
+        PlayerController player = EnemyScenes.Level(
+            "................",
+            "................",
+            "................",
+            "..........P.....",
+            "################");
+        Vector3[] route = { new Vector3(7f, 3.5f, 0f), new Vector3(14f, 3.5f, 0f) };
+        EnemyController flyer = Host.Build(() => kind == typeof(BatController) ? (EnemyController)EnemyScenes.Flyer<BatController>(EnemyState.Alert, route)
+            : kind == typeof(BeeController) ? EnemyScenes.Flyer<BeeController>(EnemyState.Alert, route)
+            : EnemyScenes.Flyer<RocketController>(EnemyState.Alert, route));
+        EnemyScenes.Neck(player);
+        List<EnemyState> states = EnemyScenes.States(flyer);
+        List<float> path = new List<float>();
+        flyer.GetComponent<EntityData>().StateChange += state => path.Add(flyer.transform.position.x);
+
+        Assert.True(Host.RunUntil(() => states.Contains(EnemyState.Alert), 3f));
+        Assert.Equal(new[] { EnemyState.Patrol, EnemyState.Alert }, states);
+        Assert.InRange(path[1], 7.5f, 10.5f);   // along the spline, until the player is under its cone
+        Assert.InRange(flyer.transform.position.y, 3.3f, 3.7f);
+
+        Assert.True(Host.RunUntil(() => player.Data().IsDead, 2f));
+        Assert.Equal(EnemyState.Dash, states[2]);
+        if (kind == typeof(RocketController))
+        {
+            Host.Step(1);
+            Assert.True(flyer == null);   // exploded on the collision
+            Assert.NotNull(GameObject.Find("Puff(Clone)"));
+            NothingFailedButTheDeathAnimation();
+            return;
+        }
+        Assert.True(Host.RunUntil(() => states.Contains(EnemyState.ReturnToPatrol), 3f));
+        if (kind == typeof(BatController))
+        {
+            Assert.Equal(new[] { EnemyState.Attack, EnemyState.ReturnToPatrol }, states.GetRange(3, 2));   // on touching him
+            NothingFailedButTheDeathAnimation();
+            return;
+        }
+        Assert.True(Host.RunUntil(() => states[states.Count - 1] == EnemyState.Patrol, 3f));
+        Assert.InRange(Vector3.Distance(flyer.transform.position, route[0]), 0f, 0.5f);   // back on its spline
+        NothingFailedButTheDeathAnimation();
+    }
+
+    [Theory]
+    [InlineData(false)]   // a cockroach walks into a death trigger (spikes)
+    [InlineData(true)]    // a death collider (a crate) falls on a cactus
+    public void DeathTriggerOrColliderKillsTheEnemyWithAPuff(bool crushed)
+    {
+        Component enemy = null;
+        Host.Build(() =>
+        {
+            PlayerLevel.Tiles(Platform);
+            PlayerLevel.Camera(new Vector3(7f, 2f, 0f));
+            GameObject killer = new GameObject("Death");
+            killer.AddComponent<BoxCollider>().isTrigger = !crushed;
+            if (crushed)
+            {
+                enemy = EnemyScenes.Shooter<Cactus>(new Vector3(5.5f, 2f, 0f), Vector3.left, 5f);
+                killer.transform.position = new Vector3(5.5f, 5f, 0f);
+                killer.AddComponent<Rigidbody>();
+                killer.AddComponent<DeathCollider>();
+            }
+            else
+            {
+                enemy = EnemyScenes.Ground<CockroachController, CockroachAnimationController2D>(new Vector3(3.5f, 2f, 0f), EnemyPathFinder.Direction.Right, EnemyState.Alert);
+                killer.transform.position = new Vector3(6.5f, 2.5f, 0f);
+                killer.AddComponent<DeathTrigger>().tags = new[] { "Enemy" };
+            }
+        });
+        Vector3 at = Vector3.zero;
+
+        Assert.True(Host.RunUntil(() => { if (enemy != null) at = enemy.transform.position; return enemy == null; }, 4f));
+
+        Assert.InRange(at.x, 5.5f, crushed ? 5.5f : 6f);   // where it stood, or walking into the trigger
+        GameObject puff = GameObject.Find("Puff(Clone)");
+        Assert.True(Vector3.Distance(at, puff.transform.position) < 0.1f);
+        Assert.True(puff.GetComponent<ParticleEmitter>().emit);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void DragFromTheGeometryDrawsARopeThatBreaksOnItsThirdHit()
+    {
+        Camera camera = null;
+        SpiderWebDraw web = Host.Build(() =>
+        {
+            PlayerLevel.Tiles("..........", "..........", "..........", "..........", "##......##", "##########");
+            camera = PlayerLevel.Camera(new Vector3(5f, 3f, 0f)).camera;
+            return EnemyScenes.Web(camera);
+        });
+        LineRenderer line = web.GetComponent<LineRenderer>();
+        Host.Step(1);
+
+        Host.Drag(camera.WorldToScreenPoint(new Vector3(4f, 4f, 0f)), camera.WorldToScreenPoint(new Vector3(6f, 4f, 0f)), 5);
+        Assert.Empty(line.WorldPositions);   // a drag from the air draws nothing
+        Host.Drag(camera.WorldToScreenPoint(new Vector3(1.5f, 1.5f, 0f)), camera.WorldToScreenPoint(new Vector3(8.5f, 1.5f, 0f)), 10);
+
+        Assert.Equal(new[] { new Vector3(1.5f, 1.5f, -2f), new Vector3(8.5f, 1.5f, -2f) }, line.WorldPositions);
+        Collider rope = web.transform.Find("Joint").collider;
+        Assert.Equal(new Vector3(5f, 1.5f, 0f), rope.bounds.center);
+        Assert.Equal(7f, rope.bounds.size.x, 3);
+        for (int hit = 1; hit <= 3; hit++)
+        {
+            Assert.NotEmpty(line.WorldPositions);
+            Host.Build(() =>   // a crate lands on it
+            {
+                GameObject crate = new GameObject("Crate");
+                crate.transform.position = new Vector3(2f + hit * 1.5f, 3f, 0f);
+                crate.AddComponent<BoxCollider>();
+                crate.AddComponent<Rigidbody>();
+            });
+            Host.RunSeconds(0.6f);
+        }
+        Assert.Empty(line.WorldPositions);
+        Assert.Null(web.transform.Find("Joint"));
         Assert.Empty(Host.Exceptions);
     }
 }

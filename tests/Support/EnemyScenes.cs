@@ -47,7 +47,8 @@ public static class EnemyScenes
         return controller;
     }
 
-    /// <summary>A shooter (Cactus or AlienStatic) at feet with its spine template aimed along aim.</summary>
+    /// <summary>A shooter at feet with its spine template aimed along aim: a Cactus shoots
+    /// CactusSpines, an AlienStatic AlienBullets.</summary>
     public static T Shooter<T>(Vector3 feet, Vector3 aim, float spineSpeed) where T : IEnemy
     {
         GameObject go = Body(typeof(T).Name, feet, new Vector3(0.8f, 1f, 0.8f));
@@ -55,7 +56,8 @@ public static class EnemyScenes
         T shooter = go.AddComponent<T>();
         typeof(T).GetField("data").SetValue(shooter, data);
         typeof(T).GetField("spriteAnimation").SetValue(shooter, Sprite(go.transform));
-        typeof(T).GetField("spine").SetValue(shooter, Spine<CactusSpine>(go.transform, data, aim, spineSpeed));
+        typeof(T).GetField("spine").SetValue(shooter, shooter is Cactus ? Spine<CactusSpine>(go.transform, data, aim, spineSpeed)
+            : Spine<AlienBullet>(go.transform, data, aim, spineSpeed));
         Puff(go);
         return shooter;
     }
