@@ -1,0 +1,311 @@
+using System;
+using System.Collections.Generic;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+public class EnemyTests : GameTest
+{
+    // A platform (ground nodes x 2.5..7.5 at y 2) over the floor.
+    static readonly string[] Platform = {
+        "..............",
+        "..............",
+        "..............",
+        "..######......",
+        "##############" };
+
+    static T Ground<T, TAnimation>(float x, float y) where T : EnemyController where TAnimation : EntityAnimationController2D
+    {
+        return Host.Build(() => EnemyScenes.Ground<T, TAnimation>(new Vector3(x, y, 0f), EnemyPathFinder.Direction.Right, EnemyState.Alert));
+    }
+
+    // The player's death animation waits on a model this level's player lacks (DeathState's own
+    // fault, outside the enemies); nothing else may fail.
+    static void NothingFailedButTheDeathAnimation()
+    {
+        Assert.All(Host.Exceptions, e => Assert.Contains("DeathState.WaitForAnimationComplete", e.StackTrace));
+    }
+
+    static readonly Dictionary<string, Func<EnemyController>> Walkers = new Dictionary<string, Func<EnemyController>>
+    {
+        { "Cockroach", () => Ground<CockroachController, CockroachAnimationController2D>(4.5f, 2f) },
+        { "Alien", () => Ground<AlienController, AlienAnimationController2D>(4.5f, 2f) },
+        { "CymbalMonkey", () => Ground<CymbalMonkeyController, CymbalMonkeyAnimationController2D>(4.5f, 2f) },
+        { "Octopus", () => Ground<OctopusController, OctopusAnimationController2D>(4.5f, 2f) },
+    };
+
+    [Theory]
+    [InlineData("Cockroach")]
+    [InlineData("Alien")]
+    [InlineData("CymbalMonkey")]
+    [InlineData("Octopus")]
+    public void GroundEnemyIdlesWalksToTheLedgeTurnsAndWalksBack(string kind)
+    {
+        Host.Build(() => { PlayerLevel.Tiles(Platform); PlayerLevel.Camera(new Vector3(7f, 2f, 0f)); });
+        EnemyController enemy = Walkers[kind]();
+        List<EnemyState> states = EnemyScenes.States(enemy);
+        List<float> stops = new List<float>();
+        enemy.GetComponent<EntityData>().StateChange += state => { if (state == (int)EnemyState.Idle) stops.Add(enemy.transform.position.x); };
+
+        Assert.True(Host.RunUntil(() => states.Count >= 6, 8f));
+
+        Assert.Equal(new[] { EnemyState.Idle, EnemyState.Walk, EnemyState.Idle, EnemyState.Turn, EnemyState.Walk, EnemyState.Idle }, states.GetRange(0, 6));
+        Assert.InRange(stops[1], 7.3f, 7.9f);   // the right ledge
+        Assert.InRange(stops[2], 2.1f, 2.7f);   // the left ledge, facing back
+        Assert.True(enemy.transform.forward.x < -0.99f);
+        Assert.Equal(2f, enemy.transform.position.y, 2);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Theory]
+    [InlineData("Cockroach", EnemyState.Dash)]
+    [InlineData("CymbalMonkey", EnemyState.Run)]
+    public void GroundEnemySeesThePlayerAlertsAndDashesIntoHimAndHeDies(string kind, EnemyState dash)
+    {
+        PlayerController player = EnemyScenes.Level(
+            "..............",
+            "..............",
+            "..............",
+            "...........P..",
+            "##############");
+        EnemyController enemy = kind == "Cockroach"
+            ? (EnemyController)Ground<CockroachController, CockroachAnimationController2D>(2.5f, 1f)
+            : Ground<CymbalMonkeyController, CymbalMonkeyAnimationController2D>(2.5f, 1f);
+        List<EnemyState> states = EnemyScenes.States(enemy);
+        float seenAt = 0f;
+        enemy.GetComponent<EntityData>().StateChange += state => { if (state == (int)EnemyState.Alert && seenAt == 0f) seenAt = enemy.transform.position.x; };
+
+        Assert.True(Host.RunUntil(() => player.Data().IsDead, 8f));
+
+        // The view cone stays off through the dash, which ends where it hits the player: it turns.
+        Assert.Equal(new[] { EnemyState.Idle, EnemyState.Walk, EnemyState.Alert, dash, EnemyState.Turn }, states.GetRange(0, 5));
+        Assert.InRange(seenAt, 6.5f, 7.5f);   // the cone reaches 4 ahead of it, to the player's capsule
+        Assert.InRange(enemy.transform.position.x, 10f, 11.5f);
+        Assert.Equal(PlayerState.DeathForward, player.State());
+        NothingFailedButTheDeathAnimation();
+    }
+
+    [Fact]
+    public void AlienAlertsThenFiresAPooledBulletFromItsAttackClipEventThatKillsThePlayer()
+    {
+        PlayerController player = EnemyScenes.Level(
+            "..............",
+            "..............",
+            "..............",
+            "...........P..",
+            "##############");
+        AlienController alien = Ground<AlienController, AlienAnimationController2D>(2.5f, 1f);
+        List<EnemyState> states = EnemyScenes.States(alien);
+        Assert.True(Host.RunUntil(() => states.Contains(EnemyState.Alert), 6f));
+        Host.Step(2);
+        Assert.Equal("Alert", alien.alienSpriteAnimation.CurrentClip.name);
+        List<GameObject> pool = EnemyScenes.Pool(alien);
+        Assert.Equal(4, pool.Count);
+
+        Assert.True(Host.RunUntil(() => states.Contains(EnemyState.Dash), 1.2f));
+        Assert.Equal("Attack", alien.alienSpriteAnimation.CurrentClip.name);
+        Host.RunSeconds(0.45f);
+        Assert.False(pool[0].activeSelf);
+        Assert.True(Host.RunUntil(() => pool[0].activeSelf, 0.1f));   // the clip's event, half-way
+
+        Assert.False(pool[1].activeSelf);
+        Assert.True(Vector3.Distance(alien.transform.position + new Vector3(0.7f, 0.3f, 0f), pool[0].transform.position) < 0.01f);
+        Assert.True(Host.RunUntil(() => player.Data().IsDead, 2f));
+        Assert.InRange(player.transform.position.x - alien.transform.position.x, 3f, 4f);
+        Host.Step(3);
+        Assert.False(pool[0].activeSelf);   // back in the pool
+        Assert.True(Host.RunUntil(() => states[states.Count - 1] == EnemyState.Idle, 0.5f));   // at the clip's end
+        NothingFailedButTheDeathAnimation();
+    }
+
+    [Theory]
+    [InlineData(typeof(Cactus))]
+    [InlineData(typeof(AlienStatic))]
+    public void ShooterFiresASpineOnceOnScreenAndTheSpineKillsThePlayer(Type kind)
+    {
+        PlayerController player = EnemyScenes.Level(
+            "........................",
+            "........................",
+            "........................",
+            "...P....................",
+            "########################");
+        IEnemy shooter = Host.Build(() => kind == typeof(Cactus)
+            ? (IEnemy)EnemyScenes.Shooter<Cactus>(new Vector3(20.5f, 1f, 0f), Vector3.left, 5f)
+            : EnemyScenes.Shooter<AlienStatic>(new Vector3(20.5f, 1f, 0f), Vector3.left, 5f));
+        List<EnemyState> states = EnemyScenes.States(shooter);
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 3f));
+        Host.RunSeconds(2f);
+        Assert.Empty(states);   // off screen it waits
+
+        PlayerLevel.TapAt(new Vector3(16.5f, 1.5f, 0f));
+        Assert.True(Host.RunUntil(() => states.Count > 0, 4f));
+        Assert.True(SideScrollingCamera.IsVisible(shooter.collider, false));
+        Assert.Equal(EnemyState.Idle, states[0]);
+        Assert.True(Host.RunUntil(() => states.Contains(EnemyState.Attack), 1.1f));
+        List<GameObject> pool = EnemyScenes.Pool(shooter);
+        Assert.DoesNotContain(pool, spine => spine.activeSelf);
+
+        Assert.True(Host.RunUntil(() => pool[0].activeSelf, 0.6f));   // the attack clip's event
+        Assert.True(Host.RunUntil(() => player.Data().IsDead, 2f));
+        Assert.True(pool[0].activeSelf);
+        Host.Step(3);
+        Assert.False(pool[0].activeSelf);   // back in the pool
+        NothingFailedButTheDeathAnimation();
+    }
+
+    [Theory]
+    [InlineData(typeof(Cactus))]
+    [InlineData(typeof(AlienStatic))]
+    public void PlayerJumpingOntoASpineStompsIt_ItFallsAndHeBouncesOff(Type kind)
+    {
+        PlayerController player = EnemyScenes.Level(
+            "................",
+            "................",
+            "................",
+            "..........P.....",
+            "################");
+        IEnemy shooter = Host.Build(() => kind == typeof(Cactus)
+            ? (IEnemy)EnemyScenes.Shooter<Cactus>(new Vector3(15.5f, 1f, 0f), Vector3.left, 2f)
+            : EnemyScenes.Shooter<AlienStatic>(new Vector3(15.5f, 1f, 0f), Vector3.left, 2f));
+        List<GameObject> pool = EnemyScenes.Pool(shooter);
+        Assert.True(Host.RunUntil(() => pool.Count > 0 && pool[0].activeSelf, 3f));
+        Transform spine = pool[0].transform;
+        Assert.True(Host.RunUntil(() => spine.position.x < 12.1f, 2f));
+
+        Vector2 feet = SideScrollingCamera.GetActiveCamera().camera.WorldToScreenPoint(player.transform.position);
+        Host.Drag(feet, feet + new Vector2(0f, 100f), 2);   // a swipe up: he jumps
+        Assert.True(Host.RunUntil(() => !spine.collider.enabled, 1f));
+        float stompedAt = spine.position.y;
+        Assert.Equal(PlayerState.Jump, player.State());   // bounced
+        Host.RunSeconds(0.3f);
+
+        Assert.False(player.Data().IsDead);
+        Assert.True(spine.position.y < stompedAt - 0.4f);   // it falls
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 2f));   // he lands, alive
+        Assert.Empty(Host.Exceptions);
+    }
+
+    // The flyer patrols 2.5 above the floor between x 7 and 14; the player stands at 10.5 below.
+    [Theory]
+    [InlineData(typeof(BatController))]
+    [InlineData(typeof(BeeController))]
+    [InlineData(typeof(RocketController))]
+    public void FlyerPatrolsItsSplineSeesThePlayerAndDashesAtHim(Type kind)
+    {
+        PlayerController player = EnemyScenes.Level(
+            "................",
+            "................",
+            "................",
+            "..........P.....",
+            "################");
+        Vector3[] route = { new Vector3(7f, 3.5f, 0f), new Vector3(14f, 3.5f, 0f) };
+        EnemyController flyer = Host.Build(() => kind == typeof(BatController) ? (EnemyController)EnemyScenes.Flyer<BatController>(EnemyState.Alert, route)
+            : kind == typeof(BeeController) ? EnemyScenes.Flyer<BeeController>(EnemyState.Alert, route)
+            : EnemyScenes.Flyer<RocketController>(EnemyState.Alert, route));
+        EnemyScenes.Neck(player);
+        List<EnemyState> states = EnemyScenes.States(flyer);
+        List<float> path = new List<float>();
+        flyer.GetComponent<EntityData>().StateChange += state => path.Add(flyer.transform.position.x);
+
+        Assert.True(Host.RunUntil(() => states.Contains(EnemyState.Alert), 3f));
+        Assert.Equal(new[] { EnemyState.Patrol, EnemyState.Alert }, states);
+        Assert.InRange(path[1], 7.5f, 10.5f);   // along the spline, until the player is under its cone
+        Assert.InRange(flyer.transform.position.y, 3.3f, 3.7f);
+
+        Assert.True(Host.RunUntil(() => player.Data().IsDead, 2f));
+        Assert.Equal(EnemyState.Dash, states[2]);
+        if (kind == typeof(RocketController))
+        {
+            Host.Step(1);
+            Assert.True(flyer == null);   // exploded on the collision
+            Assert.NotNull(GameObject.Find("Puff(Clone)"));
+            NothingFailedButTheDeathAnimation();
+            return;
+        }
+        Assert.True(Host.RunUntil(() => states.Contains(EnemyState.ReturnToPatrol), 3f));
+        if (kind == typeof(BatController))
+        {
+            Assert.Equal(new[] { EnemyState.Attack, EnemyState.ReturnToPatrol }, states.GetRange(3, 2));   // on touching him
+            NothingFailedButTheDeathAnimation();
+            return;
+        }
+        Assert.True(Host.RunUntil(() => states[states.Count - 1] == EnemyState.Patrol, 3f));
+        Assert.InRange(Vector3.Distance(flyer.transform.position, route[0]), 0f, 0.5f);   // back on its spline
+        NothingFailedButTheDeathAnimation();
+    }
+
+    [Theory]
+    [InlineData(false)]   // a cockroach walks into a death trigger (spikes)
+    [InlineData(true)]    // a death collider (a crate) falls on a cactus
+    public void DeathTriggerOrColliderKillsTheEnemyWithAPuff(bool crushed)
+    {
+        Component enemy = null;
+        Host.Build(() =>
+        {
+            PlayerLevel.Tiles(Platform);
+            PlayerLevel.Camera(new Vector3(7f, 2f, 0f));
+            GameObject killer = new GameObject("Death");
+            killer.AddComponent<BoxCollider>().isTrigger = !crushed;
+            if (crushed)
+            {
+                enemy = EnemyScenes.Shooter<Cactus>(new Vector3(5.5f, 2f, 0f), Vector3.left, 5f);
+                killer.transform.position = new Vector3(5.5f, 5f, 0f);
+                killer.AddComponent<Rigidbody>();
+                killer.AddComponent<DeathCollider>();
+            }
+            else
+            {
+                enemy = EnemyScenes.Ground<CockroachController, CockroachAnimationController2D>(new Vector3(3.5f, 2f, 0f), EnemyPathFinder.Direction.Right, EnemyState.Alert);
+                killer.transform.position = new Vector3(6.5f, 2.5f, 0f);
+                killer.AddComponent<DeathTrigger>().tags = new[] { "Enemy" };
+            }
+        });
+        Vector3 at = Vector3.zero;
+
+        Assert.True(Host.RunUntil(() => { if (enemy != null) at = enemy.transform.position; return enemy == null; }, 4f));
+
+        Assert.InRange(at.x, 5.5f, crushed ? 5.5f : 6f);   // where it stood, or walking into the trigger
+        GameObject puff = GameObject.Find("Puff(Clone)");
+        Assert.True(Vector3.Distance(at, puff.transform.position) < 0.1f);
+        Assert.True(puff.GetComponent<ParticleEmitter>().emit);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void DragFromTheGeometryDrawsARopeThatBreaksOnItsThirdHit()
+    {
+        Camera camera = null;
+        SpiderWebDraw web = Host.Build(() =>
+        {
+            PlayerLevel.Tiles("..........", "..........", "..........", "..........", "##......##", "##########");
+            camera = PlayerLevel.Camera(new Vector3(5f, 3f, 0f)).camera;
+            return EnemyScenes.Web(camera);
+        });
+        LineRenderer line = web.GetComponent<LineRenderer>();
+        Host.Step(1);
+
+        Host.Drag(camera.WorldToScreenPoint(new Vector3(4f, 4f, 0f)), camera.WorldToScreenPoint(new Vector3(6f, 4f, 0f)), 5);
+        Assert.Empty(line.WorldPositions);   // a drag from the air draws nothing
+        Host.Drag(camera.WorldToScreenPoint(new Vector3(1.5f, 1.5f, 0f)), camera.WorldToScreenPoint(new Vector3(8.5f, 1.5f, 0f)), 10);
+
+        Assert.Equal(new[] { new Vector3(1.5f, 1.5f, -2f), new Vector3(8.5f, 1.5f, -2f) }, line.WorldPositions);
+        Collider rope = web.transform.Find("Joint").collider;
+        Assert.Equal(new Vector3(5f, 1.5f, 0f), rope.bounds.center);
+        Assert.Equal(7f, rope.bounds.size.x, 3);
+        for (int hit = 1; hit <= 3; hit++)
+        {
+            Assert.NotEmpty(line.WorldPositions);
+            Host.Build(() =>   // a crate lands on it
+            {
+                GameObject crate = new GameObject("Crate");
+                crate.transform.position = new Vector3(2f + hit * 1.5f, 3f, 0f);
+                crate.AddComponent<BoxCollider>();
+                crate.AddComponent<Rigidbody>();
+            });
+            Host.RunSeconds(0.6f);
+        }
+        Assert.Empty(line.WorldPositions);
+        Assert.Null(web.transform.Find("Joint"));
+        Assert.Empty(Host.Exceptions);
+    }
+}
