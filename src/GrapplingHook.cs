@@ -48,12 +48,12 @@ public class GrapplingHook : MonoBehaviour {
 	}
 	
 	public bool Attached {
-		// Returns isActive, which means the hook and rope are shown, not the pull flag.
-		get { return isActive; }
+		get { return attached; }
 	}
 	
 	public bool Active {
-		get { return attached; }
+		// The hook and rope are shown: from the shot until the hook is back.
+		get { return isActive; }
 	}
 	
 

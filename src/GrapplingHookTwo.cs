@@ -29,11 +29,10 @@ public class GrapplingHookTwo : MonoBehaviour {
 	private TweenChain chain;
 	
 	/// <summary>
-	/// Attached returns isActive and Active returns attached, so each name reports the other's
-	/// field.
+	/// Attached while the hook pulls; Active from the shot until the hook is back.
 	/// </summary>
-	public bool Attached { get { return isActive; } }
-	public bool Active { get { return attached; } }
+	public bool Attached { get { return attached; } }
+	public bool Active { get { return isActive; } }
 
 	private Vector3 pushTarget = Vector3.zero;
 	

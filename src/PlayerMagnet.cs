@@ -1,6 +1,29 @@
 using UnityEngine;
 
+/// <summary>
+/// The player's magnet. It sits on the player beside PlayerData and follows IsMagnetActive: while
+/// active, the Attractor on its child (a trigger around the player) pulls Attractable bodies in.
+/// </summary>
 public class PlayerMagnet : MonoBehaviour {
-	public bool IsActive { get { throw new System.NotImplementedException("pending"); } }
-	public void SetActive(bool active) { throw new System.NotImplementedException("pending"); }
+
+	private PlayerData playerData;
+	private Attractor attractor;
+	private bool isActive = false;
+
+	public bool IsActive { get { return isActive; } }
+
+	void Awake() {
+		playerData = GetComponent<PlayerData>();
+		attractor = GetComponentInChildren<Attractor>();
+		playerData.MagnetActiveStateChange += SetActive;
+	}
+
+	void OnDestroy() {
+		playerData.MagnetActiveStateChange -= SetActive;
+	}
+
+	public void SetActive(bool active) {
+		isActive = active;
+		attractor.AttractIsOn = active;
+	}
 }

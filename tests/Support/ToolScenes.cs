@@ -1,0 +1,143 @@
+// Shared test support for the pickups and the player's tools: PlayerLevel's level with the player's
+// rig (root bone, hand), and the in-game HUD under its own NGUI camera: the contextual button and the
+// inventory (held tool's icon, slid by its tween; a click uses the tool), with the touch filter
+// that keeps HUD touches away from the player.
+using System;
+using StandIn;
+using UnityEngine;
+
+public static class ToolScenes
+{
+    public static Camera Hud;
+    public static InventoryController Inventory;
+    public static LANROTOInputContextual Contextual;
+
+    /// <summary>Builds the level of the picture (see PlayerLevel.Build); extras adds a tool's objects in
+    /// the same scene build. Runs until the player stands idle.</summary>
+    public static PlayerController Level(Action<PlayerController> extras, params string[] picture)
+    {
+        Host.RegisterPrefab("GUI/GameHint", () =>
+        {
+            GameObject hint = new GameObject("GameHint");
+            hint.AddComponent<GameHint>().message = hint.AddComponent<tk2dAnimatedSprite>();
+            return hint;
+        });
+        Host.RegisterPrefab("AchievementManager", () =>
+        {
+            GameObject go = new GameObject("AchievementManager");
+            go.AddComponent<AchievementManager>().achievements = new Achievement[0];
+            return go;
+        });
+        PlayerController player = Host.Build(() =>
+        {
+            Vector3 spot = Vector3.zero;
+            for (int y = 0; y < picture.Length; y++)
+            {
+                int x = picture[picture.Length - 1 - y].IndexOf('P');
+                if (x >= 0) spot = new Vector3(x + 0.5f, y, 0f);
+            }
+            PlayerLevel.Tiles(picture);
+            new GameObject("LevelAttributes").AddComponent<LevelAttributes>();
+            PlayerLevel.Camera(spot);
+            PlayerController p = PlayerLevel.Player(spot);
+            Rig(p.GetComponent<PlayerData>());
+            BuildHud(p.GetComponent<PlayerData>());
+            if (extras != null) extras(p);
+            return p;
+        });
+        Host.RunUntil(() => player.State() == PlayerState.Idle, 3f);
+        return player;
+    }
+
+    // The bones the states look up: the root bone (its renderer wears rim, blink and camouflage
+    // materials) and the hand that holds props.
+    static void Rig(PlayerData data)
+    {
+        Transform parent = data.transform;
+        foreach (string bone in "Main/FKSystem/CenterExtra_M/Center_M/Root_M".Split('/'))
+        {
+            Transform t = new GameObject(bone).transform;
+            t.parent = parent;
+            t.localPosition = bone == "Root_M" ? new Vector3(0f, 0.9f, 0f) : Vector3.zero;
+            parent = t;
+        }
+        parent.gameObject.AddComponent<MeshRenderer>().material = data.rimMaterial = new Material { name = "Rim" };
+        data.root = parent;
+        data.camoMaterial = new Material { name = "Camo" };
+        data.blinkMaterial = new Material { name = "Blink" };
+        Transform hand = new GameObject("PlayerHandPropAttachment").transform;
+        hand.parent = data.transform;
+        hand.localPosition = new Vector3(0.3f, 1f, 0f);
+    }
+
+    static GameObject Button(string name, float y, int layer)
+    {
+        GameObject go = new GameObject(name);
+        go.layer = layer;
+        go.transform.position = new Vector3(105f, y, 0f);
+        go.AddComponent<BoxCollider>();
+        return go;
+    }
+
+    static void BuildHud(PlayerData data)
+    {
+        GameObject go = new GameObject("UI Camera");
+        go.transform.position = new Vector3(100f, 0f, -10f);
+        Hud = go.AddComponent<Camera>();
+        Hud.orthographic = true;
+        Hud.cullingMask = (1 << LayerMask.NameToLayer("UI")) | (1 << LayerMask.NameToLayer("InGameUI"));
+        go.AddComponent<UICamera>();
+        new GameObject("Touch filter").AddComponent<FingerGesturesGUIFilter>().guiCamera = Hud;
+
+        Contextual = PlayerLevel.Contextual();
+        Contextual.gameObject.AddComponent<BoxCollider>();
+        Contextual.transform.position = new Vector3(105f, -1.5f, 0f);
+
+        GameObject button = Button("Inventory", -3.5f, LayerMask.NameToLayer("InGameUI"));
+        Inventory = button.AddComponent<InventoryController>();
+        Inventory.playerData = data;
+        Inventory.visualTween = button.AddComponent<TweenAnchorOffset>();
+        Inventory.inventoryView = button.AddComponent<tk2dAnimatedSprite>();
+        button.AddComponent<UIButtonMessage>().functionName = "UseCurrentInventoryItem";
+    }
+
+    /// <summary>The HUD's inventory slid in (offset 0) or out (0.2) once its tween has run.</summary>
+    public static float InventoryOffset { get { return Inventory.visualTween.offset.x; } }
+
+    /// <summary>The player is handed a tool, as a parcel does.</summary>
+    public static void Give(this PlayerController player, Parcel.Type tool)
+    {
+        player.GetComponent<PlayerInventory>().AddItem(tool);
+    }
+
+    /// <summary>Taps the HUD's inventory: the player uses the held tool.</summary>
+    public static void UseTool()
+    {
+        Host.Tap(Hud.WorldToScreenPoint(Inventory.transform.position));
+    }
+
+    /// <summary>Holds the contextual button (finger 1) for the frames, then lets go.</summary>
+    public static void PressContextual(int frames = 20)
+    {
+        Host.TouchDown(1, Hud.WorldToScreenPoint(Contextual.transform.position));
+        Host.Step(frames);
+        Host.TouchUp(1);
+        Host.Step(1);
+    }
+
+    public static Vector2 Screen(Vector3 world)
+    {
+        return SideScrollingCamera.GetActiveCamera().camera.WorldToScreenPoint(world);
+    }
+
+    /// <summary>A one-unit (or sized) box at the position, as a scene object carries its collider.</summary>
+    public static GameObject Box(string name, Vector3 position, float size = 1f, bool trigger = false)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = position;
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.size = Vector3.one * size;
+        box.isTrigger = trigger;
+        return go;
+    }
+}

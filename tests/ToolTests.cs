@@ -1,0 +1,215 @@
+using System.Collections.Generic;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+public class ToolTests : GameTest
+{
+    static readonly string[] Flat = {
+        "................",
+        "................",
+        "................",
+        "................",
+        "..P.............",
+        "################" };
+
+    static T Pickup<T>(float x, BaseStatisticVO.Item item) where T : Collectible
+    {
+        T pickup = ToolScenes.Box(item.ToString(), new Vector3(x, 1.5f, 0f), 0.5f, true).AddComponent<T>();
+        pickup.ItemType = item;
+        return pickup;
+    }
+
+    [Fact]
+    public void WalkingThroughPickupsCountsTokensTakesTheKeyAndSwapsTheHeldTool()
+    {
+        List<int> actions = new List<int>();
+        EntityData.ActionNotification += actions.Add;
+        Collectible bean = null;
+        PlayerController player = ToolScenes.Level(p =>
+        {
+            bean = Pickup<Collectible>(4.5f, BaseStatisticVO.Item.JellyBean);
+            bean.isToken = true;
+            Pickup<Collectible>(5.5f, BaseStatisticVO.Item.Seconds);
+            Pickup<KeyCollectible>(6.5f, BaseStatisticVO.Item.Key);
+            Parcel parcel = Pickup<Parcel>(7.5f, BaseStatisticVO.Item.Balloon);
+            parcel.type = Parcel.Type.Balloon;
+            parcel.icon = parcel.gameObject.AddComponent<tk2dAnimatedSprite>();
+        }, Flat);
+        player.Give(Parcel.Type.GrapplingHook);
+        PlayerData data = player.GetComponent<PlayerData>();
+        data.hint.Show(GameHint.Type.NeedKey);
+
+        PlayerLevel.TapAt(new Vector3(10.5f, 1.5f, 0f));
+        Host.RunSeconds(3f);
+        EntityData.ActionNotification -= actions.Add;
+
+        Assert.InRange(player.transform.position.x, 10f, 11.5f);
+        Assert.Equal(1, GameData.Instance.CurrentLevelAttributes.tokensCollected);
+        Assert.Equal(new[] { EntityAction.JellyBeanPickup, EntityAction.SecondsPickup, EntityAction.KeyPickup, EntityAction.ParcelPickup },
+            actions.Select(a => (EntityAction)a).Where(a => a != EntityAction.PlayerStep));
+        Assert.Equal(new[] { BaseStatisticVO.Item.JellyBean, BaseStatisticVO.Item.Seconds, BaseStatisticVO.Item.Key, BaseStatisticVO.Item.Balloon },
+            GameData.Instance.Statistics.collects.Select(c => c.item));
+        Assert.True(data.IsKeyCollected);
+        Assert.Equal(Vector3.zero, data.hint.transform.localScale);
+        Assert.Equal(new[] { Parcel.Type.Balloon }, data.Inventory.Items);
+        Assert.Equal("Balloon", ToolScenes.Inventory.inventoryView.CurrentClip.name);
+        Assert.True(bean == null);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void CamouflageFromTheInventoryHoldsTheStatueMaterialUntilATapWalksTheCamouflagedPlayerOn()
+    {
+        PlayerController player = ToolScenes.Level(p => p.gameObject.AddComponent<PlayerBlinkController>().data = p.GetComponent<PlayerData>(), Flat);
+        Renderer root = player.GetComponent<PlayerData>().root.renderer;
+        Host.RunSeconds(0.5f);
+        Assert.Equal(0.2f, ToolScenes.InventoryOffset, 3);
+        player.Give(Parcel.Type.Camouflage);
+        Host.RunSeconds(0.5f);
+        Assert.Equal("Camouflage", ToolScenes.Inventory.inventoryView.CurrentClip.name);
+        Assert.Equal(0f, ToolScenes.InventoryOffset, 3);
+
+        ToolScenes.UseTool();
+        Assert.Equal(PlayerState.Camouflage, player.State());
+        for (int i = 0; i < 8; i++)
+        {
+            Host.RunSeconds(0.5f);
+            Assert.Equal("Camo", root.sharedMaterial.name);
+        }
+        Assert.Equal(2.5f, player.transform.position.x, 2);
+
+        PlayerLevel.TapAt(new Vector3(8.5f, 1.5f, 0f));
+        Host.RunSeconds(0.2f);
+        Assert.Equal(PlayerState.Run, player.State());
+        Assert.NotEqual("Camo", root.sharedMaterial.name);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void MagnetFromTheInventoryPullsAnAttractableCrateInUntilItHitsThePlayer()
+    {
+        Rigidbody crate = null;
+        UILabel label = null;
+        PlayerController player = ToolScenes.Level(p =>
+        {
+            GameObject magnet = new GameObject("Magnet");
+            magnet.transform.parent = p.transform;
+            magnet.transform.localPosition = new Vector3(0f, 0.9f, 0f);
+            magnet.AddComponent<SphereCollider>().radius = 5f;
+            magnet.collider.isTrigger = true;
+            magnet.AddComponent<Attractor>().strength = 80f;
+            p.gameObject.AddComponent<PlayerMagnet>();
+            GameObject box = ToolScenes.Box("Crate", new Vector3(6.5f, 1.5f, 0f));
+            box.tag = "Attractable";
+            crate = box.AddComponent<AttractableObject>().rigidbody;
+            label = new GameObject("GameHintLabel").AddComponent<UILabel>();
+            HintControllerOnMagnetActive hint = new GameObject("Hint").AddComponent<HintControllerOnMagnetActive>();
+            hint.playerData = p.GetComponent<PlayerData>();
+            hint.hint = "Pull";
+        }, Flat);
+        PlayerData data = player.GetComponent<PlayerData>();
+        PhysicMaterial crateMaterial = crate.collider.sharedMaterial;
+        player.Give(Parcel.Type.Magnet);
+        Host.RunSeconds(0.5f);
+
+        ToolScenes.UseTool();
+        Assert.True(player.GetComponent<PlayerMagnet>().IsActive);
+        Host.RunSeconds(0.5f);
+        Assert.Equal("Pull", label.text);
+        Assert.True(player.animation.IsPlaying("sumo-pose"));
+        Assert.InRange(crate.position.x, 3.5f, 6.3f);
+        Assert.NotSame(crateMaterial, crate.collider.sharedMaterial);
+
+        Assert.True(Host.RunUntil(() => !data.IsMagnetActive, 3f));
+        Assert.False(player.GetComponent<PlayerMagnet>().IsActive);
+        Assert.Same(crateMaterial, crate.collider.sharedMaterial);
+        Assert.Equal("", label.text);
+        Assert.InRange(crate.position.x, 3f, 3.6f);
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle && !player.animation.IsPlaying("sumo-pose"), 3f));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    // The hook kit the player holds (the gun with its fire point, and the grapple it shoots), a head
+    // that looks where the finger is, and a hook target on a chain pulley that lifts a gate.
+    static GameObject HookLevel(PlayerController p, bool two)
+    {
+        GameObject kit = Host.BuildAsset(() =>
+        {
+            GameObject go = new GameObject("GrapplingHookKit");
+            GameObject fire = new GameObject("FirePoint");
+            fire.transform.parent = go.transform;
+            GameObject grapple = new GameObject("Grapple");
+            if (two) { GrapplingHookTwo gun = go.AddComponent<GrapplingHookTwo>(); gun.grapple_ref = grapple; gun.firePoint = fire; }
+            else { GrapplingHook gun = go.AddComponent<GrapplingHook>(); gun.grapple_ref = grapple; gun.firePoint = fire; }
+            return go;
+        });
+        if (two) p.gameObject.AddComponent<PlayerGrapplingHookTwo>().grapplingHook_ref = kit;
+        else p.gameObject.AddComponent<PlayerGrapplingHook>().grapplingHook_ref = kit;
+
+        Transform neck = new GameObject("Neck").transform, head = new GameObject("Head").transform;
+        neck.parent = p.GetComponent<PlayerData>().root;
+        head.parent = neck;
+        neck.localPosition = head.localPosition = new Vector3(0f, 0.4f, 0f);
+        HeadLookController look = p.gameObject.AddComponent<HeadLookController>();
+        look.segments = new[] { new BendingSegment { firstTransform = neck, lastTransform = head } };
+        look.overrideAnimation = true;
+        look.enabled = false;
+
+        GameObject chain = new GameObject("Pulley");
+        chain.transform.position = new Vector3(2.5f, 5.5f, 0f);
+        chain.AddComponent<Rigidbody>().isKinematic = true;
+        Pulley pulley = chain.AddComponent<Pulley>();
+        pulley.transformA = new GameObject("A").transform;
+        pulley.transformA.position = chain.transform.position;
+        pulley.transformB = new GameObject("B").transform;
+        pulley.transformB.position = new Vector3(2.5f, 4.5f, 0f);
+        GameObject hook = ToolScenes.Box("Hook", new Vector3(2.5f, 5f, 0f), 0.6f, true);
+        hook.tag = "GrapplingHookSelector";
+        hook.transform.parent = chain.transform;
+        pulley.grappleTarget = hook.AddComponent<GrapplingHookTarget>();
+        PulleyMover gate = new GameObject("Gate").AddComponent<PulleyMover>();
+        gate.positionA = new Vector3(12f, 1f, 0f);
+        gate.positionB = new Vector3(12f, 4f, 0f);
+        gate.pulleys = new[] { pulley };
+        return hook;
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TapOnAHookTargetFiresTheHookWhichPullsThePlayerAndTheChainUntilItLetsGo(bool two)
+    {
+        GameObject hook = null;
+        PlayerController player = ToolScenes.Level(p => hook = HookLevel(p, two), Flat);
+        player.Give(two ? Parcel.Type.GrapplingHookTwo : Parcel.Type.GrapplingHook);
+        Transform gate = GameObject.Find("Gate").transform, head = GameObject.Find("Head").transform;
+        Host.RunSeconds(0.5f);
+
+        PlayerLevel.TapAt(hook.transform.position);
+        GameObject grapple = GameObject.Find("Grapple(Clone)");
+        Assert.Equal(two ? PlayerState.GrapplingHookTwo : PlayerState.GrapplingHook, player.State());
+        Host.RunSeconds(0.3f);
+        Assert.True(hook.GetComponent<GrapplingHookTarget>().isInUse);
+        Assert.Equal(hook.transform.position, grapple.transform.position);
+        Assert.True(player.rigidbody.velocity.y > 1f);
+        Assert.True(gate.position.y > 1.1f);
+        Vector3 look = player.GetComponent<HeadLookController>().target - head.position;
+        Assert.True(Vector3.Angle(head.forward, look) < Vector3.Angle(player.transform.forward, look) * 0.6f);
+        Assert.Equal(0.2f, ToolScenes.InventoryOffset, 2);
+
+        Host.RunSeconds(1f);
+        Assert.False(hook.GetComponent<GrapplingHookTarget>().isInUse);
+        Assert.False(grapple.activeSelf);
+        Host.RunSeconds(3f);
+        Assert.Equal(1f, gate.position.y, 2);
+        Assert.Equal(1f, player.transform.position.y, 2);
+        Assert.Equal(two ? PlayerState.GrapplingHookTwo : PlayerState.GrapplingHook, player.State());
+
+        ToolScenes.UseTool();
+        Assert.Equal(PlayerState.Idle, player.State());
+        Assert.Equal(Quaternion.identity, head.localRotation);
+        Assert.Empty(Host.Exceptions);
+    }
+}
