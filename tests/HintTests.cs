@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -148,18 +147,17 @@ public class HintTests : SoundTest
         Scene(() =>
         {
             remote = player.gameObject.AddComponent<TeleportRemoteData>();
+            remote.visuals = new GameObject("Remote");
             HintControllerOnTeleportableCollected h = new GameObject("Hint").AddComponent<HintControllerOnTeleportableCollected>();
             h.hint = "Tap to send it";
             h.remoteData = remote;
             return h;
         });
         Host.Step(2);
-        // As TeleportRemoteData.ItemCollected/ItemUsed raise them (those are still pending).
-        Action<string> raise = name => ((Delegate)typeof(TeleportRemoteData).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(remote)).DynamicInvoke(new object[] { null });
-        raise("TeleportableCollected");
+        remote.ItemCollected(null);
         Host.Step(2);
         Assert.Equal("Tap to send it", label.text);
-        raise("TeleportableUsed");
+        remote.ItemUsed(null);
         Host.Step(2);
         Assert.Equal("", label.text);
     }

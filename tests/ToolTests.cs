@@ -212,4 +212,147 @@ public class ToolTests : GameTest
         Assert.Equal(Quaternion.identity, head.localRotation);
         Assert.Empty(Host.Exceptions);
     }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void BalloonFromTheInventoryFloatsThePlayerUpUntilATapOrTheCeilingPopsIt(bool ceiling)
+    {
+        Host.RegisterPrefab("Items/Balloon", () =>
+        {
+            GameObject go = new GameObject("Balloon");
+            go.layer = CollisionLayer.PlayerIgnore;
+            go.AddComponent<SphereCollider>().radius = 0.4f;
+            Balloon balloon = go.AddComponent<Balloon>();
+            balloon.handle = go.AddComponent<Rigidbody>();
+            balloon.handle.mass = 0.5f;
+            balloon.upForce = 40f;
+            balloon.selector = ToolScenes.Box("Selector", Vector3.zero, 1f, true);
+            balloon.selector.transform.parent = go.transform;
+            return go;
+        });
+        PlayerController player = ToolScenes.Level(null, ceiling ? "################" : "................",
+            "................", "................", "................", "..P.............", "################");
+        player.Give(Parcel.Type.Balloon);
+        List<int> actions = new List<int>();
+        EntityData.ActionNotification += actions.Add;
+
+        ToolScenes.UseTool();
+        Assert.Equal(PlayerState.Balloon, player.State());
+        Host.RunSeconds(0.8f);
+        Assert.InRange(player.transform.position.y, 1.5f, 2.5f);
+        Balloon balloon = Object.FindObjectOfType<Balloon>();
+        Assert.Equal(player.transform.position.y + 2f, balloon.transform.position.y, 2);
+
+        if (ceiling) Host.RunUntil(() => player.State() != PlayerState.Balloon, 2f);
+        else PlayerLevel.TapAt(balloon.transform.position);
+        EntityData.ActionNotification -= actions.Add;
+        Assert.Equal(PlayerState.DeathRagdoll, player.State());
+        Assert.Contains((int)EntityAction.Pop, actions);
+        Host.Step(1);
+        Assert.True(balloon == null);
+        Assert.Null(player.GetComponent<ConfigurableJoint>());
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void RocketFromTheInventoryThrustsThePlayerTowardTheHeldFingerAndEndsAfterALanding()
+    {
+        PropulsionData rocket = null;
+        PlayerController player = ToolScenes.Level(p =>
+        {
+            rocket = p.gameObject.AddComponent<PropulsionData>();
+            rocket.forceDirection = Vector3.up;
+            rocket.rotationLerpWeight = 5f;
+            rocket.visuals = new GameObject("Rocket");
+            rocket.visuals.transform.parent = p.transform;
+            rocket.visuals.AddComponent<MeshRenderer>();
+            rocket.particleSystems = new[] { rocket.visuals.AddComponent<ParticleSystem>() };
+            rocket.selector = ToolScenes.Box("Rocket selector", p.transform.position + Vector3.up, 1f, true).collider;
+            rocket.selector.transform.parent = p.transform;
+        }, Flat);
+        player.Give(Parcel.Type.Propulsion);
+        Host.RunSeconds(0.5f);
+        Assert.False(rocket.visuals.renderer.enabled);
+
+        ToolScenes.UseTool();
+        Assert.Equal(PlayerState.Propulsion, player.State());
+        Assert.True(rocket.visuals.renderer.enabled);
+        Host.TouchDown(0, ToolScenes.Screen(new Vector3(5f, 5f, 0f)));
+        Host.RunSeconds(1f);
+        Assert.True(rocket.particleSystems[0].isPlaying);
+        Assert.True(player.transform.position.x > 3f && player.transform.position.y > 2.5f);
+        Assert.Equal(0.2f, ToolScenes.InventoryOffset, 2);
+
+        Host.TouchUp(0);
+        Assert.True(Host.RunUntil(() => player.State() != PlayerState.Propulsion, 3f));
+        Assert.Equal(1f, player.transform.position.y, 2);
+        Assert.False(rocket.visuals.renderer.enabled);
+        Assert.False(rocket.particleSystems[0].isPlaying);
+        Assert.True(player.rigidbody.useGravity);
+        Host.RunSeconds(0.5f);
+        Assert.Equal(0f, ToolScenes.InventoryOffset, 2);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    static TeleportableObject Teleportable(string name, float x)
+    {
+        GameObject crate = ToolScenes.Box(name, new Vector3(x, 1.5f, 0f));
+        crate.AddComponent<Rigidbody>();
+        TeleportableObject teleportable = crate.AddComponent<TeleportableObject>();
+        teleportable.alert = new GameObject(name + " alert");
+        teleportable.alert.transform.parent = crate.transform;
+        return teleportable;
+    }
+
+    [Fact]
+    public void TeleportRemoteCollectsACrateSwapsItForAnotherAndDropsThatOneOnTheGround()
+    {
+        TeleportableObject a = null, b = null;
+        TeleportRemoteData remote = null;
+        PlayerController player = ToolScenes.Level(p =>
+        {
+            remote = p.gameObject.AddComponent<TeleportRemoteData>();
+            remote.visuals = new GameObject("Remote");
+            remote.visuals.AddComponent<Animation>();
+            remote.visuals.transform.parent = remote.remoteUsePoint = GameObject.Find("PlayerHandPropAttachment").transform;
+            remote.hideEffectRef = remote.showEffectRef = Host.BuildAsset(() => new GameObject("Effect"));
+            remote.teleportDelay = 0.1f;
+            a = Teleportable("A", 6.5f);
+            b = Teleportable("B", 10.5f);
+        }, Flat);
+        List<string> events = new List<string>();
+        remote.TeleportableCollected += t => events.Add("collected " + t.gameObject.name);
+        remote.TeleportableUsed += t => events.Add("used " + t.gameObject.name);
+        player.Give(Parcel.Type.Teleport);
+        Host.RunSeconds(0.5f);
+        Assert.False(remote.visuals.activeSelf || a.alert.activeSelf);
+
+        ToolScenes.UseTool();
+        Assert.Equal(PlayerState.Teleport, player.State());
+        Assert.True(a.alert.activeSelf && b.alert.activeSelf);
+        PlayerLevel.TapAt(a.transform.position);
+        Host.RunSeconds(0.5f);
+        Assert.Same(a, remote.CurrentTeleportable);
+        Assert.False(a.gameObject.activeSelf);
+        Assert.True(remote.visuals.activeSelf);
+
+        PlayerLevel.TapAt(b.transform.position);
+        Host.RunSeconds(1f);
+        Assert.Same(b, remote.CurrentTeleportable);
+        Assert.False(b.gameObject.activeSelf);
+        Assert.True(a.gameObject.activeSelf);
+        Assert.Equal(new Vector3(10.5f, 1.5f, 0f), a.transform.position);
+
+        PlayerLevel.TapAt(new Vector3(4.6f, 1.8f, 0f));
+        Host.RunSeconds(0.5f);
+        Assert.Null(remote.CurrentTeleportable);
+        Assert.Same(b, remote.LastTeleportable);
+        Assert.Equal(new Vector3(4.5f, 1.5f, 0f), b.transform.position);
+        Assert.Equal(Vector3.one, b.transform.localScale);
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 1.5f));
+        Assert.False(remote.visuals.activeSelf || a.alert.activeSelf || b.alert.activeSelf);
+        Assert.Equal(new[] { "collected A", "used A", "collected B", "used B" }, events);
+        Assert.Empty(Host.Exceptions);
+    }
 }
