@@ -355,4 +355,105 @@ public class ToolTests : GameTest
         Assert.Equal(new[] { "collected A", "used A", "collected B", "used B" }, events);
         Assert.Empty(Host.Exceptions);
     }
+
+    [Fact]
+    public void CannonIsWalkedIntoAimedWithAFingerFiredWithTheContextualButtonAndThePlayerFliesAndLands()
+    {
+        CannonData cannon = null;
+        PlayerController player = ToolScenes.Level(p =>
+        {
+            p.rigidbody.drag = 0.5f;
+            cannon = new GameObject("Cannon").AddComponent<CannonData>();
+            cannon.transform.position = new Vector3(7.5f, 1.5f, 0f);
+            cannon.armTime = cannon.fuseTime = 0.5f;
+            cannon.explosionForce = 3f;
+            cannon.cannonMuzzle = new GameObject("Muzzle").transform;
+            cannon.cannonMuzzle.parent = cannon.transform;
+            cannon.cannonMuzzle.localPosition = new Vector3(0f, 0.5f, 0f);
+            GameObject selector = ToolScenes.Box("Cannon selector", cannon.transform.position, 1.2f, true);
+            selector.layer = CollisionLayer.Selector;
+            InteractiveSelector interactive = selector.AddComponent<InteractiveSelector>();
+            interactive.nodeTransform = new GameObject("Cannon node").transform;
+            interactive.nodeTransform.position = new Vector3(7.5f, 1f, 0f);
+            interactive.nodeType = LANROTO.PathFinding.InteractiveNode.Type.Cannon;
+            interactive.interactiveItem = cannon.gameObject;
+            cannon.gameObject.AddComponent<Cannon>().interactiveSelector = interactive;
+        }, Flat.Select(row => row + row).ToArray());
+
+        PlayerLevel.TapAt(cannon.transform.position);
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.Cannon, 3f));
+        Assert.True(Host.RunUntil(() => ToolScenes.Contextual.buttonBackground.spriteName == "gui_gamepad_Fire", 3f));
+        Assert.Equal(7.5f, player.transform.position.x, 2);
+        Assert.Equal(CollisionLayer.Enemy, player.gameObject.layer);
+
+        Host.TouchDown(0, ToolScenes.Screen(cannon.transform.position + new Vector3(3f, 4f, 0f)));
+        Host.RunSeconds(1f);
+        Assert.True((player.transform.up - new Vector3(0.6f, 0.8f, 0f)).magnitude < 0.1f);
+        Assert.True(Quaternion.Angle(player.transform.rotation, cannon.cannonMuzzle.rotation) < 1f);
+        ToolScenes.PressContextual();
+        Host.RunSeconds(0.8f);
+        Host.TouchUp(0);
+        Assert.True(player.rigidbody.velocity.x > 5f && player.rigidbody.velocity.y > 0f);
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.Fall, 1f));
+        Assert.Equal(CollisionLayer.Player, player.gameObject.layer);
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 4f));
+        Assert.InRange(player.transform.position.x, 20f, 30f);
+        Assert.Equal(1f, player.transform.position.y, 1);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void CrateIsAttachedFromThePromptPushedToTheWallPulledBackAndLetGo()
+    {
+        PushPullObject crate = null;
+        PlayerController player = ToolScenes.Level(p =>
+        {
+            GameObject box = ToolScenes.Box("Crate", new Vector3(6.5f, 1f, 0f));
+            ((BoxCollider)box.collider).center = new Vector3(0f, 0.5f, 0f);
+            box.layer = CollisionLayer.Environment;
+            box.tag = "Push";
+            box.AddComponent<Rigidbody>().freezeRotation = true;
+            crate = box.AddComponent<PushPullObject>();
+            crate.nodes = new[] { new GameObject("Top").transform };
+            crate.nodes[0].parent = box.transform;
+            crate.nodes[0].localPosition = new Vector3(0f, 1f, 0f);
+            crate.interactiveNodePosition = new GameObject("Handle").transform;
+            crate.interactiveNodePosition.parent = box.transform;
+            crate.interactiveNodePosition.localPosition = new Vector3(-1f, 0f, 0f);
+            ContextObjectTrigger trigger = ToolScenes.Box("Context", box.collider.bounds.center, 1f, true).AddComponent<ContextObjectTrigger>();
+            ((BoxCollider)trigger.collider).size = new Vector3(5f, 1f, 1f);
+            trigger.transform.parent = box.transform;
+            trigger.nodeTransform = crate.interactiveNodePosition;
+            trigger.nodeType = LANROTO.PathFinding.InteractiveNode.Type.PushPull;
+            trigger.interactiveItem = box;
+        }, "................", "................", "................", "..........######", "..P.......######", "################");
+        UISprite prompt = ToolScenes.Contextual.buttonBackground;
+
+        PlayerLevel.TapAt(new Vector3(4f, 1.5f, 0f));
+        Assert.True(Host.RunUntil(() => prompt.spriteName == "gui_gamepad_PushPull", 3f));
+        ToolScenes.PressContextual();
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.PushPull, 2f));
+        Host.RunSeconds(0.5f);
+        Assert.Equal("gui_gamepad_PushPullExit", prompt.spriteName);
+        Assert.Equal(20f, crate.rigidbody.mass);
+
+        PlayerLevel.TapAt(new Vector3(10.2f, 1.5f, 0f));
+        Assert.True(Host.RunUntil(() => crate.transform.position.x > 9.4f, 8f));
+        Host.RunSeconds(1f);
+        Assert.InRange(crate.transform.position.x, 9.4f, 9.5f);
+        Assert.Equal(crate.transform.position.x - 1f, player.transform.position.x, 2);
+        Assert.True(player.animation.IsPlaying("push-idle"));
+
+        PlayerLevel.TapAt(new Vector3(6.5f, 1.5f, 0f));
+        Assert.True(Host.RunUntil(() => player.animation.IsPlaying("push-idle"), 8f));
+        Assert.Equal(6.5f, crate.transform.position.x, 1);
+        Assert.Equal(PlayerState.PushPull, player.State());
+
+        ToolScenes.PressContextual();
+        Assert.Equal(PlayerState.Idle, player.State());
+        Assert.Null(player.GetComponent<ConfigurableJoint>());
+        Assert.Equal(1f, crate.rigidbody.mass);
+        Assert.Equal("gui_gamepad_PushPull", prompt.spriteName);
+        Assert.Empty(Host.Exceptions);
+    }
 }
