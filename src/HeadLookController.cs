@@ -9,7 +9,6 @@ using UnityEngine;
 /// their animated facing. ResetSegments drops the bending and puts the chains back as they were.
 /// </summary>
 public class HeadLookController : MonoBehaviour {
-	public Transform rootNode;
 	public BendingSegment[] segments = new BendingSegment[0];
 	public NonAffectedJoints[] nonAffectedJoints = new NonAffectedJoints[0];
 	public Vector3 headLookVector = Vector3.forward;
@@ -19,14 +18,10 @@ public class HeadLookController : MonoBehaviour {
 	public bool overrideAnimation = false;
 
 	void Start() {
-		if (rootNode == null) {
-			rootNode = transform;
-		}
-
 		// The look and up directions are kept in the space of the segment's parent bone, as the
 		// animation leaves them at start.
 		foreach (BendingSegment segment in segments) {
-			Quaternion toParent = Quaternion.Inverse(segment.firstTransform.parent.rotation) * rootNode.rotation;
+			Quaternion toParent = Quaternion.Inverse(segment.firstTransform.parent.rotation) * transform.rotation;
 			segment.referenceLookDir = toParent * headLookVector.normalized;
 			segment.referenceUpDir = toParent * headUpVector.normalized;
 			segment.dirUp = segment.referenceUpDir;

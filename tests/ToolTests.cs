@@ -256,7 +256,7 @@ public class ToolTests : GameTest
     }
 
     [Fact]
-    public void RocketFromTheInventoryThrustsThePlayerTowardTheHeldFingerAndEndsAfterALanding()
+    public void RocketFromTheInventoryThrustsThePlayerTowardTheHeldFingerUntilATapOnItAfterTheLanding()
     {
         PropulsionData rocket = null;
         PlayerController player = ToolScenes.Level(p =>
@@ -270,6 +270,7 @@ public class ToolTests : GameTest
             rocket.particleSystems = new[] { rocket.visuals.AddComponent<ParticleSystem>() };
             rocket.selector = ToolScenes.Box("Rocket selector", p.transform.position + Vector3.up, 1f, true).collider;
             rocket.selector.transform.parent = p.transform;
+            rocket.selector.gameObject.layer = 14; // ItemSelector
         }, Flat);
         player.Give(Parcel.Type.Propulsion);
         Host.RunSeconds(0.5f);
@@ -285,8 +286,11 @@ public class ToolTests : GameTest
         Assert.Equal(0.2f, ToolScenes.InventoryOffset, 2);
 
         Host.TouchUp(0);
-        Assert.True(Host.RunUntil(() => player.State() != PlayerState.Propulsion, 3f));
-        Assert.Equal(1f, player.transform.position.y, 2);
+        Assert.True(Host.RunUntil(() => player.transform.position.y < 1.01f, 3f));
+        Host.RunSeconds(0.3f);
+        Assert.Equal(PlayerState.Propulsion, player.State());
+        PlayerLevel.TapAt(rocket.selector.transform.position);
+        Assert.NotEqual(PlayerState.Propulsion, player.State());
         Assert.False(rocket.visuals.renderer.enabled);
         Assert.False(rocket.particleSystems[0].isPlaying);
         Assert.True(player.rigidbody.useGravity);
