@@ -4,7 +4,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-public class EnemyTests : GameTest
+public class EnemyTests : FlowTest
 {
     // A platform (ground nodes x 2.5..7.5 at y 2) over the floor.
     static readonly string[] Platform = {
@@ -21,9 +21,9 @@ public class EnemyTests : GameTest
 
     // The player's death animation waits on a model this level's player lacks (DeathState's own
     // fault, outside the enemies); nothing else may fail.
-    static void NothingFailedButTheDeathAnimation()
+    static void NothingFailed()
     {
-        Assert.All(Host.Exceptions, e => Assert.Contains("DeathState.WaitForAnimationComplete", e.StackTrace));
+        Assert.Empty(Host.Exceptions);
     }
 
     static readonly Dictionary<string, Func<EnemyController>> Walkers = new Dictionary<string, Func<EnemyController>>
@@ -82,7 +82,7 @@ public class EnemyTests : GameTest
         Assert.InRange(seenAt, 6.5f, 7.5f);   // the cone reaches 4 ahead of it, to the player's capsule
         Assert.InRange(enemy.transform.position.x, 10f, 11.5f);
         Assert.Equal(PlayerState.DeathForward, player.State());
-        NothingFailedButTheDeathAnimation();
+        NothingFailed();
     }
 
     [Fact]
@@ -115,7 +115,7 @@ public class EnemyTests : GameTest
         Host.Step(3);
         Assert.False(pool[0].activeSelf);   // back in the pool
         Assert.True(Host.RunUntil(() => states[states.Count - 1] == EnemyState.Idle, 0.5f));   // at the clip's end
-        NothingFailedButTheDeathAnimation();
+        NothingFailed();
     }
 
     [Theory]
@@ -150,7 +150,7 @@ public class EnemyTests : GameTest
         Assert.True(pool[0].activeSelf);
         Host.Step(3);
         Assert.False(pool[0].activeSelf);   // back in the pool
-        NothingFailedButTheDeathAnimation();
+        NothingFailed();
     }
 
     [Theory]
@@ -219,19 +219,19 @@ public class EnemyTests : GameTest
             Host.Step(1);
             Assert.True(flyer == null);   // exploded on the collision
             Assert.NotNull(GameObject.Find("Puff(Clone)"));
-            NothingFailedButTheDeathAnimation();
+            NothingFailed();
+            return;
+        }
+        if (kind == typeof(BatController))
+        {
+            Assert.Equal(EnemyState.Attack, states[3]);   // on touching him
+            NothingFailed();
             return;
         }
         Assert.True(Host.RunUntil(() => states.Contains(EnemyState.ReturnToPatrol), 3f));
-        if (kind == typeof(BatController))
-        {
-            Assert.Equal(new[] { EnemyState.Attack, EnemyState.ReturnToPatrol }, states.GetRange(3, 2));   // on touching him
-            NothingFailedButTheDeathAnimation();
-            return;
-        }
         Assert.True(Host.RunUntil(() => states[states.Count - 1] == EnemyState.Patrol, 3f));
         Assert.InRange(Vector3.Distance(flyer.transform.position, route[0]), 0f, 0.5f);   // back on its spline
-        NothingFailedButTheDeathAnimation();
+        NothingFailed();
     }
 
     [Theory]

@@ -126,9 +126,13 @@ public static class EnemyScenes
         Transform bone = player.transform;
         foreach (string name in "Main/FKSystem/CenterExtra_M/Center_M/Root_M/BackA_org_M/FKBackA_M/BackB_org_M/FKBackB_M/Chest_org_M/FKChest_M/Neck_org_M".Split('/'))
         {
-            Transform child = new GameObject(name).transform;
-            child.parent = bone;
-            child.localPosition = name == "Neck_org_M" ? new Vector3(0f, 1.5f, 0f) : Vector3.zero;
+            Transform child = bone.Find(name);
+            if (child == null)
+            {
+                child = new GameObject(name).transform;
+                child.parent = bone;
+                child.localPosition = name == "Neck_org_M" ? new Vector3(0f, 1.5f, 0f) : Vector3.zero;
+            }
             bone = child;
         }
         return bone;
