@@ -23,7 +23,6 @@ public abstract class BasePlayerState : BaseEntityState {
 		this.data = data as PlayerData;
 		this.controller = data.gameObject.GetComponent<PlayerController>();
 		this.pathFinder = data.gameObject.GetComponent<EntityPathPainter>();
-		this.cy = data.gameObject.GetComponent<ScrollingCameraTargetAttributes>();
 		base.Enter(data);
 	}
 

@@ -42,7 +42,7 @@ public class GenericDashState : CockroachWalkState {
 		
 		base.OnEnter();
 
-		// Cancels the walk's pending enable of the view cone, which would let it alert again mid-dash.
+		// Cancels the walk's delayed enable of the view cone, which would let it alert again mid-dash.
 		controller.StopAllCoroutines();
 	}
 

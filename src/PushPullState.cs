@@ -52,7 +52,7 @@ public class PushPullState : BasePlayerState {
         data.InputContextual.ShowInputContext("PushPullExit");
         
         // Entry needs a path whose current node is the interactive node of the block; anything
-        // else drops straight to Stop before any component is touched.
+        // else drops straight to idle before any component is touched.
         if (path == null || path.Nodes == null || path.Nodes.Count == 0) {
             data.State = PlayerData.IDLE;
             return;

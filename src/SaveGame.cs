@@ -55,8 +55,8 @@ public class SaveGame : MonoBehaviour
 
 		// StatisticData's constructor creates the AchievementManager, whose Init reads these
 		// statistics back through GameData, so the object is placed in the save data before its
-		// constructor runs. The saved records are added afterwards and the achievements initialised
-		// again: when the manager asked for this data, the constructor met it before its Init.
+		// constructor runs. The saved records are added afterwards, and the achievements are
+		// initialised again against them.
 		data.staticsticData = (StatisticData)RuntimeHelpers.GetUninitializedObject(typeof(StatisticData));
 		typeof(StatisticData).GetConstructor(Type.EmptyTypes).Invoke(data.staticsticData, null);
 

@@ -45,7 +45,7 @@ public class SpiderWalkState : BasePlayerState
 
 	public override void Update ()
     {
-        SpiderData spiderData = gameObject.GetComponent<SpiderData>();
+        SpiderData spiderData = data as SpiderData;
         // Once the time since entry passes chaseTime plus 5 seconds, the spider gives up and
         // retreats up its web; with chaseTime 10 that is after 15 seconds.
         if (Time.timeSinceLevelLoad - spiderData.EnterTime > (spiderData.chaseTime + 5))

@@ -1,6 +1,9 @@
 using System;
 using UnityEngine;
 
+/// <summary>
+/// An object the teleport remote can collect and put back out (see TeleportableObject).
+/// </summary>
 public interface Teleportable {
 	GameObject gameObject { get; }
 	Transform transform { get; }
