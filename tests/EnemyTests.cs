@@ -41,7 +41,7 @@ public class EnemyTests : FlowTest
     [InlineData("Octopus")]
     public void GroundEnemyIdlesWalksToTheLedgeTurnsAndWalksBack(string kind)
     {
-        Host.Build(() => { PlayerLevel.Tiles(Platform); PlayerLevel.Camera(new Vector3(7f, 2f, 0f)); });
+        Host.Build(() => { TileLevel.Build(Platform); PlayerLevel.Camera(new Vector3(7f, 2f, 0f)); });
         EnemyController enemy = Walkers[kind]();
         List<EnemyState> states = EnemyScenes.States(enemy);
         List<float> stops = new List<float>();
@@ -62,7 +62,7 @@ public class EnemyTests : FlowTest
     [InlineData("CymbalMonkey", EnemyState.Run)]
     public void GroundEnemySeesThePlayerAlertsAndDashesIntoHimAndHeDies(string kind, EnemyState dash)
     {
-        PlayerController player = EnemyScenes.Level(
+        PlayerController player = PlayerLevel.Build(
             "..............",
             "..............",
             "..............",
@@ -88,7 +88,7 @@ public class EnemyTests : FlowTest
     [Fact]
     public void AlienAlertsThenFiresAPooledBulletFromItsAttackClipEventThatKillsThePlayer()
     {
-        PlayerController player = EnemyScenes.Level(
+        PlayerController player = PlayerLevel.Build(
             "..............",
             "..............",
             "..............",
@@ -123,7 +123,7 @@ public class EnemyTests : FlowTest
     [InlineData(typeof(AlienStatic))]
     public void ShooterFiresASpineOnceOnScreenAndTheSpineKillsThePlayer(Type kind)
     {
-        PlayerController player = EnemyScenes.Level(
+        PlayerController player = PlayerLevel.Build(
             "........................",
             "........................",
             "........................",
@@ -158,7 +158,7 @@ public class EnemyTests : FlowTest
     [InlineData(typeof(AlienStatic))]
     public void PlayerJumpingOntoASpineStompsIt_ItFallsAndHeBouncesOff(Type kind)
     {
-        PlayerController player = EnemyScenes.Level(
+        PlayerController player = PlayerLevel.Build(
             "................",
             "................",
             "................",
@@ -192,7 +192,7 @@ public class EnemyTests : FlowTest
     [InlineData(typeof(RocketController))]
     public void FlyerPatrolsItsSplineSeesThePlayerAndDashesAtHim(Type kind)
     {
-        PlayerController player = EnemyScenes.Level(
+        PlayerController player = PlayerLevel.Build(
             "................",
             "................",
             "................",
@@ -242,7 +242,7 @@ public class EnemyTests : FlowTest
         Component enemy = null;
         Host.Build(() =>
         {
-            PlayerLevel.Tiles(Platform);
+            TileLevel.Build(Platform);
             PlayerLevel.Camera(new Vector3(7f, 2f, 0f));
             GameObject killer = new GameObject("Death");
             killer.AddComponent<BoxCollider>().isTrigger = !crushed;
@@ -277,7 +277,7 @@ public class EnemyTests : FlowTest
         Camera camera = null;
         SpiderWebDraw web = Host.Build(() =>
         {
-            PlayerLevel.Tiles("..........", "..........", "..........", "..........", "##......##", "##########");
+            TileLevel.Build("..........", "..........", "..........", "..........", "##......##", "##########");
             camera = PlayerLevel.Camera(new Vector3(5f, 3f, 0f)).camera;
             return EnemyScenes.Web(camera);
         });

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static SoundScene;
 
-public class HintTests : SoundTest
+public class HintTests : GameTest
 {
     static readonly Vector3 Away = new Vector3(10f, 0f, 0f);
     UILabel label;
@@ -188,27 +188,13 @@ public class HintTests : SoundTest
     }
 }
 
-public class CutSceneTests : SoundTest
+public class CutSceneTests : FlowTest
 {
     [Theory]
     [InlineData(GameLevel.CutScene_monkey, GameLevel.GameLevel_G2_intro_enemy_monkey)]
     [InlineData(GameLevel.CutScene_outro, GameLevel.LevelSelect)]
     public void CutScenePlaysItsMovieThenLoadsTheNextScene(GameLevel cutScene, GameLevel next)
     {
-        Host.RegisterScenes(Enum.GetNames(typeof(GameLevel)));
-        Host.RegisterPrefab("GUI/SceneTransitionNew", () =>
-        {
-            GameObject go = new GameObject("SceneTransition");
-            SceneTransitionController t = go.AddComponent<SceneTransitionController>();
-            t.messageLabel = go.AddComponent<UILabel>();
-            t.messageSprite = new GameObject("Icon").AddComponent<UISprite>();
-            t.messageSprite.transform.parent = go.transform;
-            TweenAlpha fade = go.AddComponent<TweenAlpha>();
-            fade.duration = 0.5f;
-            fade.enabled = false;
-            t.modalTween = fade;
-            return go;
-        });
         Host.RegisterScene(cutScene.ToString(), () => new GameObject("Intro").AddComponent<LevelIntroduction>());
         Host.LoadScene((int)cutScene);
         Assert.True(Host.RunUntil(() => Application.loadedLevel == (int)next, 3f));
@@ -223,7 +209,7 @@ public class CutSceneTests : SoundTest
         PagedViewControllerPageButton next = null, previous = null;
         Host.Build(() =>
         {
-            UICam();
+            FlowScenes.AddUICamera();
             book = new GameObject("Book").AddComponent<PagedBookViewController>();
             book.pages = new List<Texture>(art);
             book.pageTurn = new GameObject("PageTurn").AddComponent<tk2dAnimatedSprite>();
@@ -239,13 +225,13 @@ public class CutSceneTests : SoundTest
         });
         Host.Step(1);
 
-        Tap(next);
+        FlowScenes.Click(next);
         Assert.Same(art[1], book.page.mainTexture);
         Assert.Equal(0f, book.page.alpha);
         Assert.True(Host.RunUntil(() => book.page.alpha == 1f, 1.5f));
         Assert.True(previous.button.isEnabled);
 
-        Tap(next);
+        FlowScenes.Click(next);
         Host.RunSeconds(1.1f);
         Assert.Same(art[2], book.page.mainTexture);
         Assert.False(next.button.isEnabled);

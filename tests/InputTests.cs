@@ -12,10 +12,10 @@ public class InputTests : GameTest
     [Fact]
     public void ToolboxComponentsOnTheTouchedColliderRaiseTheirEventsAndMessages()
     {
-        InputScene.MainCamera();
+        PlayerLevel.MainCamera(Vector3.zero);
         GameObject button = Host.Build(() =>
         {
-            GameObject go = InputScene.Box("Button", Vector3.zero);
+            GameObject go = PropScenes.Block("Button", Vector3.zero, Vector3.one);
             go.AddComponent<TBFingerDown>();
             go.AddComponent<TBFingerUp>();
             go.AddComponent<TBTap>();
@@ -45,10 +45,10 @@ public class InputTests : GameTest
     [InlineData(true)]
     public void GuiFilterKeepsTouchesOnTheInGameUIFromMovingTheObjectToTheFinger(bool menusFilter)
     {
-        Camera cam = InputScene.MainCamera();
+        Camera cam = PlayerLevel.MainCamera(Vector3.zero);
         GameObject mover = Host.Build(() =>
         {
-            InputScene.Box("Pause button", new Vector3(3f, 3f, 0f), LayerMask.NameToLayer("InGameUI"));
+            PropScenes.Block("Pause button", new Vector3(3f, 3f, 0f), Vector3.one).layer = LayerMask.NameToLayer("InGameUI");
             new GameObject("Filter").AddComponent<FingerGesturesGUIFilter>().guiCamera = cam;
             GameObject go = new GameObject("Mover");
             go.transform.position = new Vector3(0f, 0f, 5f);
@@ -60,22 +60,23 @@ public class InputTests : GameTest
         if (menusFilter) Host.Build(() => new GameObject("Menus filter").AddComponent<FingerGesturesGUIFilterMenus>().guiCamera = cam);
         Host.Step();
 
-        Vector2 onButton = InputScene.ScreenOf(new Vector3(3f, 3f, 0f));
+        Vector2 onButton = PlayerLevel.ScreenOf(new Vector3(3f, 3f, 0f));
         Host.Tap(onButton);
         Vector3 expected = menusFilter ? new Vector3(3f, 3f, 5f) : new Vector3(0f, 0f, 5f);
         Assert.True(Vector3.Distance(expected, mover.transform.position) < 0.01f);
 
-        Host.Tap(InputScene.ScreenOf(new Vector3(-2f, 1f, 0f)));
+        Host.Tap(PlayerLevel.ScreenOf(new Vector3(-2f, 1f, 0f)));
         Assert.True(Vector3.Distance(new Vector3(-2f, 1f, 5f), mover.transform.position) < 0.01f);
     }
 
     [Fact]
     public void InputButtonFollowsItsPressAndFadesItsBackground()
     {
-        InputScene.UICamera();
+        FlowScenes.AddUICamera();
         LANROTOInputButton button = Host.Build(() =>
         {
-            GameObject go = InputScene.Box("Jump button", Vector3.zero, LayerMask.NameToLayer("UI"));
+            GameObject go = PropScenes.Block("Jump button", Vector3.zero, Vector3.one);
+            go.layer = LayerMask.NameToLayer("UI");
             new GameObject("Background").AddComponent<UISprite>().transform.parent = go.transform;
             return go.AddComponent<LANROTOInputButton>();
         });
@@ -97,10 +98,10 @@ public class InputTests : GameTest
     [Fact]
     public void InputControllerReportsTheContextualButtonOrFire1AndShowsTheContext()
     {
-        InputScene.UICamera();
+        FlowScenes.AddUICamera();
         LANROTOInputController controller = Host.Build(() =>
         {
-            GameObject go = InputScene.Box("Contextual button", Vector3.zero);
+            GameObject go = PropScenes.Block("Contextual button", Vector3.zero, Vector3.one);
             new GameObject("Background").AddComponent<UISprite>().transform.parent = go.transform;
             LANROTOInputController c = new GameObject("Input").AddComponent<LANROTOInputController>();
             c.inputContext = go.AddComponent<LANROTOInputContextual>();
@@ -129,11 +130,10 @@ public class InputTests : GameTest
         Assert.Equal(LayerMask.NameToLayer("InGameUI"), contextual.gameObject.layer);
     }
 
-    // Passes with the player branch's SideScrollingCamera (commit 2042a6c); still pending on this branch.
     [Fact]
     public void InputMarkerShowsOneBurstAtTheTouchAndHidesAfterIt()
     {
-        InputScene.MainCamera().gameObject.AddComponent<SideScrollingCamera>();
+        PlayerLevel.Camera(Vector3.zero);
         LANROTOInputMarker marker = Host.Build(() =>
         {
             LANROTOInputMarker m = new GameObject("Hand of god").AddComponent<LANROTOInputMarker>();
@@ -146,7 +146,7 @@ public class InputTests : GameTest
         ParticleEmitter sparks = marker.GetComponentInChildren<ParticleEmitter>();
         Assert.False(sparks.emit);
 
-        marker.Show(InputScene.ScreenOf(new Vector3(2f, 1f, 0f)), Color.green);
+        marker.Show(PlayerLevel.ScreenOf(new Vector3(2f, 1f, 0f)), Color.green);
         Assert.True(Vector3.Distance(new Vector3(2f, 1f, -1f), marker.transform.position) < 0.01f);
         Assert.True(sparks.enabled && sparks.emit);
         Host.RunSeconds(0.25f);
@@ -167,10 +167,10 @@ public class InputTests : GameTest
     [Fact]
     public void TurningTheRotaryInputMovesTheControlledObject()
     {
-        InputScene.MainCamera();
+        PlayerLevel.MainCamera(Vector3.zero);
         BaseControllableObject platform = Host.Build(() =>
         {
-            RotaryInput dial = InputScene.Box("Dial", Vector3.zero).AddComponent<RotaryInput>();
+            RotaryInput dial = PropScenes.Block("Dial", Vector3.zero, Vector3.one).AddComponent<RotaryInput>();
             BaseControllableObject p = new GameObject("Platform").AddComponent<BaseControllableObject>();
             p.controller = dial;
             p.mulitplier = 0.01f;
@@ -222,8 +222,7 @@ public class InputTests : GameTest
         Assert.Single(received.FindAll(m => m == "OnTweenComplete"));
     }
 
-    [Fact]
-    public void PathRendererDrawsTheSketchAndErasesItBehindTheFollower()
+    static PathRenderer FollowedPathRenderer()
     {
         PathRenderer renderer = Host.Build(() =>
         {
@@ -232,6 +231,13 @@ public class InputTests : GameTest
             return r;
         });
         Host.Step();
+        return renderer;
+    }
+
+    [Fact]
+    public void PathRendererDrawsTheSketchAndErasesItBehindTheFollower()
+    {
+        PathRenderer renderer = FollowedPathRenderer();
         LineRenderer line = renderer.GetComponent<LineRenderer>();
 
         renderer.BeginDraw(Vector3.zero, null);
@@ -255,13 +261,7 @@ public class InputTests : GameTest
     [Fact]
     public void PathRendererCutsTheLineWhereTheSketchTurnedInvalid()
     {
-        PathRenderer renderer = Host.Build(() =>
-        {
-            PathRenderer r = new GameObject("Path renderer").AddComponent<PathRenderer>();
-            r.follower = new GameObject("Player").transform;
-            return r;
-        });
-        Host.Step();
+        PathRenderer renderer = FollowedPathRenderer();
         renderer.BeginDraw(Vector3.zero, null);
         renderer.UpdatePath(new Vector3(1f, 0f, 0f), null, true);
         renderer.UpdatePath(new Vector3(2f, 0f, 0f), null, true);
@@ -307,8 +307,7 @@ public class InputTests : GameTest
     [Fact]
     public void ContainsPointTellsPointsInsideAColliderFromPointsOutside()
     {
-        BoxCollider box = Host.Build(() => InputScene.Box("Area", Vector3.zero).GetComponent<BoxCollider>());
-        box.size = new Vector3(2f, 2f, 2f);
+        BoxCollider box = Host.Build(() => PropScenes.Block("Area", Vector3.zero, new Vector3(2f, 2f, 2f)).GetComponent<BoxCollider>());
         Assert.True(box.ContainsPoint(new Vector3(0.5f, -0.5f, 0f)));
         Assert.True(box.ContainsPoint(Vector3.zero));
         Assert.False(box.ContainsPoint(new Vector3(3f, 0f, 0f)));
@@ -317,11 +316,13 @@ public class InputTests : GameTest
     [Fact]
     public void IsTouchTargetIsTheNearestHitUnlessItsLayerMaskSeesPastTheBlocker()
     {
-        Camera cam = InputScene.MainCamera();
+        Camera cam = PlayerLevel.MainCamera(Vector3.zero);
         GameObject selector = Host.Build(() =>
         {
-            InputScene.Box("Foreground", new Vector3(0f, 0f, -1f));
-            return InputScene.Box("Selector", Vector3.zero, LayerMask.NameToLayer("Selector"));
+            PropScenes.Block("Foreground", new Vector3(0f, 0f, -1f), Vector3.one);
+            GameObject go = PropScenes.Block("Selector", Vector3.zero, Vector3.one);
+            go.layer = LayerMask.NameToLayer("Selector");
+            return go;
         });
         Assert.False(selector.IsTouchTarget(centre, cam));
         Assert.True(selector.IsTouchTarget(centre, cam, 100f, 1 << LayerMask.NameToLayer("Selector")));
@@ -334,11 +335,11 @@ public class InputTests : GameTest
         GameObject lever = Host.Build(() =>
         {
             GameObject go = new GameObject("Lever");
-            InputScene.Box("Handle", new Vector3(-1f, 0f, 0f)).transform.parent = go.transform;
-            GameObject selector = InputScene.Box("Selector", new Vector3(2f, 1f, 0f));
+            PropScenes.Block("Handle", new Vector3(-1f, 0f, 0f), Vector3.one).transform.parent = go.transform;
+            GameObject selector = PropScenes.Block("Selector", new Vector3(2f, 1f, 0f), Vector3.one);
             selector.tag = "Selector";
             selector.transform.parent = go.transform;
-            InputScene.Box("Other selector", new Vector3(9f, 0f, 0f)).tag = "Selector";
+            PropScenes.Block("Other selector", new Vector3(9f, 0f, 0f), Vector3.one).tag = "Selector";
             return go;
         });
         Assert.Equal("Selector", lever.FindSelector().name);
@@ -352,7 +353,7 @@ public class InputTests : GameTest
     {
         Host.Build(() =>
         {
-            foreach (int x in new[] { 4, 1, 5, 3, 2 }) InputScene.Box("Box " + x, new Vector3(x * 2f, 0f, 0f));
+            foreach (int x in new[] { 4, 1, 5, 3, 2 }) PropScenes.Block("Box " + x, new Vector3(x * 2f, 0f, 0f), Vector3.one);
         });
         List<RaycastHit> hits = new List<RaycastHit>(Physics.RaycastAll(new Ray(Vector3.zero, Vector3.right)));
         hits.Reverse();

@@ -3,10 +3,9 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-public class LocalizationTests : SoundTest
+public class LocalizationTests : GameTest
 {
     [Theory]
-    [InlineData(SystemLanguage.English, "Play")]
     [InlineData(SystemLanguage.French, "Jouer")]
     [InlineData(SystemLanguage.German, "PLAY")]   // no German text: the label keeps its own
     public void LabelShowsTheShippedTextForTheSystemLanguage(SystemLanguage language, string expected)

@@ -72,7 +72,7 @@ public class PropTests : GameTest
         MovingPlatform platform = null;
         Host.Build(() =>
         {
-            PropScenes.Graph();
+            TileLevel.Build(".");
             a = PropScenes.Plate(new Vector3(0f, 0f, 0f), 1f);
             b = PropScenes.Plate(new Vector3(5f, 0f, 0f), 1f);
             mover = new GameObject("Mover").AddComponent<SteppedMover>();
@@ -380,7 +380,7 @@ public class PropTests : GameTest
         GameObject roach = null;
         Host.Build(() =>
         {
-            graph = PlayerLevel.Tiles("################");
+            graph = TileLevel.Build("################");
             PlayerLevel.Camera(new Vector3(8f, 3f, 0f));
             GameObject p = PropScenes.Lift("Platform", new Vector3(8f, 5f, 0f), new Vector3(3f, 1f, 1f));
             p.AddComponent<DeathCollider>();
@@ -462,7 +462,7 @@ public class PropTests : GameTest
         GameObject inWind = null, outside = null;
         Host.Build(() =>
         {
-            PlayerLevel.Tiles("................", "################");
+            TileLevel.Build("................", "################");
             PlayerLevel.Camera(new Vector3(8f, 3f, 0f));
             PropScenes.Fan(new Vector3(4f, 1f, 0f), new Vector3(1f, 1.5f, 0f), 400f);
             inWind = PropScenes.Box(new Vector3(4f, 1.5f, 0f));
@@ -478,7 +478,7 @@ public class PropTests : GameTest
     [Fact]
     public void StomperCrushesThePlayerBetweenItsPoints()
     {
-        PropScenes.Achievements();
+        FlowScenes.Achievements();
         PlayerController player = PlayerLevel.Build(
             "................",
             "................",

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static SoundScene;
 
-public class SoundTests : SoundTest
+public class SoundTests : GameTest
 {
     static PlayerSoundController PlayerSounds(PlayerData player)
     {
@@ -20,7 +20,7 @@ public class SoundTests : SoundTest
         PlayerData player = null;
         UICheckbox box = Host.Build(() =>
         {
-            UICam();
+            FlowScenes.AddUICamera();
             player = Player(Vector3.zero);
             PlayerSounds(player);
             UICheckbox b = Button<UICheckbox>("SoundToggle", new Vector3(200f, 0f, 0f));
@@ -30,13 +30,13 @@ public class SoundTests : SoundTest
         Host.Step(2);
         Assert.True(box.isChecked);
 
-        Tap(box);
+        FlowScenes.Click(box);
         Assert.False(box.isChecked);
         Assert.False(GameData.Instance.IsSoundOn);
         EntityData.SendNotification((int)EntityAction.KeyPickup);
         Assert.Null(Playing(player, "key"));
 
-        Restart();
+        Host.Reset(saveFolder);   // the game quits and starts again on the same device
         box = Host.Build(() =>
         {
             UICheckbox b = new GameObject("SoundToggle").AddComponent<UICheckbox>();
@@ -55,7 +55,7 @@ public class SoundTests : SoundTest
         StageMusicManager music = null;
         UICheckbox box = Host.Build(() =>
         {
-            UICam();
+            FlowScenes.AddUICamera();
             music = Music(0.5f, "first", "second");
             music.musicVolumeStart = 0.8f;
             music.ambienceVolumeStart = 0.6f;
@@ -72,11 +72,11 @@ public class SoundTests : SoundTest
         Assert.Equal(0.8f, track.volume);
         Assert.Equal(0, GameData.Instance.CurrentMusicTrack);
 
-        Tap(box);
+        FlowScenes.Click(box);
         Assert.Equal(0f, track.volume);
         Assert.Equal(0f, Playing(music, "ambience").volume);
         Assert.Equal(0, PlayerPrefs.GetInt("IsMusicOn"));
-        Tap(box);
+        FlowScenes.Click(box);
         Assert.Equal(0.8f, track.volume);
         Assert.Equal(0.6f, Playing(music, "ambience").volume);
     }
@@ -151,8 +151,7 @@ public class SoundTests : SoundTest
     {
         PushPullObject box = Host.Build(() =>
         {
-            GameObject tiles = new GameObject("Level");
-            tiles.AddComponent<NodeGraphData>().tileMap = tiles.AddComponent<tk2dTileMap>();
+            TileLevel.Build(".");
             GameObject go = new GameObject("Box");
             go.transform.position = new Vector3(3f, 3f, 0f);
             go.AddComponent<BoxCollider>();

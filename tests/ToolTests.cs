@@ -16,7 +16,7 @@ public class ToolTests : GameTest
 
     static T Pickup<T>(float x, BaseStatisticVO.Item item) where T : Collectible
     {
-        T pickup = ToolScenes.Box(item.ToString(), new Vector3(x, 1.5f, 0f), 0.5f, true).AddComponent<T>();
+        T pickup = PropScenes.Block(item.ToString(), new Vector3(x, 1.5f, 0f), Vector3.one * 0.5f, true).AddComponent<T>();
         pickup.ItemType = item;
         return pickup;
     }
@@ -101,7 +101,7 @@ public class ToolTests : GameTest
             magnet.collider.isTrigger = true;
             magnet.AddComponent<Attractor>().strength = 80f;
             p.gameObject.AddComponent<PlayerMagnet>();
-            GameObject box = ToolScenes.Box("Crate", new Vector3(6.5f, 1.5f, 0f));
+            GameObject box = PropScenes.Block("Crate", new Vector3(6.5f, 1.5f, 0f), Vector3.one);
             box.tag = "Attractable";
             crate = box.AddComponent<AttractableObject>().rigidbody;
             label = new GameObject("GameHintLabel").AddComponent<UILabel>();
@@ -165,7 +165,7 @@ public class ToolTests : GameTest
         pulley.transformA.position = chain.transform.position;
         pulley.transformB = new GameObject("B").transform;
         pulley.transformB.position = new Vector3(2.5f, 4.5f, 0f);
-        GameObject hook = ToolScenes.Box("Hook", new Vector3(2.5f, 5f, 0f), 0.6f, true);
+        GameObject hook = PropScenes.Block("Hook", new Vector3(2.5f, 5f, 0f), Vector3.one * 0.6f, true);
         hook.tag = "GrapplingHookSelector";
         hook.transform.parent = chain.transform;
         pulley.grappleTarget = hook.AddComponent<GrapplingHookTarget>();
@@ -227,7 +227,7 @@ public class ToolTests : GameTest
             balloon.handle = go.AddComponent<Rigidbody>();
             balloon.handle.mass = 0.5f;
             balloon.upForce = 40f;
-            balloon.selector = ToolScenes.Box("Selector", Vector3.zero, 1f, true);
+            balloon.selector = PropScenes.Block("Selector", Vector3.zero, Vector3.one, true);
             balloon.selector.transform.parent = go.transform;
             return go;
         });
@@ -268,7 +268,7 @@ public class ToolTests : GameTest
             rocket.visuals.transform.parent = p.transform;
             rocket.visuals.AddComponent<MeshRenderer>();
             rocket.particleSystems = new[] { rocket.visuals.AddComponent<ParticleSystem>() };
-            rocket.selector = ToolScenes.Box("Rocket selector", p.transform.position + Vector3.up, 1f, true).collider;
+            rocket.selector = PropScenes.Block("Rocket selector", p.transform.position + Vector3.up, Vector3.one, true).collider;
             rocket.selector.transform.parent = p.transform;
             rocket.selector.gameObject.layer = 14; // ItemSelector
         }, Flat);
@@ -279,7 +279,7 @@ public class ToolTests : GameTest
         ToolScenes.UseTool();
         Assert.Equal(PlayerState.Propulsion, player.State());
         Assert.True(rocket.visuals.renderer.enabled);
-        Host.TouchDown(0, ToolScenes.Screen(new Vector3(5f, 5f, 0f)));
+        Host.TouchDown(0, PlayerLevel.ScreenOf(new Vector3(5f, 5f, 0f)));
         Host.RunSeconds(1f);
         Assert.True(rocket.particleSystems[0].isPlaying);
         Assert.True(player.transform.position.x > 3f && player.transform.position.y > 2.5f);
@@ -301,8 +301,7 @@ public class ToolTests : GameTest
 
     static TeleportableObject Teleportable(string name, float x)
     {
-        GameObject crate = ToolScenes.Box(name, new Vector3(x, 1.5f, 0f));
-        crate.AddComponent<Rigidbody>();
+        GameObject crate = PropScenes.Box(new Vector3(x, 1.5f, 0f), name);
         TeleportableObject teleportable = crate.AddComponent<TeleportableObject>();
         teleportable.alert = new GameObject(name + " alert");
         teleportable.alert.transform.parent = crate.transform;
@@ -374,7 +373,7 @@ public class ToolTests : GameTest
             cannon.cannonMuzzle = new GameObject("Muzzle").transform;
             cannon.cannonMuzzle.parent = cannon.transform;
             cannon.cannonMuzzle.localPosition = new Vector3(0f, 0.5f, 0f);
-            GameObject selector = ToolScenes.Box("Cannon selector", cannon.transform.position, 1.2f, true);
+            GameObject selector = PropScenes.Block("Cannon selector", cannon.transform.position, Vector3.one * 1.2f, true);
             selector.layer = CollisionLayer.Selector;
             InteractiveSelector interactive = selector.AddComponent<InteractiveSelector>();
             interactive.nodeTransform = new GameObject("Cannon node").transform;
@@ -382,7 +381,7 @@ public class ToolTests : GameTest
             interactive.nodeType = LANROTO.PathFinding.InteractiveNode.Type.Cannon;
             interactive.interactiveItem = cannon.gameObject;
             cannon.gameObject.AddComponent<Cannon>().interactiveSelector = interactive;
-        }, Flat.Select(row => row + row).ToArray());
+        }, Flat.Select(row => row + row.Replace('P', '.')).ToArray());
 
         PlayerLevel.TapAt(cannon.transform.position);
         Assert.True(Host.RunUntil(() => player.State() == PlayerState.Cannon, 3f));
@@ -390,7 +389,7 @@ public class ToolTests : GameTest
         Assert.Equal(7.5f, player.transform.position.x, 2);
         Assert.Equal(CollisionLayer.Enemy, player.gameObject.layer);
 
-        Host.TouchDown(0, ToolScenes.Screen(cannon.transform.position + new Vector3(3f, 4f, 0f)));
+        Host.TouchDown(0, PlayerLevel.ScreenOf(cannon.transform.position + new Vector3(3f, 4f, 0f)));
         Host.RunSeconds(1f);
         Assert.True((player.transform.up - new Vector3(0.6f, 0.8f, 0f)).magnitude < 0.1f);
         Assert.True(Quaternion.Angle(player.transform.rotation, cannon.cannonMuzzle.rotation) < 1f);
@@ -412,7 +411,7 @@ public class ToolTests : GameTest
         PushPullObject crate = null;
         PlayerController player = ToolScenes.Level(p =>
         {
-            GameObject box = ToolScenes.Box("Crate", new Vector3(6.5f, 1f, 0f));
+            GameObject box = PropScenes.Block("Crate", new Vector3(6.5f, 1f, 0f), Vector3.one);
             ((BoxCollider)box.collider).center = new Vector3(0f, 0.5f, 0f);
             box.layer = CollisionLayer.Environment;
             box.tag = "Push";
@@ -424,8 +423,7 @@ public class ToolTests : GameTest
             crate.interactiveNodePosition = new GameObject("Handle").transform;
             crate.interactiveNodePosition.parent = box.transform;
             crate.interactiveNodePosition.localPosition = new Vector3(-1f, 0f, 0f);
-            ContextObjectTrigger trigger = ToolScenes.Box("Context", box.collider.bounds.center, 1f, true).AddComponent<ContextObjectTrigger>();
-            ((BoxCollider)trigger.collider).size = new Vector3(5f, 1f, 1f);
+            ContextObjectTrigger trigger = PropScenes.Block("Context", box.collider.bounds.center, new Vector3(5f, 1f, 1f), true).AddComponent<ContextObjectTrigger>();
             trigger.transform.parent = box.transform;
             trigger.nodeTransform = crate.interactiveNodePosition;
             trigger.nodeType = LANROTO.PathFinding.InteractiveNode.Type.PushPull;

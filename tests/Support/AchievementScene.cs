@@ -29,12 +29,7 @@ public static class AchievementScene
     {
         Host.RegisterScenes(Enum.GetNames(typeof(GameLevel)));
         Host.RegisterScene(((GameLevel)Level).ToString(), () => new GameObject("Level").AddComponent<LevelAttributes>());
-        Host.RegisterPrefab("AchievementManager", () =>
-        {
-            GameObject go = new GameObject("AchievementManager");
-            go.AddComponent<AchievementManager>().achievements = definitions;
-            return go;
-        });
+        FlowScenes.Achievements(definitions);
         Host.LoadScene(Level);
     }
 

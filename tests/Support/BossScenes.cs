@@ -30,15 +30,6 @@ public static class BossScenes
 
     public static EnemyState State(this EntityData data) { return (EnemyState)data.State; }
 
-    static GameObject Body(string name, Vector3 size)
-    {
-        GameObject go = new GameObject(name);
-        go.tag = "Enemy";
-        go.layer = CollisionLayer.Enemy;
-        go.AddComponent<BoxCollider>().size = size;
-        return go;
-    }
-
     static GameObject Model(GameObject parent)
     {
         GameObject model = new GameObject("Model");
@@ -57,7 +48,7 @@ public static class BossScenes
     /// <summary>The grabbing boss: its controller, model and the attack controller that animates it.</summary>
     public static void Boss(PlayerController player)
     {
-        GameObject go = Body("Boss", new Vector3(2f, 1f, 1f));
+        GameObject go = EnemyScenes.Body("Boss", Vector3.zero, new Vector3(2f, 1f, 1f));
         DottyBossController boss = go.AddComponent<DottyBossController>();
         boss.animations = new[] { Model(go) };
         go.AddComponent<BossAttackController>().controller = boss;
@@ -67,7 +58,7 @@ public static class BossScenes
     /// <summary>The UFO: its controller, model and the tractor beam with its particles.</summary>
     public static void UFO(PlayerController player)
     {
-        GameObject go = Body("UFO", new Vector3(2f, 1f, 1f));
+        GameObject go = EnemyScenes.Body("UFO", Vector3.zero, new Vector3(2f, 1f, 1f));
         UFOBossController ufo = go.AddComponent<UFOBossController>();
         ufo.animations = new[] { Model(go) };
         GameObject beam = new GameObject("Beam");
@@ -85,8 +76,7 @@ public static class BossScenes
     /// </summary>
     public static void Spider(PlayerController player)
     {
-        GameObject go = Body("Spider", new Vector3(0.8f, 0.8f, 0.8f));
-        go.GetComponent<BoxCollider>().center = new Vector3(0f, 0.4f, 0f);
+        GameObject go = EnemyScenes.Body("Spider", Vector3.zero, new Vector3(0.8f, 0.8f, 0.8f));
         go.AddComponent<Animation>();
         go.AddComponent<LineRenderer>();
         go.AddComponent<EnemyPathFinder>();

@@ -1,24 +1,11 @@
 // Scene pieces for the enemy tests: the enemies as their prefabs hold them (ground walkers, shooters
-// with their spine, flyers on a spline), the level with the player, and the web drawer.
+// with their spine, flyers on a spline, their bodies and puffs), and the web drawer.
 using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
 
 public static class EnemyScenes
 {
-    /// <summary>The level of the picture with the player and camera (see PlayerLevel), and the
-    /// AchievementManager prefab that recording his death loads.</summary>
-    public static PlayerController Level(params string[] picture)
-    {
-        Host.RegisterPrefab("AchievementManager", () =>
-        {
-            GameObject go = new GameObject("AchievementManager");
-            go.AddComponent<AchievementManager>().achievements = new Achievement[0];
-            return go;
-        });
-        return PlayerLevel.Build(picture);
-    }
-
     /// <summary>
     /// A ground enemy standing at feet, facing the given way: a 0.8 box on the Enemy layer tagged
     /// "Enemy", its controller (which adds what it requires) idling half a second, the path finder,
@@ -157,7 +144,8 @@ public static class EnemyScenes
         return player.GetComponent<PlayerData>();
     }
 
-    static GameObject Body(string name, Vector3 feet, Vector3 size)
+    /// <summary>An enemy's body: a box of the size standing at feet, tagged "Enemy" on the Enemy layer.</summary>
+    public static GameObject Body(string name, Vector3 feet, Vector3 size)
     {
         GameObject go = new GameObject(name);
         go.tag = "Enemy";
@@ -212,7 +200,8 @@ public static class EnemyScenes
         return spine;
     }
 
-    static void Puff(GameObject go)
+    /// <summary>The puff of smoke (an emitter and its sound) that an enemy leaves when it dies.</summary>
+    public static void Puff(GameObject go)
     {
         go.AddComponent<PuffExplosion>().effectRef = Host.BuildAsset(() =>
         {

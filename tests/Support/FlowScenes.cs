@@ -14,12 +14,7 @@ public static class FlowScenes
     public static void Register()
     {
         Host.RegisterScenes(Enum.GetNames(typeof(GameLevel)));
-        Host.RegisterPrefab("AchievementManager", () =>
-        {
-            GameObject go = new GameObject("AchievementManager");
-            go.AddComponent<AchievementManager>().achievements = new Achievement[0];
-            return go;
-        });
+        Achievements();
         Host.RegisterPrefab("GUI/SceneTransitionNew", SceneTransition);
         Host.RegisterPrefab("GUI/LevelSelect/LevelSelectItem-1", LevelSelectItem);
         Host.RegisterPrefab("GUI/LevelSelect/LevelSelectItem-2", LevelSelectItem);
@@ -49,6 +44,17 @@ public static class FlowScenes
     }
 
     // ---- prefabs ----
+    /// <summary>The AchievementManager prefab, holding these definitions (none by default).</summary>
+    public static void Achievements(params Achievement[] achievements)
+    {
+        Host.RegisterPrefab("AchievementManager", () =>
+        {
+            GameObject go = new GameObject("AchievementManager");
+            go.AddComponent<AchievementManager>().achievements = achievements;
+            return go;
+        });
+    }
+
     static GameObject SceneTransition()
     {
         GameObject go = new GameObject("SceneTransitionNew");

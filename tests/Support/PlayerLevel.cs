@@ -7,6 +7,15 @@ using UnityEngine;
 
 public static class PlayerLevel
 {
+    /// <summary>A floor with the player at its left.</summary>
+    public static readonly string[] Flat = {
+        "................",
+        "................",
+        "................",
+        "................",
+        "..P.............",
+        "################" };
+
     /// <summary>
     /// Builds the level, with its LevelAttributes, in a scene build. The picture's top row comes first;
     /// '#' is a solid tile, 'P' the player's spot (he stands on the tile below it), 'K' the key and 'D'
@@ -32,7 +41,7 @@ public static class PlayerLevel
             return hint;
         });
         Vector3 spot = Vector3.zero;
-        Tiles(picture);
+        TileLevel.Build(picture);
         for (int y = 0; y < picture.Length; y++)
             for (int x = 0; x < picture[0].Length; x++)
             {
@@ -49,12 +58,6 @@ public static class PlayerLevel
         return Player(spot);
     }
 
-    /// <summary>The tile map of the picture, its colliders and the graph (TileLevel.Build).</summary>
-    public static NodeGraphData Tiles(params string[] picture)
-    {
-        return TileLevel.Build(picture);
-    }
-
     /// <summary>The HUD's contextual button, which the idle player shows and reads.</summary>
     public static LANROTOInputContextual Contextual()
     {
@@ -65,14 +68,21 @@ public static class PlayerLevel
         return contextual;
     }
 
-    /// <summary>The level camera, orthographic, 10 units in front of the player's plane.</summary>
-    public static SideScrollingCamera Camera(Vector3 lookAt)
+    /// <summary>The main camera, orthographic, 10 units in front of the plane it looks at.</summary>
+    public static Camera MainCamera(Vector3 lookAt)
     {
         GameObject go = new GameObject("Main Camera");
         go.tag = "MainCamera";
         go.transform.position = new Vector3(lookAt.x, lookAt.y, -10f);
-        go.AddComponent<Camera>().orthographic = true;
-        return go.AddComponent<SideScrollingCamera>();
+        Camera cam = go.AddComponent<Camera>();
+        cam.orthographic = true;
+        return cam;
+    }
+
+    /// <summary>The level camera: the main camera, following the player.</summary>
+    public static SideScrollingCamera Camera(Vector3 lookAt)
+    {
+        return MainCamera(lookAt).gameObject.AddComponent<SideScrollingCamera>();
     }
 
     /// <summary>
@@ -171,10 +181,16 @@ public static class PlayerLevel
         return door;
     }
 
-    /// <summary>Taps the screen where the camera shows a world point.</summary>
+    /// <summary>Where the main camera shows a world point on the screen.</summary>
+    public static Vector2 ScreenOf(Vector3 world)
+    {
+        return UnityEngine.Camera.main.WorldToScreenPoint(world);
+    }
+
+    /// <summary>Taps the screen where the main camera shows a world point.</summary>
     public static void TapAt(Vector3 world)
     {
-        Host.Tap(SideScrollingCamera.GetActiveCamera().camera.WorldToScreenPoint(world));
+        Host.Tap(ScreenOf(world));
     }
 
     public static PlayerState State(this PlayerController player)

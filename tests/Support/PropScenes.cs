@@ -1,9 +1,10 @@
-// Scene pieces for the prop tests: blocks, boxes, pressure plates, a node graph.
+// Scene pieces for the prop tests: blocks (the one box collider builder the tests share), boxes,
+// pressure plates, platforms and their parts.
 using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
 
-static class PropScenes
+public static class PropScenes
 {
     /// <summary>A static solid block (or trigger) centred at pos.</summary>
     public static GameObject Block(string name, Vector3 pos, Vector3 size, bool trigger = false)
@@ -34,15 +35,6 @@ static class PropScenes
         plate.buttonDownOffset = new Vector3(0f, -0.1f, 0f);
         plate.offDelay = offDelay;
         return plate;
-    }
-
-    /// <summary>The level's node graph, over an empty tile map.</summary>
-    public static NodeGraphData Graph()
-    {
-        GameObject go = new GameObject("NodeGraph");
-        NodeGraphData data = go.AddComponent<NodeGraphData>();
-        data.tileMap = go.AddComponent<tk2dTileMap>();
-        return data;
     }
 
     /// <summary>Child transforms of parent at the given local x offsets, as a platform's nodes.</summary>
@@ -95,13 +87,7 @@ static class PropScenes
         go.GetComponent<BoxCollider>().size = new Vector3(1f, 0.5f, 1f);
         go.AddComponent<CockroachMovement>().idleDurationRange = new Vector2(10f, 10f);
         go.AddComponent<CockroachController>();
-        go.AddComponent<PuffExplosion>().effectRef = Host.BuildAsset(() =>
-        {
-            GameObject puff = new GameObject("Puff");
-            puff.AddComponent<ParticleEmitter>();
-            puff.AddComponent<AudioSource>();
-            return puff;
-        });
+        EnemyScenes.Puff(go);
         return go;
     }
 
@@ -120,16 +106,5 @@ static class PropScenes
         fan.buttonStateAnimation = new GameObject("Button").AddComponent<tk2dAnimatedSprite>();
         fan.fanForce = force;
         return fan;
-    }
-
-    /// <summary>The AchievementManager prefab (no achievements), which the statistics of a death need.</summary>
-    public static void Achievements()
-    {
-        Host.RegisterPrefab("AchievementManager", () =>
-        {
-            GameObject go = new GameObject("AchievementManager");
-            go.AddComponent<AchievementManager>().achievements = new Achievement[0];
-            return go;
-        });
     }
 }

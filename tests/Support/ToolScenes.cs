@@ -12,34 +12,14 @@ public static class ToolScenes
     public static InventoryController Inventory;
     public static LANROTOInputContextual Contextual;
 
-    /// <summary>Builds the level of the picture (see PlayerLevel.Build); extras adds a tool's objects in
-    /// the same scene build. Runs until the player stands idle.</summary>
+    /// <summary>Builds the level of the picture (see PlayerLevel.Build) with the rig and the HUD; extras
+    /// adds a tool's objects in the same scene build. Runs until the player stands idle.</summary>
     public static PlayerController Level(Action<PlayerController> extras, params string[] picture)
     {
-        Host.RegisterPrefab("GUI/GameHint", () =>
-        {
-            GameObject hint = new GameObject("GameHint");
-            hint.AddComponent<GameHint>().message = hint.AddComponent<tk2dAnimatedSprite>();
-            return hint;
-        });
-        Host.RegisterPrefab("AchievementManager", () =>
-        {
-            GameObject go = new GameObject("AchievementManager");
-            go.AddComponent<AchievementManager>().achievements = new Achievement[0];
-            return go;
-        });
+        FlowScenes.Achievements();
         PlayerController player = Host.Build(() =>
         {
-            Vector3 spot = Vector3.zero;
-            for (int y = 0; y < picture.Length; y++)
-            {
-                int x = picture[picture.Length - 1 - y].IndexOf('P');
-                if (x >= 0) spot = new Vector3(x + 0.5f, y, 0f);
-            }
-            PlayerLevel.Tiles(picture);
-            new GameObject("LevelAttributes").AddComponent<LevelAttributes>();
-            PlayerLevel.Camera(spot);
-            PlayerController p = PlayerLevel.Player(spot);
+            PlayerController p = PlayerLevel.Build(picture);
             Rig(p.GetComponent<PlayerData>());
             BuildHud(p.GetComponent<PlayerData>());
             if (extras != null) extras(p);
@@ -53,30 +33,12 @@ public static class ToolScenes
     // materials) and the hand that holds props.
     static void Rig(PlayerData data)
     {
-        Transform parent = data.transform;
-        foreach (string bone in "Main/FKSystem/CenterExtra_M/Center_M/Root_M".Split('/'))
-        {
-            Transform t = new GameObject(bone).transform;
-            t.parent = parent;
-            t.localPosition = bone == "Root_M" ? new Vector3(0f, 0.9f, 0f) : Vector3.zero;
-            parent = t;
-        }
-        parent.gameObject.AddComponent<MeshRenderer>().material = data.rimMaterial = new Material { name = "Rim" };
-        data.root = parent;
+        data.root.renderer.material = data.rimMaterial = new Material { name = "Rim" };
         data.camoMaterial = new Material { name = "Camo" };
         data.blinkMaterial = new Material { name = "Blink" };
         Transform hand = new GameObject("PlayerHandPropAttachment").transform;
         hand.parent = data.transform;
         hand.localPosition = new Vector3(0.3f, 1f, 0f);
-    }
-
-    static GameObject Button(string name, float y, int layer)
-    {
-        GameObject go = new GameObject(name);
-        go.layer = layer;
-        go.transform.position = new Vector3(105f, y, 0f);
-        go.AddComponent<BoxCollider>();
-        return go;
     }
 
     static void BuildHud(PlayerData data)
@@ -89,11 +51,12 @@ public static class ToolScenes
         go.AddComponent<UICamera>();
         new GameObject("Touch filter").AddComponent<FingerGesturesGUIFilter>().guiCamera = Hud;
 
-        Contextual = PlayerLevel.Contextual();
+        Contextual = UnityEngine.Object.FindObjectOfType<LANROTOInputContextual>();
         Contextual.gameObject.AddComponent<BoxCollider>();
         Contextual.transform.position = new Vector3(105f, -1.5f, 0f);
 
-        GameObject button = Button("Inventory", -3.5f, LayerMask.NameToLayer("InGameUI"));
+        GameObject button = PropScenes.Block("Inventory", new Vector3(105f, -3.5f, 0f), Vector3.one);
+        button.layer = LayerMask.NameToLayer("InGameUI");
         Inventory = button.AddComponent<InventoryController>();
         Inventory.playerData = data;
         Inventory.visualTween = button.AddComponent<TweenAnchorOffset>();
@@ -123,21 +86,5 @@ public static class ToolScenes
         Host.Step(frames);
         Host.TouchUp(1);
         Host.Step(1);
-    }
-
-    public static Vector2 Screen(Vector3 world)
-    {
-        return SideScrollingCamera.GetActiveCamera().camera.WorldToScreenPoint(world);
-    }
-
-    /// <summary>A one-unit (or sized) box at the position, as a scene object carries its collider.</summary>
-    public static GameObject Box(string name, Vector3 position, float size = 1f, bool trigger = false)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.position = position;
-        BoxCollider box = go.AddComponent<BoxCollider>();
-        box.size = Vector3.one * size;
-        box.isTrigger = trigger;
-        return go;
     }
 }
