@@ -24,16 +24,10 @@ public class AchievementTests : GameTest
         List<GameObject> beans = new List<GameObject>();
         Host.Build(() =>
         {
-            GameObject player = new GameObject("Player");
-            player.tag = "Player";
-            player.transform.position = new Vector3(0f, 3f, 0f);
-            player.AddComponent<BoxCollider>();
-            player.AddComponent<Rigidbody>();
+            PropScenes.Box(new Vector3(0f, 3f, 0f), "Player").tag = "Player";
             for (int i = 0; i < 2; i++)
             {
-                GameObject bean = new GameObject("JellyBean");
-                bean.transform.position = new Vector3(0f, -2f * i, 0f);
-                bean.AddComponent<BoxCollider>().isTrigger = true;
+                GameObject bean = PropScenes.Block("JellyBean", new Vector3(0f, -2f * i, 0f), Vector3.one, true);
                 bean.AddComponent<Collectible>().ItemType = Item.JellyBean;
                 beans.Add(bean);
             }

@@ -5,14 +5,6 @@ using Xunit;
 
 public class BossTests : FlowTest
 {
-    static readonly string[] Flat = {
-        "................",
-        "................",
-        "................",
-        "................",
-        "..P.............",
-        "################" };
-
     // The player at 2.5 on the floor (y 1), a bump (y 2) over 6.5 .. 9.5.
     static readonly string[] Bump = {
         "........................",
@@ -60,7 +52,7 @@ public class BossTests : FlowTest
     [Fact]
     public void BossWaitsThreatensThenCarriesThePlayerOffAndTheLevelRestarts()
     {
-        BossScenes.Load(BossScenes.Boss, Flat);
+        BossScenes.Load(BossScenes.Boss, PlayerLevel.Flat);
         BossData boss = WaitsThenSwoops();
 
         Assert.True(Host.RunUntil(() => boss.State() == EnemyState.AttackRetreat, 1.1f));
@@ -74,7 +66,7 @@ public class BossTests : FlowTest
     [Fact]
     public void UFOKeepsItsFacingThenBeamsThePlayerUpAndTheLevelRestarts()
     {
-        BossScenes.Load(BossScenes.UFO, Flat);
+        BossScenes.Load(BossScenes.UFO, PlayerLevel.Flat);
         ParticleEmitter beam = BossScenes.Enemy<UFOBossController>().attackEffect;
         BossData ufo = WaitsThenSwoops();
         Assert.Equal(Quaternion.identity, ufo.transform.rotation);
@@ -96,10 +88,10 @@ public class BossTests : FlowTest
     [Fact]
     public void BossHoldsOffWhileThePlayerIsInTheAir()
     {
-        BossScenes.Load(BossScenes.Boss, Flat);
+        BossScenes.Load(BossScenes.Boss, PlayerLevel.Flat);
         BossData boss = BossScenes.Enemy<BossData>();
         Host.RunSeconds(5.8f);
-        Vector2 at = SideScrollingCamera.GetActiveCamera().camera.WorldToScreenPoint(Player.transform.position);
+        Vector2 at = PlayerLevel.ScreenOf(Player.transform.position);
         Host.Drag(at, at + new Vector2(0f, 200f), 2);
         Assert.True(Host.RunUntil(() => Time.timeSinceLevelLoad > 6.2f, 1f));
         Assert.False(Player.GetComponent<PlayerMovement>().isGrounded);
@@ -114,7 +106,7 @@ public class BossTests : FlowTest
     [Fact]
     public void BossFliesOffForGoodOnceThePlayerIsDead()
     {
-        BossScenes.Load(BossScenes.Boss, Flat);
+        BossScenes.Load(BossScenes.Boss, PlayerLevel.Flat);
         BossData boss = BossScenes.Enemy<BossData>();
         Host.RunSeconds(5f);
         Vector3 threat = boss.transform.position;

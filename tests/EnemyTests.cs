@@ -14,25 +14,31 @@ public class EnemyTests : FlowTest
         "..######......",
         "##############" };
 
-    static T Ground<T, TAnimation>(float x, float y) where T : EnemyController where TAnimation : EntityAnimationController2D
+    // A ground enemy of the kind standing at (x, y), facing right.
+    static EnemyController Walker(string kind, float x, float y)
     {
-        return Host.Build(() => EnemyScenes.Ground<T, TAnimation>(new Vector3(x, y, 0f), EnemyPathFinder.Direction.Right, EnemyState.Alert));
+        Vector3 feet = new Vector3(x, y, 0f);
+        EnemyPathFinder.Direction right = EnemyPathFinder.Direction.Right;
+        return Host.Build<EnemyController>(() =>
+        {
+            switch (kind)
+            {
+                case "Cockroach": return EnemyScenes.Ground<CockroachController, CockroachAnimationController2D>(feet, right, EnemyState.Alert);
+                case "Alien": return EnemyScenes.Ground<AlienController, AlienAnimationController2D>(feet, right, EnemyState.Alert);
+                case "CymbalMonkey": return EnemyScenes.Ground<CymbalMonkeyController, CymbalMonkeyAnimationController2D>(feet, right, EnemyState.Alert);
+                default: return EnemyScenes.Ground<OctopusController, OctopusAnimationController2D>(feet, right, EnemyState.Alert);
+            }
+        });
     }
 
-    // The player's death animation waits on a model this level's player lacks (DeathState's own
-    // fault, outside the enemies); nothing else may fail.
-    static void NothingFailed()
+    // A Cactus or an AlienStatic standing at (x, y), shooting to the left.
+    static IEnemy Shooter(Type kind, float x, float y, float spineSpeed)
     {
-        Assert.Empty(Host.Exceptions);
+        Vector3 feet = new Vector3(x, y, 0f);
+        return Host.Build(() => kind == typeof(Cactus)
+            ? (IEnemy)EnemyScenes.Shooter<Cactus>(feet, Vector3.left, spineSpeed)
+            : EnemyScenes.Shooter<AlienStatic>(feet, Vector3.left, spineSpeed));
     }
-
-    static readonly Dictionary<string, Func<EnemyController>> Walkers = new Dictionary<string, Func<EnemyController>>
-    {
-        { "Cockroach", () => Ground<CockroachController, CockroachAnimationController2D>(4.5f, 2f) },
-        { "Alien", () => Ground<AlienController, AlienAnimationController2D>(4.5f, 2f) },
-        { "CymbalMonkey", () => Ground<CymbalMonkeyController, CymbalMonkeyAnimationController2D>(4.5f, 2f) },
-        { "Octopus", () => Ground<OctopusController, OctopusAnimationController2D>(4.5f, 2f) },
-    };
 
     [Theory]
     [InlineData("Cockroach")]
@@ -42,7 +48,7 @@ public class EnemyTests : FlowTest
     public void GroundEnemyIdlesWalksToTheLedgeTurnsAndWalksBack(string kind)
     {
         Host.Build(() => { TileLevel.Build(Platform); PlayerLevel.Camera(new Vector3(7f, 2f, 0f)); });
-        EnemyController enemy = Walkers[kind]();
+        EnemyController enemy = Walker(kind, 4.5f, 2f);
         List<EnemyState> states = EnemyScenes.States(enemy);
         List<float> stops = new List<float>();
         enemy.GetComponent<EntityData>().StateChange += state => { if (state == (int)EnemyState.Idle) stops.Add(enemy.transform.position.x); };
@@ -68,9 +74,7 @@ public class EnemyTests : FlowTest
             "..............",
             "...........P..",
             "##############");
-        EnemyController enemy = kind == "Cockroach"
-            ? (EnemyController)Ground<CockroachController, CockroachAnimationController2D>(2.5f, 1f)
-            : Ground<CymbalMonkeyController, CymbalMonkeyAnimationController2D>(2.5f, 1f);
+        EnemyController enemy = Walker(kind, 2.5f, 1f);
         List<EnemyState> states = EnemyScenes.States(enemy);
         float seenAt = 0f;
         enemy.GetComponent<EntityData>().StateChange += state => { if (state == (int)EnemyState.Alert && seenAt == 0f) seenAt = enemy.transform.position.x; };
@@ -82,7 +86,7 @@ public class EnemyTests : FlowTest
         Assert.InRange(seenAt, 6.5f, 7.5f);   // the cone reaches 4 ahead of it, to the player's capsule
         Assert.InRange(enemy.transform.position.x, 10f, 11.5f);
         Assert.Equal(PlayerState.DeathForward, player.State());
-        NothingFailed();
+        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]
@@ -94,7 +98,7 @@ public class EnemyTests : FlowTest
             "..............",
             "...........P..",
             "##############");
-        AlienController alien = Ground<AlienController, AlienAnimationController2D>(2.5f, 1f);
+        AlienController alien = (AlienController)Walker("Alien", 2.5f, 1f);
         List<EnemyState> states = EnemyScenes.States(alien);
         Assert.True(Host.RunUntil(() => states.Contains(EnemyState.Alert), 6f));
         Host.Step(2);
@@ -115,7 +119,7 @@ public class EnemyTests : FlowTest
         Host.Step(3);
         Assert.False(pool[0].activeSelf);   // back in the pool
         Assert.True(Host.RunUntil(() => states[states.Count - 1] == EnemyState.Idle, 0.5f));   // at the clip's end
-        NothingFailed();
+        Assert.Empty(Host.Exceptions);
     }
 
     [Theory]
@@ -129,9 +133,7 @@ public class EnemyTests : FlowTest
             "........................",
             "...P....................",
             "########################");
-        IEnemy shooter = Host.Build(() => kind == typeof(Cactus)
-            ? (IEnemy)EnemyScenes.Shooter<Cactus>(new Vector3(20.5f, 1f, 0f), Vector3.left, 5f)
-            : EnemyScenes.Shooter<AlienStatic>(new Vector3(20.5f, 1f, 0f), Vector3.left, 5f));
+        IEnemy shooter = Shooter(kind, 20.5f, 1f, 5f);
         List<EnemyState> states = EnemyScenes.States(shooter);
         Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 3f));
         Host.RunSeconds(2f);
@@ -150,7 +152,7 @@ public class EnemyTests : FlowTest
         Assert.True(pool[0].activeSelf);
         Host.Step(3);
         Assert.False(pool[0].activeSelf);   // back in the pool
-        NothingFailed();
+        Assert.Empty(Host.Exceptions);
     }
 
     [Theory]
@@ -164,15 +166,13 @@ public class EnemyTests : FlowTest
             "................",
             "..........P.....",
             "################");
-        IEnemy shooter = Host.Build(() => kind == typeof(Cactus)
-            ? (IEnemy)EnemyScenes.Shooter<Cactus>(new Vector3(15.5f, 1f, 0f), Vector3.left, 2f)
-            : EnemyScenes.Shooter<AlienStatic>(new Vector3(15.5f, 1f, 0f), Vector3.left, 2f));
+        IEnemy shooter = Shooter(kind, 15.5f, 1f, 2f);
         List<GameObject> pool = EnemyScenes.Pool(shooter);
         Assert.True(Host.RunUntil(() => pool.Count > 0 && pool[0].activeSelf, 3f));
         Transform spine = pool[0].transform;
         Assert.True(Host.RunUntil(() => spine.position.x < 12.1f, 2f));
 
-        Vector2 feet = SideScrollingCamera.GetActiveCamera().camera.WorldToScreenPoint(player.transform.position);
+        Vector2 feet = PlayerLevel.ScreenOf(player.transform.position);
         Host.Drag(feet, feet + new Vector2(0f, 100f), 2);   // a swipe up: he jumps
         Assert.True(Host.RunUntil(() => !spine.collider.enabled, 1f));
         float stompedAt = spine.position.y;
@@ -219,19 +219,19 @@ public class EnemyTests : FlowTest
             Host.Step(1);
             Assert.True(flyer == null);   // exploded on the collision
             Assert.NotNull(GameObject.Find("Puff(Clone)"));
-            NothingFailed();
+            Assert.Empty(Host.Exceptions);
             return;
         }
         if (kind == typeof(BatController))
         {
             Assert.Equal(EnemyState.Attack, states[3]);   // on touching him
-            NothingFailed();
+            Assert.Empty(Host.Exceptions);
             return;
         }
         Assert.True(Host.RunUntil(() => states.Contains(EnemyState.ReturnToPatrol), 3f));
         Assert.True(Host.RunUntil(() => states[states.Count - 1] == EnemyState.Patrol, 3f));
         Assert.InRange(Vector3.Distance(flyer.transform.position, route[0]), 0f, 0.5f);   // back on its spline
-        NothingFailed();
+        Assert.Empty(Host.Exceptions);
     }
 
     [Theory]
@@ -248,14 +248,14 @@ public class EnemyTests : FlowTest
             killer.AddComponent<BoxCollider>().isTrigger = !crushed;
             if (crushed)
             {
-                enemy = EnemyScenes.Shooter<Cactus>(new Vector3(5.5f, 2f, 0f), Vector3.left, 5f);
+                enemy = Shooter(typeof(Cactus), 5.5f, 2f, 5f);
                 killer.transform.position = new Vector3(5.5f, 5f, 0f);
                 killer.AddComponent<Rigidbody>();
                 killer.AddComponent<DeathCollider>();
             }
             else
             {
-                enemy = EnemyScenes.Ground<CockroachController, CockroachAnimationController2D>(new Vector3(3.5f, 2f, 0f), EnemyPathFinder.Direction.Right, EnemyState.Alert);
+                enemy = Walker("Cockroach", 3.5f, 2f);
                 killer.transform.position = new Vector3(6.5f, 2.5f, 0f);
                 killer.AddComponent<DeathTrigger>().tags = new[] { "Enemy" };
             }
@@ -295,13 +295,7 @@ public class EnemyTests : FlowTest
         for (int hit = 1; hit <= 3; hit++)
         {
             Assert.NotEmpty(line.WorldPositions);
-            Host.Build(() =>   // a crate lands on it
-            {
-                GameObject crate = new GameObject("Crate");
-                crate.transform.position = new Vector3(2f + hit * 1.5f, 3f, 0f);
-                crate.AddComponent<BoxCollider>();
-                crate.AddComponent<Rigidbody>();
-            });
+            Host.Build(() => PropScenes.Box(new Vector3(2f + hit * 1.5f, 3f, 0f), "Crate"));   // a crate lands on it
             Host.RunSeconds(0.6f);
         }
         Assert.Empty(line.WorldPositions);

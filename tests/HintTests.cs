@@ -122,25 +122,6 @@ public class HintTests : GameTest
     }
 
     [Fact]
-    public void MagnetHintShowsWhileTheMagnetIsActive()
-    {
-        Scene(() =>
-        {
-            HintControllerOnMagnetActive h = new GameObject("Hint").AddComponent<HintControllerOnMagnetActive>();
-            h.hint = "Drag the box";
-            h.playerData = player;
-            return h;
-        });
-        Host.Step(2);
-        player.IsMagnetActive = true;
-        Host.Step(2);
-        Assert.Equal("Drag the box", label.text);
-        player.IsMagnetActive = false;
-        Host.Step(2);
-        Assert.Equal("", label.text);
-    }
-
-    [Fact]
     public void TeleportHintShowsFromCollectingUntilUse()
     {
         TeleportRemoteData remote = null;

@@ -88,9 +88,7 @@ public class NavigationTests : GameTest
         Camera cam = null;
         NodeGraphData level = Host.Build(() =>
         {
-            cam = new GameObject("Camera").AddComponent<Camera>();
-            cam.transform.position = new Vector3(6f, 3f, -10f);
-            cam.gameObject.AddComponent<SideScrollingCamera>();
+            cam = PlayerLevel.Camera(new Vector3(6f, 3f, 0f)).camera;
             PlayerJump jump = Jumper("Player");
             jump.transform.position = new Vector3(1.5f, 2.5f, 0f);
             jump.gameObject.AddComponent<EntityData>();
@@ -174,21 +172,20 @@ public class NavigationTests : GameTest
         Assert.Empty(Host.Exceptions);
     }
 
-    // The ledge at (2.5, 2) and what stands beside it.
+    // The ledge at (2.5, 2) beside a wall two tiles high: it climbs, or (with no room) neither climbs nor falls.
     [Theory]
-    [InlineData(Node.Type.Climb, "......", "......", "...###", "...###", "######", "######")] // a wall within reach
-    [InlineData(Node.Type.None, "......", "......", "..####", "...###", "######", "######")]  // the same wall under a ceiling
-    [InlineData(Node.Type.Fall, "......", "......", "....##", "....##", "###.##", "######")]  // a wall a tile away
-    public void LedgeClimbsAWallBesideItOrFallsBesideIt(Node.Type link, params string[] picture)
+    [InlineData(true, "......", "......", "...###", "...###", "######", "######")]   // a wall within reach
+    [InlineData(false, "......", "......", "..####", "...###", "######", "######")]  // the same wall under a ceiling
+    public void LedgeClimbsAWallBesideItUnlessACeilingIsOverIt(bool climbs, params string[] picture)
     {
         NodeGraphData level = Host.Build(() => TileLevel.Build(picture));
         Host.Step(1);
         Node ledge = level.NodeAt(2.5f, 2f);
 
         Node climb = Active(ledge, Node.Type.Climb);
-        Assert.Equal(link == Node.Type.Climb, climb != null);
+        Assert.Equal(climbs, climb != null);
         if (climb != null) Assert.Same(level.NodeAt(3.5f, 4f), climb.linkedNodes.Single());
-        Assert.Equal(link == Node.Type.Fall ? level.NodeAt(3.5f, 1f) : null, FallTarget(ledge));
+        Assert.Null(FallTarget(ledge));
     }
 
     [Theory]

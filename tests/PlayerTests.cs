@@ -16,12 +16,7 @@ public class PlayerTests : FlowTest
     [Fact]
     public void TapOnTheGroundRunsThePlayerThereAndHeStopsIdle()
     {
-        PlayerController player = PlayerLevel.Build(
-            "................",
-            "................",
-            "................",
-            "..P.............",
-            "################");
+        PlayerController player = PlayerLevel.Build(PlayerLevel.Flat);
         Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 3f));
 
         PlayerLevel.TapAt(new Vector3(10.5f, 1.5f, 0f));

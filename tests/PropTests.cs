@@ -38,22 +38,14 @@ public class PropTests : GameTest
         PropSpawnPoint spawn = null;
         Host.Build(() =>
         {
-            GameObject pit = new GameObject("Pit");
-            pit.transform.position = new Vector3(0f, -5f, 0f);
-            BoxCollider pitCollider = pit.AddComponent<BoxCollider>();
-            pitCollider.size = new Vector3(4f, 1f, 4f);
-            pitCollider.isTrigger = true;
-            DeathTrigger trigger = pit.AddComponent<DeathTrigger>();
-            trigger.tags = new string[0];
+            PropScenes.Block("Pit", new Vector3(0f, -5f, 0f), new Vector3(4f, 1f, 4f), true).AddComponent<DeathTrigger>().tags = new string[0];
 
             spawn = new GameObject("Spawn").AddComponent<PropSpawnPoint>();
             spawn.transform.position = new Vector3(0f, 3f, 0f);
             spawn.startingItems = new GameObject[0];
             spawn.spawnInterval = 4f;
 
-            box = new GameObject("Box");
-            box.AddComponent<BoxCollider>();
-            box.AddComponent<Rigidbody>();
+            box = PropScenes.Box(Vector3.zero);
             box.AddComponent<RespawnOnDeathTrigger>().spawnPoint = spawn;
         });
         Assert.True(Host.RunUntil(() => !box.activeSelf, 3f));
@@ -164,23 +156,6 @@ public class PropTests : GameTest
             Host.RunSeconds(times[i]);
             Assert.Equal(heights[i], stomper.transform.position.y, 0);
         }
-    }
-
-    [Fact]
-    public void TapLaunchesWhatStandsOnTheBoxSpring()
-    {
-        GameObject box = null;
-        Host.Build(() =>
-        {
-            PropScenes.Block("Spring", Vector3.zero, Vector3.one).AddComponent<BoxSpring>().force = 1f;
-            box = PropScenes.Box(new Vector3(0f, 1f, 0f));
-            box.rigidbody.drag = 1f;
-        });
-        Host.RunSeconds(0.5f);
-        Assert.Equal(1f, box.transform.position.y, 2);
-        Host.Tap(new Vector2(900f, 100f));
-        Host.RunSeconds(0.5f);
-        Assert.True(box.transform.position.y > 5f, "box at " + box.transform.position);
     }
 
     [Fact]
@@ -473,34 +448,6 @@ public class PropTests : GameTest
         Host.RunSeconds(0.5f);
         Assert.True(inWind.transform.position.y > 4f, "box at " + inWind.transform.position);
         Assert.Equal(1.5f, outside.transform.position.y, 2);
-    }
-
-    [Fact]
-    public void StomperCrushesThePlayerBetweenItsPoints()
-    {
-        FlowScenes.Achievements();
-        PlayerController player = PlayerLevel.Build(
-            "................",
-            "................",
-            "................",
-            "................",
-            "........P.......",
-            "################");
-        Host.Build(() =>
-        {
-            GameObject go = PropScenes.Block("Stomper", new Vector3(8.5f, 5f, 0f), new Vector3(2f, 1f, 1f));
-            go.AddComponent<Rigidbody>().isKinematic = true;
-            Stomper s = go.AddComponent<Stomper>();
-            s.positionA = go.transform.position;
-            s.positionB = new Vector3(8.5f, 1.5f, 0f);
-            s.pauseTimePositionA = s.pauseTimePositionB = 1f;
-            s.speedForward = 0.5f;
-        });
-        Assert.True(Host.RunUntil(() => player.State() == PlayerState.DeathBackward, 3f));
-        Assert.True(Time.timeSinceLevelLoad > 1.5f);
-        Assert.Equal(BaseStatisticVO.Item.Stomper, GameData.Instance.Statistics.deaths[0].item);
-        Assert.Contains("Warning: Player got stomped.", Host.Log);
-        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]

@@ -152,10 +152,7 @@ public class SoundTests : GameTest
         PushPullObject box = Host.Build(() =>
         {
             TileLevel.Build(".");
-            GameObject go = new GameObject("Box");
-            go.transform.position = new Vector3(3f, 3f, 0f);
-            go.AddComponent<BoxCollider>();
-            go.AddComponent<Rigidbody>();
+            GameObject go = PropScenes.Box(new Vector3(3f, 3f, 0f));
             PushPullObject b = go.AddComponent<PushPullObject>();
             Transform node = new GameObject("Node").transform;
             node.parent = go.transform;

@@ -6,14 +6,6 @@ using Xunit;
 
 public class ToolTests : GameTest
 {
-    static readonly string[] Flat = {
-        "................",
-        "................",
-        "................",
-        "................",
-        "..P.............",
-        "################" };
-
     static T Pickup<T>(float x, BaseStatisticVO.Item item) where T : Collectible
     {
         T pickup = PropScenes.Block(item.ToString(), new Vector3(x, 1.5f, 0f), Vector3.one * 0.5f, true).AddComponent<T>();
@@ -36,7 +28,7 @@ public class ToolTests : GameTest
             Parcel parcel = Pickup<Parcel>(7.5f, BaseStatisticVO.Item.Balloon);
             parcel.type = Parcel.Type.Balloon;
             parcel.icon = parcel.gameObject.AddComponent<tk2dAnimatedSprite>();
-        }, Flat);
+        }, PlayerLevel.Flat);
         player.Give(Parcel.Type.GrapplingHook);
         PlayerData data = player.GetComponent<PlayerData>();
         data.hint.Show(GameHint.Type.NeedKey);
@@ -62,7 +54,7 @@ public class ToolTests : GameTest
     [Fact]
     public void CamouflageFromTheInventoryHoldsTheStatueMaterialUntilATapWalksTheCamouflagedPlayerOn()
     {
-        PlayerController player = ToolScenes.Level(p => p.gameObject.AddComponent<PlayerBlinkController>().data = p.GetComponent<PlayerData>(), Flat);
+        PlayerController player = ToolScenes.Level(p => p.gameObject.AddComponent<PlayerBlinkController>().data = p.GetComponent<PlayerData>(), PlayerLevel.Flat);
         Renderer root = player.GetComponent<PlayerData>().root.renderer;
         Host.RunSeconds(0.5f);
         Assert.Equal(0.2f, ToolScenes.InventoryOffset, 3);
@@ -108,7 +100,7 @@ public class ToolTests : GameTest
             HintControllerOnMagnetActive hint = new GameObject("Hint").AddComponent<HintControllerOnMagnetActive>();
             hint.playerData = p.GetComponent<PlayerData>();
             hint.hint = "Pull";
-        }, Flat);
+        }, PlayerLevel.Flat);
         PlayerData data = player.GetComponent<PlayerData>();
         PhysicMaterial crateMaterial = crate.collider.sharedMaterial;
         player.Give(Parcel.Type.Magnet);
@@ -182,7 +174,7 @@ public class ToolTests : GameTest
     public void TapOnAHookTargetFiresTheHookWhichPullsThePlayerAndTheChainUntilItLetsGo(bool two)
     {
         GameObject hook = null;
-        PlayerController player = ToolScenes.Level(p => hook = HookLevel(p, two), Flat);
+        PlayerController player = ToolScenes.Level(p => hook = HookLevel(p, two), PlayerLevel.Flat);
         player.Give(two ? Parcel.Type.GrapplingHookTwo : Parcel.Type.GrapplingHook);
         Transform gate = GameObject.Find("Gate").transform, head = GameObject.Find("Head").transform;
         Host.RunSeconds(0.5f);
@@ -271,7 +263,7 @@ public class ToolTests : GameTest
             rocket.selector = PropScenes.Block("Rocket selector", p.transform.position + Vector3.up, Vector3.one, true).collider;
             rocket.selector.transform.parent = p.transform;
             rocket.selector.gameObject.layer = 14; // ItemSelector
-        }, Flat);
+        }, PlayerLevel.Flat);
         player.Give(Parcel.Type.Propulsion);
         Host.RunSeconds(0.5f);
         Assert.False(rocket.visuals.renderer.enabled);
@@ -323,7 +315,7 @@ public class ToolTests : GameTest
             remote.teleportDelay = 0.1f;
             a = Teleportable("A", 6.5f);
             b = Teleportable("B", 10.5f);
-        }, Flat);
+        }, PlayerLevel.Flat);
         List<string> events = new List<string>();
         remote.TeleportableCollected += t => events.Add("collected " + t.gameObject.name);
         remote.TeleportableUsed += t => events.Add("used " + t.gameObject.name);
@@ -381,7 +373,7 @@ public class ToolTests : GameTest
             interactive.nodeType = LANROTO.PathFinding.InteractiveNode.Type.Cannon;
             interactive.interactiveItem = cannon.gameObject;
             cannon.gameObject.AddComponent<Cannon>().interactiveSelector = interactive;
-        }, Flat.Select(row => row + row.Replace('P', '.')).ToArray());
+        }, PlayerLevel.Flat.Select(row => row + row.Replace('P', '.')).ToArray());
 
         PlayerLevel.TapAt(cannon.transform.position);
         Assert.True(Host.RunUntil(() => player.State() == PlayerState.Cannon, 3f));

@@ -1,7 +1,6 @@
 // Scene pieces for the prop tests: blocks (the one box collider builder the tests share), boxes,
 // pressure plates, platforms and their parts.
 using System.Collections.Generic;
-using StandIn;
 using UnityEngine;
 
 public static class PropScenes
