@@ -14,6 +14,20 @@ public class EnemyTests : FlowTest
         "..######......",
         "##############" };
 
+    // The player on the floor at x 11.5 (or 10.5).
+    static readonly string[] PlayerAt11 = {
+        "..............",
+        "..............",
+        "..............",
+        "...........P..",
+        "##############" };
+    static readonly string[] PlayerAt10 = {
+        "................",
+        "................",
+        "................",
+        "..........P.....",
+        "################" };
+
     // A ground enemy of the kind standing at (x, y), facing right.
     static EnemyController Walker(string kind, float x, float y)
     {
@@ -68,12 +82,7 @@ public class EnemyTests : FlowTest
     [InlineData("CymbalMonkey", EnemyState.Run)]
     public void GroundEnemySeesThePlayerAlertsAndDashesIntoHimAndHeDies(string kind, EnemyState dash)
     {
-        PlayerController player = PlayerLevel.Build(
-            "..............",
-            "..............",
-            "..............",
-            "...........P..",
-            "##############");
+        PlayerController player = PlayerLevel.Build(PlayerAt11);
         EnemyController enemy = Walker(kind, 2.5f, 1f);
         List<EnemyState> states = EnemyScenes.States(enemy);
         float seenAt = 0f;
@@ -92,12 +101,7 @@ public class EnemyTests : FlowTest
     [Fact]
     public void AlienAlertsThenFiresAPooledBulletFromItsAttackClipEventThatKillsThePlayer()
     {
-        PlayerController player = PlayerLevel.Build(
-            "..............",
-            "..............",
-            "..............",
-            "...........P..",
-            "##############");
+        PlayerController player = PlayerLevel.Build(PlayerAt11);
         AlienController alien = (AlienController)Walker("Alien", 2.5f, 1f);
         List<EnemyState> states = EnemyScenes.States(alien);
         Assert.True(Host.RunUntil(() => states.Contains(EnemyState.Alert), 6f));
@@ -160,12 +164,7 @@ public class EnemyTests : FlowTest
     [InlineData(typeof(AlienStatic))]
     public void PlayerJumpingOntoASpineStompsIt_ItFallsAndHeBouncesOff(Type kind)
     {
-        PlayerController player = PlayerLevel.Build(
-            "................",
-            "................",
-            "................",
-            "..........P.....",
-            "################");
+        PlayerController player = PlayerLevel.Build(PlayerAt10);
         IEnemy shooter = Shooter(kind, 15.5f, 1f, 2f);
         List<GameObject> pool = EnemyScenes.Pool(shooter);
         Assert.True(Host.RunUntil(() => pool.Count > 0 && pool[0].activeSelf, 3f));
@@ -192,12 +191,7 @@ public class EnemyTests : FlowTest
     [InlineData(typeof(RocketController))]
     public void FlyerPatrolsItsSplineSeesThePlayerAndDashesAtHim(Type kind)
     {
-        PlayerController player = PlayerLevel.Build(
-            "................",
-            "................",
-            "................",
-            "..........P.....",
-            "################");
+        PlayerController player = PlayerLevel.Build(PlayerAt10);
         Vector3[] route = { new Vector3(7f, 3.5f, 0f), new Vector3(14f, 3.5f, 0f) };
         EnemyController flyer = Host.Build(() => kind == typeof(BatController) ? (EnemyController)EnemyScenes.Flyer<BatController>(EnemyState.Alert, route)
             : kind == typeof(BeeController) ? EnemyScenes.Flyer<BeeController>(EnemyState.Alert, route)
@@ -244,20 +238,15 @@ public class EnemyTests : FlowTest
         {
             TileLevel.Build(Platform);
             PlayerLevel.Camera(new Vector3(7f, 2f, 0f));
-            GameObject killer = new GameObject("Death");
-            killer.AddComponent<BoxCollider>().isTrigger = !crushed;
             if (crushed)
             {
                 enemy = Shooter(typeof(Cactus), 5.5f, 2f, 5f);
-                killer.transform.position = new Vector3(5.5f, 5f, 0f);
-                killer.AddComponent<Rigidbody>();
-                killer.AddComponent<DeathCollider>();
+                PropScenes.Box(new Vector3(5.5f, 5f, 0f), "Death").AddComponent<DeathCollider>();
             }
             else
             {
                 enemy = Walker("Cockroach", 3.5f, 2f);
-                killer.transform.position = new Vector3(6.5f, 2.5f, 0f);
-                killer.AddComponent<DeathTrigger>().tags = new[] { "Enemy" };
+                PropScenes.Block("Death", new Vector3(6.5f, 2.5f, 0f), Vector3.one, true).AddComponent<DeathTrigger>().tags = new[] { "Enemy" };
             }
         });
         Vector3 at = Vector3.zero;

@@ -120,18 +120,14 @@ public class PlayerTests : FlowTest
     public void AKillerKillsThePlayerOnceAndTheLevelReloads(string killer, PlayerState death, BaseStatisticVO.Item cause)
     {
         GameLevel level = GameLevel.GameLevel_G2_intro_controls_basic;
-        Host.RegisterScene(level.ToString(), () =>
-        {
-            new GameObject("Level").AddComponent<LevelAttributes>();
-            PlayerLevel.Scene(
-                "..................",
-                "..................",
-                "..................",
-                "......P...........",
-                "#########...######",
-                "#########...######",
-                "##################");
-        });
+        Host.RegisterScene(level.ToString(), () => PlayerLevel.Build(
+            "..................",
+            "..................",
+            "..................",
+            "......P...........",
+            "#########...######",
+            "#########...######",
+            "##################"));
         Host.LoadScene((int)level);
         PlayerController player = Object.FindObjectOfType<PlayerController>();
         Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 3f));

@@ -96,7 +96,7 @@ public class ToolTests : GameTest
             GameObject box = PropScenes.Block("Crate", new Vector3(6.5f, 1.5f, 0f), Vector3.one);
             box.tag = "Attractable";
             crate = box.AddComponent<AttractableObject>().rigidbody;
-            label = new GameObject("GameHintLabel").AddComponent<UILabel>();
+            label = SoundScene.HintLabel();
             HintControllerOnMagnetActive hint = new GameObject("Hint").AddComponent<HintControllerOnMagnetActive>();
             hint.playerData = p.GetComponent<PlayerData>();
             hint.hint = "Pull";

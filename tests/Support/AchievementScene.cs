@@ -1,6 +1,5 @@
-// Scene pieces for the achievement tests: the AchievementManager prefab holding the definitions, the
-// achievement page with its item prefab, the notification pop-up, a game level and a language table.
-using System;
+// Scene pieces for the achievement tests: the definitions, the game started in a level with the
+// AchievementManager prefab holding them, the achievement page with its item prefab and the notification pop-up.
 using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
@@ -23,12 +22,11 @@ public static class AchievementScene
         };
     }
 
-    /// <summary>The game's scenes, with the first playable level holding its LevelAttributes, and the
-    /// AchievementManager prefab with these definitions; loads the level.</summary>
+    /// <summary>The flow's scenes (FlowScenes), and the AchievementManager prefab with these definitions;
+    /// loads the first playable level.</summary>
     public static void StartGame(params Achievement[] definitions)
     {
-        Host.RegisterScenes(Enum.GetNames(typeof(GameLevel)));
-        Host.RegisterScene(((GameLevel)Level).ToString(), () => new GameObject("Level").AddComponent<LevelAttributes>());
+        FlowScenes.Register();
         FlowScenes.Achievements(definitions);
         Host.LoadScene(Level);
     }

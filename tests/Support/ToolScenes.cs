@@ -1,5 +1,5 @@
 // Shared test support for the pickups and the player's tools: PlayerLevel's level with the player's
-// rig (root bone, hand), and the in-game HUD under its own NGUI camera: the contextual button and the
+// materials and hand, and the in-game HUD under its own NGUI camera: the contextual button and the
 // inventory (held tool's icon, slid by its tween; a click uses the tool), with the touch filter
 // that keeps HUD touches away from the player.
 using System;
@@ -29,8 +29,8 @@ public static class ToolScenes
         return player;
     }
 
-    // The bones the states look up: the root bone (its renderer wears rim, blink and camouflage
-    // materials) and the hand that holds props.
+    // What the states look up: the rim, blink and camouflage materials that the root bone's renderer
+    // wears, and the hand that holds props.
     static void Rig(PlayerData data)
     {
         data.root.renderer.material = data.rimMaterial = new Material { name = "Rim" };
@@ -51,7 +51,7 @@ public static class ToolScenes
         go.AddComponent<UICamera>();
         new GameObject("Touch filter").AddComponent<FingerGesturesGUIFilter>().guiCamera = Hud;
 
-        Contextual = UnityEngine.Object.FindObjectOfType<LANROTOInputContextual>();
+        Contextual = UnityEngine.Object.FindObjectOfType<LANROTOInputContextual>();   // the level's, put on the HUD
         Contextual.gameObject.AddComponent<BoxCollider>();
         Contextual.transform.position = new Vector3(105f, -1.5f, 0f);
 
