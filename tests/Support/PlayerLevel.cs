@@ -166,19 +166,25 @@ public static class PlayerLevel
         door.doorProp.door.parent = go.transform;
         door.doorProp.door.localPosition = Vector3.zero;
 
-        GameObject selector = new GameObject("Selector");
-        selector.tag = "Selector";
-        selector.layer = LayerMask.NameToLayer("Selector");
-        selector.transform.parent = go.transform;
-        selector.transform.localPosition = Vector3.up;
-        BoxCollider box = selector.AddComponent<BoxCollider>();
-        box.size = new Vector3(1f, 2f, 1f);
-        box.isTrigger = true;
-        door.interactiveSelector = selector.AddComponent<InteractiveSelector>();
+        door.interactiveSelector = Selector(go.transform, Vector3.up, new Vector3(1f, 2f, 1f)).AddComponent<InteractiveSelector>();
         door.interactiveSelector.nodeType = LANROTO.PathFinding.InteractiveNode.Type.Exit;
         door.interactiveSelector.interactiveItem = go;
         door.interactiveSelector.nodeTransform = go.transform;
         return door;
+    }
+
+    /// <summary>A selector under parent, where a tap works the object: a trigger box on the Selector layer, tagged so.</summary>
+    public static GameObject Selector(Transform parent, Vector3 localPosition, Vector3 size)
+    {
+        GameObject go = new GameObject("Selector");
+        go.tag = "Selector";
+        go.layer = LayerMask.NameToLayer("Selector");
+        go.transform.parent = parent;
+        go.transform.localPosition = localPosition;
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.size = size;
+        box.isTrigger = true;
+        return go;
     }
 
     /// <summary>Where the main camera shows a world point on the screen.</summary>

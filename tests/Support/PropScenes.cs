@@ -50,16 +50,6 @@ public static class PropScenes
         return list.ToArray();
     }
 
-    /// <summary>A tagged trigger on the Selector layer under parent, where a tap works the prop.</summary>
-    public static GameObject Selector(Transform parent, Vector3 size)
-    {
-        GameObject go = Block("Selector", parent.position, size, true);
-        go.tag = "Selector";
-        go.layer = LayerMask.NameToLayer("Selector");
-        go.transform.parent = parent;
-        return go;
-    }
-
     /// <summary>The lift's animated view (Up/Down clips) under parent.</summary>
     public static ElevatorView View(Transform parent)
     {
@@ -73,7 +63,7 @@ public static class PropScenes
     public static GameObject Lift(string name, Vector3 pos, Vector3 size)
     {
         GameObject go = Block(name, pos, size);
-        Selector(go.transform, new Vector3(size.x, size.y, 2f));
+        PlayerLevel.Selector(go.transform, Vector3.zero, new Vector3(size.x, size.y, 2f));
         View(go.transform);
         return go;
     }
@@ -95,7 +85,7 @@ public static class PropScenes
     {
         GameObject go = new GameObject("Fan");
         go.transform.position = pos;
-        Selector(go.transform, Vector3.one).transform.position = button;
+        PlayerLevel.Selector(go.transform, Vector3.zero, Vector3.one).transform.position = button;
         Fan fan = go.AddComponent<Fan>();
         fan.windGenerator = new GameObject("Wind").transform;
         fan.windGenerator.parent = go.transform;
