@@ -16,12 +16,7 @@ public class PlayerTests : FlowTest
     [Fact]
     public void TapOnTheGroundRunsThePlayerThereAndHeStopsIdle()
     {
-        PlayerController player = PlayerLevel.Build(
-            "................",
-            "................",
-            "................",
-            "..P.............",
-            "################");
+        PlayerController player = PlayerLevel.Build(PlayerLevel.Flat);
         Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 3f));
 
         PlayerLevel.TapAt(new Vector3(10.5f, 1.5f, 0f));
@@ -125,18 +120,14 @@ public class PlayerTests : FlowTest
     public void AKillerKillsThePlayerOnceAndTheLevelReloads(string killer, PlayerState death, BaseStatisticVO.Item cause)
     {
         GameLevel level = GameLevel.GameLevel_G2_intro_controls_basic;
-        Host.RegisterScene(level.ToString(), () =>
-        {
-            new GameObject("Level").AddComponent<LevelAttributes>();
-            PlayerLevel.Scene(
-                "..................",
-                "..................",
-                "..................",
-                "......P...........",
-                "#########...######",
-                "#########...######",
-                "##################");
-        });
+        Host.RegisterScene(level.ToString(), () => PlayerLevel.Build(
+            "..................",
+            "..................",
+            "..................",
+            "......P...........",
+            "#########...######",
+            "#########...######",
+            "##################"));
         Host.LoadScene((int)level);
         PlayerController player = Object.FindObjectOfType<PlayerController>();
         Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 3f));

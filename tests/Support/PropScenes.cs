@@ -1,9 +1,9 @@
-// Scene pieces for the prop tests: blocks, boxes, pressure plates, a node graph.
+// Scene pieces for the prop tests: blocks (the one box collider builder the tests share), boxes,
+// pressure plates, platforms and their parts.
 using System.Collections.Generic;
-using StandIn;
 using UnityEngine;
 
-static class PropScenes
+public static class PropScenes
 {
     /// <summary>A static solid block (or trigger) centred at pos.</summary>
     public static GameObject Block(string name, Vector3 pos, Vector3 size, bool trigger = false)
@@ -36,15 +36,6 @@ static class PropScenes
         return plate;
     }
 
-    /// <summary>The level's node graph, over an empty tile map.</summary>
-    public static NodeGraphData Graph()
-    {
-        GameObject go = new GameObject("NodeGraph");
-        NodeGraphData data = go.AddComponent<NodeGraphData>();
-        data.tileMap = go.AddComponent<tk2dTileMap>();
-        return data;
-    }
-
     /// <summary>Child transforms of parent at the given local x offsets, as a platform's nodes.</summary>
     public static Transform[] Nodes(Transform parent, params float[] xs)
     {
@@ -57,16 +48,6 @@ static class PropScenes
             list.Add(t);
         }
         return list.ToArray();
-    }
-
-    /// <summary>A tagged trigger on the Selector layer under parent, where a tap works the prop.</summary>
-    public static GameObject Selector(Transform parent, Vector3 size)
-    {
-        GameObject go = Block("Selector", parent.position, size, true);
-        go.tag = "Selector";
-        go.layer = LayerMask.NameToLayer("Selector");
-        go.transform.parent = parent;
-        return go;
     }
 
     /// <summary>The lift's animated view (Up/Down clips) under parent.</summary>
@@ -82,7 +63,7 @@ static class PropScenes
     public static GameObject Lift(string name, Vector3 pos, Vector3 size)
     {
         GameObject go = Block(name, pos, size);
-        Selector(go.transform, new Vector3(size.x, size.y, 2f));
+        PlayerLevel.Selector(go.transform, Vector3.zero, new Vector3(size.x, size.y, 2f));
         View(go.transform);
         return go;
     }
@@ -95,13 +76,7 @@ static class PropScenes
         go.GetComponent<BoxCollider>().size = new Vector3(1f, 0.5f, 1f);
         go.AddComponent<CockroachMovement>().idleDurationRange = new Vector2(10f, 10f);
         go.AddComponent<CockroachController>();
-        go.AddComponent<PuffExplosion>().effectRef = Host.BuildAsset(() =>
-        {
-            GameObject puff = new GameObject("Puff");
-            puff.AddComponent<ParticleEmitter>();
-            puff.AddComponent<AudioSource>();
-            return puff;
-        });
+        EnemyScenes.Puff(go);
         return go;
     }
 
@@ -110,7 +85,7 @@ static class PropScenes
     {
         GameObject go = new GameObject("Fan");
         go.transform.position = pos;
-        Selector(go.transform, Vector3.one).transform.position = button;
+        PlayerLevel.Selector(go.transform, Vector3.zero, Vector3.one).transform.position = button;
         Fan fan = go.AddComponent<Fan>();
         fan.windGenerator = new GameObject("Wind").transform;
         fan.windGenerator.parent = go.transform;
@@ -120,16 +95,5 @@ static class PropScenes
         fan.buttonStateAnimation = new GameObject("Button").AddComponent<tk2dAnimatedSprite>();
         fan.fanForce = force;
         return fan;
-    }
-
-    /// <summary>The AchievementManager prefab (no achievements), which the statistics of a death need.</summary>
-    public static void Achievements()
-    {
-        Host.RegisterPrefab("AchievementManager", () =>
-        {
-            GameObject go = new GameObject("AchievementManager");
-            go.AddComponent<AchievementManager>().achievements = new Achievement[0];
-            return go;
-        });
     }
 }
