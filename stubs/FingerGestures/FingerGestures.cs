@@ -77,8 +77,6 @@ public class FingerGestures : MonoBehaviour
     // The accepted fingers touching the screen this frame (a finger lifting this frame is not among them).
     public static IList<Finger> Touches { get { Ensure(); return instance.touching.AsReadOnly(); } }
 
-    public static FingerGestures Instance { get { Ensure(); return instance; } }
-
     // The dominant axis of dir; None when dir is shorter than minDistance.
     public static SwipeDirection GetSwipeDirection(Vector2 dir, float minDistance)
     {

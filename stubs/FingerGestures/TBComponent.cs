@@ -20,7 +20,6 @@ public class TBComponent : MonoBehaviour
 
         public Message() { }
         public Message(string methodName) { this.methodName = methodName; }
-        public Message(string methodName, bool enabled) { this.methodName = methodName; this.enabled = enabled; }
     }
 
     public int FingerIndex { get; protected set; }

@@ -16,9 +16,6 @@ public class Job
     readonly IEnumerator coroutine;
     Queue<Job> childJobs;
 
-    public bool running { get { return isRunning; } }
-    public bool paused { get { return isPaused; } }
-
     public Job(IEnumerator coroutine) : this(coroutine, true) { }
 
     public Job(IEnumerator coroutine, bool shouldStart)
@@ -28,7 +25,6 @@ public class Job
     }
 
     public static Job Make(IEnumerator coroutine) { return new Job(coroutine); }
-    public static Job Make(IEnumerator coroutine, bool shouldStart) { return new Job(coroutine, shouldStart); }
 
     public Job createAndAddChildJob(IEnumerator coroutine)
     {
@@ -50,9 +46,6 @@ public class Job
         isRunning = true;
         JobRunner.Host.StartCoroutine(Work());
     }
-
-    public void pause() { isPaused = true; }
-    public void unpause() { isPaused = false; }
 
     // The job stops at its next step and then raises jobComplete(true).
     public void kill()

@@ -15,9 +15,6 @@ public class UIButtonColor : MonoBehaviour
     [NonSerialized] protected bool mStarted;
     [NonSerialized] protected bool mHighlighted;
 
-    // The colour the target shows when idle.
-    public Color defaultColor { get { Init(); return mColor; } set { Init(); mColor = value; } }
-
     void Start() { Init(); }
 
     protected void Init()

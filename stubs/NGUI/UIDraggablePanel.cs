@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UIDraggablePanel : MonoBehaviour
 {
-    public enum DragEffect { None, Momentum, MomentumAndSpring }
+    public enum DragEffect { None, MomentumAndSpring = 2 }
     public delegate void OnDragFinished();
 
     public bool restrictWithinPanel = true;

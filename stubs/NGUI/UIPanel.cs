@@ -9,7 +9,6 @@ public class UIPanel : MonoBehaviour
 
     public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
     public Vector4 clipRange { get { return mClipRange; } set { mClipRange = value; } }
-    public Vector2 clipSoftness { get { return mClipSoftness; } set { mClipSoftness = value; } }
     // The panel clips when its clip rectangle has a size.
     public bool isClipping { get { return mClipRange.z > 0f && mClipRange.w > 0f; } }
 

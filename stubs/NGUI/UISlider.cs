@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UISlider : MonoBehaviour
 {
-    public enum Direction { Horizontal, Vertical }
+    public enum Direction { Horizontal }
     public delegate void OnValueChange(float val);
 
     public Transform foreground;

@@ -43,8 +43,6 @@ public abstract class UITweener : MonoBehaviour
             return mAmountPerDelta;
         }
     }
-    // Where the tween is, 0 (from) to 1 (to).
-    public float factor { get { return mFactor; } }
 
     protected virtual void OnEnable() { mLastRealTime = Time.realtimeSinceStartup; }
     // A tween switched off starts over (with its delay) when played again.

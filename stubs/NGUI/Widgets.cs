@@ -4,7 +4,7 @@ using UnityEngine;
 
 public abstract class UIWidget : MonoBehaviour
 {
-    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+    public enum Pivot { Center = 4 }
 
     [SerializeField] protected Color mColor = Color.white;
     [SerializeField] protected Pivot mPivot = Pivot.Center;
@@ -13,7 +13,6 @@ public abstract class UIWidget : MonoBehaviour
     // Alpha lives in the colour, as in NGUI.
     public Color color { get { return mColor; } set { mColor = value; } }
     public float alpha { get { return mColor.a; } set { Color c = mColor; c.a = value; mColor = c; } }
-    public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
 
     // The panel that draws this widget: the nearest UIPanel up the hierarchy (NGUI adds one at the top when there is none).
     public UIPanel panel
@@ -54,7 +53,6 @@ public class UITexture : UIWidget
 {
     [SerializeField] Material mMaterial;
 
-    public Material material { get { return mMaterial; } set { mMaterial = value; } }
     public Texture mainTexture
     {
         get { return mMaterial == null ? null : mMaterial.mainTexture; }

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum eOrientationMode { NODE = 0, TANGENT }
+public enum eOrientationMode { NODE = 0 }
 public enum eWrapMode { ONCE = 0, LOOP }
 
 // The nodes are the direct children of SplineRoot, ordered by name. The whole path takes Duration

@@ -44,7 +44,6 @@ namespace StandIn
         public static RuntimePlatform Platform { set { Application.platform = value; } }
         public static SystemLanguage Language { set { Application.systemLanguage = value; } }
         public static NetworkReachability Reachability { set { Application.internetReachability = value; } }
-        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
         public static bool EchoLog { set { Debug.echo = value; } }
         public static IList<string> Log { get { return Debug.lines; } }
         public static IList<Exception> Exceptions { get { return Engine.exceptions; } }
@@ -72,7 +71,6 @@ namespace StandIn
 
         /// <summary>Loads a scene now, as the player does at the end of a frame.</summary>
         public static void LoadScene(int index) { Engine.RequestLoad(index); Engine.LoadPending(); }
-        public static void LoadScene(string name) { LoadScene(Engine.sceneNames.IndexOf(name)); }
 
         /// <summary>Adds objects to the running scene as a scene load does: Awake and OnEnable come once
         /// the builder has set every field.</summary>

@@ -23,8 +23,6 @@ public class tk2dAnimatedSprite : MonoBehaviour
     public bool Playing { get { return playing && currentClip != null; } }
     public tk2dSpriteAnimationClip CurrentClip { get { return currentClip; } }
 
-    public int GetClipIdByName(string name) { return anim == null ? -1 : anim.GetClipIdByName(name); }
-
     public void Play(string name) { PlayFromFrame(name, 0); }
 
     public void PlayFromFrame(string name, int frame)
@@ -32,8 +30,6 @@ public class tk2dAnimatedSprite : MonoBehaviour
         if (anim == null) anim = new tk2dSpriteAnimation();
         PlayFromFrame(anim.ClipIdFor(name), frame);
     }
-
-    public void Play(int id) { PlayFromFrame(id, 0); }
 
     public void PlayFromFrame(int id, int frame)
     {
@@ -46,8 +42,6 @@ public class tk2dAnimatedSprite : MonoBehaviour
         playing = true;
         playCount++;
     }
-
-    public void Stop() { playing = false; playCount++; }
 
     // Rebuilds the sprite's mesh in 2D Toolkit; with nothing drawn there is nothing to rebuild.
     public void Build() { }

@@ -31,7 +31,7 @@ public class tk2dSpriteAnimation
 [Serializable]
 public class tk2dSpriteAnimationClip
 {
-    public enum WrapMode { Loop, Once }
+    public enum WrapMode { Once = 1 }
 
     public string name = "";
     public tk2dSpriteAnimationFrame[] frames = new tk2dSpriteAnimationFrame[0];
@@ -51,6 +51,4 @@ public class tk2dSpriteAnimationFrame
 {
     public bool triggerEvent;
     public string eventInfo = "";
-    public int eventInt;
-    public float eventFloat;
 }

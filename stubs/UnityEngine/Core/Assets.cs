@@ -50,8 +50,8 @@ namespace UnityEngine
 
     public class PhysicMaterial : Object
     {
-        public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness;
-        public PhysicMaterialCombine frictionCombine, bounceCombine;
+        public float dynamicFriction = 0.6f, staticFriction = 0.6f;
+        public PhysicMaterialCombine frictionCombine;
         public PhysicMaterial() { }
         public PhysicMaterial(string name) { this.name = name; }
     }
@@ -75,6 +75,5 @@ namespace UnityEngine
             foreach (Vector3 v in verts) b.Encapsulate(v);
             bounds = b;
         }
-        public void RecalculateNormals() { }
     }
 }

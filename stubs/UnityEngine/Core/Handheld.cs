@@ -1,8 +1,8 @@
 // Unity engine stand-in: Handheld. A full-screen movie returns at once (no device here).
 namespace UnityEngine
 {
-    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
-    public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+    public enum FullScreenMovieControlMode { CancelOnInput = 2 }
+    public enum FullScreenMovieScalingMode { AspectFit = 1 }
 
     public static class Handheld
     {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None = 0, Escape = 27, Space = 32 }
+    public enum KeyCode { Escape = 27 }
 
     public struct Touch
     {
@@ -26,7 +26,6 @@ namespace UnityEngine
 
         public static Touch[] touches { get { return (Touch[])currentTouches.Clone(); } }
         public static int touchCount { get { return currentTouches.Length; } }
-        public static Touch GetTouch(int index) { return currentTouches[index]; }
         public static Vector3 mousePosition { get { return mouse; } }
         public static bool GetMouseButton(int button) { return mouseButtons[button]; }
         public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
@@ -40,6 +39,5 @@ namespace UnityEngine
     {
         public static int width { get; internal set; }
         public static int height { get; internal set; }
-        public static float dpi { get { return 160f; } }
     }
 }

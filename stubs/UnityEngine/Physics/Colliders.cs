@@ -77,7 +77,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh;
-        public bool convex;
         internal override bool HasShape { get { return sharedMesh != null; } }
         internal override Bounds LocalBox() { return sharedMesh == null ? new Bounds(Vector3.zero, Vector3.zero) : sharedMesh.bounds; }
     }

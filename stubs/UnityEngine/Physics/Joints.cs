@@ -2,7 +2,7 @@
 // locked linear axes of a ConfigurableJoint (limited motion is treated as free).
 namespace UnityEngine
 {
-    public enum ConfigurableJointMotion { Locked = 0, Limited = 1, Free = 2 }
+    public enum ConfigurableJointMotion { Locked = 0, Free = 2 }
 
     [RequireComponent(typeof(Rigidbody))]
     public class Joint : Component
@@ -11,7 +11,6 @@ namespace UnityEngine
         internal Vector3 restOffset;
         internal bool bound;
         public Vector3 axis = Vector3.right;
-        public Vector3 anchor = Vector3.zero;
 
         // As in Unity, connecting takes the bodies' current placement as the joint's rest placement.
         public Rigidbody connectedBody

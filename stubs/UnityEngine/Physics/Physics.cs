@@ -11,8 +11,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public struct LayerMask
@@ -31,7 +29,6 @@ namespace UnityEngine
             for (int i = 0; i < names.Length; i++) if (names[i] != null && names[i] == layerName) return i;
             return -1;
         }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 && names[layer] != null ? names[layer] : ""; }
 
         internal static void Register(int index, string name) { names[index] = name; }
         internal static void ResetNames()
@@ -45,7 +42,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
         static readonly Vector3 defaultGravity = new Vector3(0f, -9.81f, 0f);
         public static Vector3 gravity = defaultGravity;
 
@@ -80,11 +76,6 @@ namespace UnityEngine
         {
             return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
         }
-        public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(ray, out hit, distance, layerMask);
-        }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             List<RaycastHit> hits = Cast(ray, distance, layerMask);
@@ -99,27 +90,16 @@ namespace UnityEngine
         {
             return RaycastAll(new Ray(origin, direction), distance, layerMask);
         }
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Linecast(start, end, out hit, layerMask);
-        }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
         {
             return Raycast(new Ray(start, end - start), out hitInfo, (end - start).magnitude, layerMask);
         }
 
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
-        {
-            long key = PairKey(collider1, collider2);
-            if (ignore) ignoredPairs.Add(key); else ignoredPairs.Remove(key);
-        }
         internal static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
             if (ignore) { ignoredLayers[layer1] |= 1 << layer2; ignoredLayers[layer2] |= 1 << layer1; }
             else { ignoredLayers[layer1] &= ~(1 << layer2); ignoredLayers[layer2] &= ~(1 << layer1); }
         }
-        internal static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (ignoredLayers[layer1] & (1 << layer2)) != 0; }
 
         static long PairKey(Collider a, Collider b)
         {

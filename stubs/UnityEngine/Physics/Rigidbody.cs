@@ -22,7 +22,6 @@ namespace UnityEngine
         internal Vector3 stepStart, stepVelocity;
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
         public void MovePosition(Vector3 position) { transform.position = position; }
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
@@ -55,7 +54,6 @@ namespace UnityEngine
             }
         }
 
-        public RaycastHit[] SweepTestAll(Vector3 direction) { return SweepTestAll(direction, Mathf.Infinity); }
         public RaycastHit[] SweepTestAll(Vector3 direction, float distance) { return Physics.SweepAll(this, direction, distance); }
 
         internal float Mass { get { return mass > 1e-7f ? mass : 1e-7f; } }

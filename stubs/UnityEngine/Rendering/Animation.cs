@@ -6,13 +6,11 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-    public enum AnimationBlendMode { Blend = 0, Additive = 1 }
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
+    public enum AnimationBlendMode { Blend = 0 }
 
     public class AnimationClip : Object
     {
-        public WrapMode wrapMode;
-        public float length { get { return 1f; } }
     }
 
     public class AnimationState
@@ -32,22 +30,6 @@ namespace UnityEngine
         public AnimationBlendMode blendMode { get; set; }
         public float length { get { return 1f; } }
 
-        public bool enabled
-        {
-            get { owner.Sync(); return playing; }
-            set { owner.Sync(); playing = value; }
-        }
-        public float weight
-        {
-            get { owner.Sync(); return weightValue; }
-            set { owner.Sync(); weightValue = value; fading = false; }
-        }
-        public float time
-        {
-            get { owner.Sync(); return timeValue; }
-            set { owner.Sync(); timeValue = value; }
-        }
-        public float normalizedTime { get { return time / length; } set { time = value * length; } }
         public float speed
         {
             get { return speedValue; }
@@ -118,7 +100,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying { get { Sync(); return states.Exists(s => s.Playing); } }
         public bool IsPlaying(string name)
         {
             Sync();
@@ -152,8 +133,6 @@ namespace UnityEngine
         }
 
         // Fades one state toward a weight without touching the others.
-        public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
-        public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
         public void Blend(string animation, float targetWeight, float fadeLength)
         {
             Sync();

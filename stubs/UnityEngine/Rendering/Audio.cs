@@ -14,7 +14,6 @@ namespace UnityEngine
         [NonSerialized] List<float> oneShotEnds = new List<float>();
 
         public AudioClip clip;
-        public bool mute;
         public bool playOnAwake = true;
         public float minDistance = 1f;
         public float dopplerLevel = 1f;
@@ -24,11 +23,6 @@ namespace UnityEngine
         public bool loop { get { return looping; } set { Sync(); looping = value; } }
 
         public bool isPlaying { get { Sync(); return playing || oneShotEnds.Count > 0; } }
-        public float time
-        {
-            get { Sync(); return position; }
-            set { Sync(); position = clip == null ? 0f : Mathf.Clamp(value, 0f, clip.length); }
-        }
 
         // Starts the clip from the beginning, or resumes it after Pause.
         public void Play()
@@ -41,15 +35,6 @@ namespace UnityEngine
             paused = false;
         }
         public void Stop() { Sync(); playing = paused = false; position = 0f; oneShotEnds.Clear(); }
-        public void Pause() { Sync(); if (playing) { playing = false; paused = true; } }
-
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            Sync();
-            if (!CanPlay() || clip == null) return;
-            oneShotEnds.Add(Time.realtimeSinceStartup + clip.length / Rate);
-        }
 
         float Rate { get { return Mathf.Abs(pitchValue); } }
 

@@ -13,7 +13,6 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
@@ -57,7 +56,6 @@ namespace UnityEngine
             get { return aspectOverride ?? (pixelHeight == 0f ? 1f : pixelWidth / pixelHeight); }
             set { aspectOverride = value; }
         }
-        public void ResetAspect() { aspectOverride = null; }
 
         // Half the view's height at the given distance along the camera's forward axis.
         float HalfHeight(float distance)

@@ -48,14 +48,9 @@ namespace UnityEngine
         public bool emit { get { return emitting; } set { Sync(); emitting = value; } }
         public int particleCount { get { Sync(); return pool.Count; } }
 
-        public void Emit() { Sync(); pool.Emit(Mathf.RoundToInt((minEmission + maxEmission) * 0.5f), Energy); }
-        public void Emit(int count) { Sync(); pool.Emit(count, Energy); }
         public void ClearParticles() { Sync(); pool.Clear(); }
         // Runs the emitter ahead by the given time at once.
         public void Simulate(float deltaTime) { Sync(); Run(deltaTime); }
-
-        // How many particles it has emitted in all, for the host and tests.
-        internal int EmittedCount { get { Sync(); return pool.emitted; } }
 
         float Energy { get { return (minEnergy + maxEnergy) * 0.5f; } }
 
@@ -89,9 +84,6 @@ namespace UnityEngine
         [NonSerialized] float systemTime, lastSync;
 
         public bool isPlaying { get { Sync(); return playing; } }
-        public bool isStopped { get { Sync(); return !playing && pool.Count == 0; } }
-        public int particleCount { get { Sync(); return pool.Count; } }
-        public float time { get { Sync(); return systemTime; } }
 
         public void Play() { Play(true); }
         public void Play(bool withChildren)
@@ -108,16 +100,6 @@ namespace UnityEngine
             playing = false;
             if (withChildren) foreach (ParticleSystem child in Children()) child.Stop(false);
         }
-        public void Clear() { Clear(true); }
-        public void Clear(bool withChildren)
-        {
-            Sync();
-            pool.Clear();
-            if (withChildren) foreach (ParticleSystem child in Children()) child.Clear(false);
-        }
-        public void Emit(int count) { Sync(); pool.Emit(count, startLifetime); }
-
-        internal int EmittedCount { get { Sync(); return pool.emitted; } }
 
         IEnumerable<ParticleSystem> Children()
         {

@@ -59,25 +59,8 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         Mesh shared;
-        [NonSerialized] Mesh instance;
 
         public Mesh sharedMesh { get { return shared; } set { shared = value; } }
-
-        // Like Renderer.material: the first read copies the shared mesh for this filter alone.
-        public Mesh mesh
-        {
-            get
-            {
-                if (shared != null && !ReferenceEquals(shared, instance))
-                {
-                    instance = new Mesh { name = shared.name + " Instance", vertices = shared.vertices, triangles = (int[])shared.triangles.Clone(), normals = (Vector3[])shared.normals.Clone() };
-                    instance.bounds = shared.bounds;
-                    shared = instance;
-                }
-                return shared;
-            }
-            set { shared = value; }
-        }
     }
 
     public class MeshRenderer : Renderer
@@ -133,7 +116,4 @@ namespace UnityEngine
             }
         }
     }
-
-    // Not used for lighting here; it is only a Behaviour that can be found and switched.
-    public class Light : Behaviour { }
 }
