@@ -37,7 +37,7 @@ public class FingerGestures : MonoBehaviour
         public int Index { get; internal set; }
         public Vector2 Position { get; internal set; }
         public Vector2 StartPosition { get; internal set; }
-        internal Vector2 previous, pairStart;
+        internal Vector2 pairStart;
         internal float startTime, stationarySince, pathLength;
         internal bool ignored, moved, longPressed, seen;
     }
@@ -96,7 +96,6 @@ public class FingerGestures : MonoBehaviour
         // of that run go with it.
         if (!ReferenceEquals(instance, null) && !instance.destroyedByGame) ClearStatics();
         GameObject go = new GameObject("FingerGestures");
-        go.hideFlags = HideFlags.HideAndDontSave;
         DontDestroyOnLoad(go);
         instance = go.AddComponent<FingerGestures>();
     }
@@ -132,7 +131,7 @@ public class FingerGestures : MonoBehaviour
             Finger f;
             if (!fingers.TryGetValue(t.fingerId, out f))
             {
-                f = new Finger { Index = t.fingerId, Position = t.position, StartPosition = t.position, previous = t.position, startTime = now, stationarySince = now };
+                f = new Finger { Index = t.fingerId, Position = t.position, StartPosition = t.position, startTime = now, stationarySince = now };
                 // A finger already down when the driver appeared is not followed.
                 f.ignored = t.phase != TouchPhase.Began || (touchFilter != null && !touchFilter(t.fingerId, t.position));
                 fingers[t.fingerId] = f;
@@ -178,7 +177,6 @@ public class FingerGestures : MonoBehaviour
         Vector2 last = f.Position;
         if (position != last)
         {
-            f.previous = last;
             f.Position = position;
             f.pathLength += (position - last).magnitude;
             f.stationarySince = now;

@@ -47,7 +47,6 @@ public static class Go
         if (driver != null) return;
         if (!ReferenceEquals(driver, null)) tweens.Clear();
         GameObject go = new GameObject("Go");
-        go.hideFlags = HideFlags.HideAndDontSave;
         UnityEngine.Object.DontDestroyOnLoad(go);
         driver = go.AddComponent<GoDriver>();
     }

@@ -147,13 +147,12 @@ internal sealed class FloatTweenProperty : AbstractTweenProperty
 public class MaterialColorTweenProperty : AbstractTweenProperty
 {
     readonly Color value;
-    readonly MaterialColorType colorName;
     Material material;
     Color start, end;
 
     public MaterialColorTweenProperty(Color endValue, MaterialColorType colorName = MaterialColorType.Color, bool isRelative = false) : base(isRelative)
     {
-        value = endValue; this.colorName = colorName;
+        value = endValue;
     }
     internal override bool Fits(object target) { return target is Material; }
     internal override void Prepare(object target, bool isFrom)

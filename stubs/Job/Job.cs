@@ -1,4 +1,4 @@
-// prime31 Job replacement: a coroutine with start/pause/kill, a completion event and child jobs run after its body.
+// prime31 Job replacement: a coroutine with start/kill, a completion event and child jobs run after its body.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,7 +12,7 @@ public class Job
 {
     public event Action<bool> jobComplete;
 
-    bool isRunning, isPaused, wasKilled;
+    bool isRunning, wasKilled;
     readonly IEnumerator coroutine;
     Queue<Job> childJobs;
 
@@ -52,7 +52,6 @@ public class Job
     {
         wasKilled = true;
         isRunning = false;
-        isPaused = false;
     }
 
     IEnumerator StartAsChild()
@@ -66,8 +65,7 @@ public class Job
         yield return null;
         while (isRunning)
         {
-            if (isPaused) yield return null;
-            else if (coroutine.MoveNext()) yield return coroutine.Current;
+            if (coroutine.MoveNext()) yield return coroutine.Current;
             else
             {
                 if (childJobs != null) yield return JobRunner.Host.StartCoroutine(RunChildJobs());
@@ -103,7 +101,6 @@ internal class JobRunner : MonoBehaviour
             if (fallback == null)
             {
                 GameObject go = new GameObject("JobRunner");
-                go.hideFlags = HideFlags.HideAndDontSave;
                 fallback = go.AddComponent<JobRunner>();
             }
             return fallback;

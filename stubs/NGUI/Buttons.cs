@@ -13,7 +13,6 @@ public class UIButtonColor : MonoBehaviour
 
     [NonSerialized] protected Color mColor = Color.white;
     [NonSerialized] protected bool mStarted;
-    [NonSerialized] protected bool mHighlighted;
 
     void Start() { Init(); }
 
@@ -45,7 +44,6 @@ public class UIButtonColor : MonoBehaviour
         if (!enabled) return;
         Init();
         TweenColor.Begin(tweenTarget, duration, isOver ? hover : mColor);
-        mHighlighted = isOver;
     }
 }
 

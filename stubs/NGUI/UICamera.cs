@@ -21,7 +21,6 @@ public class UICamera : MonoBehaviour
         public float clickTime;
         public ClickNotification clickNotification = ClickNotification.Always;
         public bool touchBegan = true;
-        public bool pressStarted;
         public bool dragStarted;
     }
 
@@ -34,9 +33,6 @@ public class UICamera : MonoBehaviour
 
     // The touch whose event is being delivered. Outside event delivery it is an idle touch with no movement, so a message sent by code reads as a clean click.
     public static MouseOrTouch currentTouch = new MouseOrTouch();
-    // The finger id of the touch being delivered; -1 for the left mouse button.
-    public static int currentTouchID = -1;
-    public static RaycastHit lastHit;
     public static GameObject hoveredObject;
     // Receives the events of touches that hit no collider.
     public static GameObject fallThrough;
@@ -81,14 +77,12 @@ public class UICamera : MonoBehaviour
         }
         else ProcessMouse();
         currentTouch = new MouseOrTouch { touchBegan = false };
-        currentTouchID = -1;
     }
 
     void ProcessTouches()
     {
         foreach (Touch input in Input.touches)
         {
-            currentTouchID = input.fingerId;
             MouseOrTouch touch;
             if (!mTouches.TryGetValue(input.fingerId, out touch)) { touch = new MouseOrTouch(); mTouches[input.fingerId] = touch; }
             bool pressed = input.phase == TouchPhase.Began || touch.touchBegan;
@@ -119,7 +113,6 @@ public class UICamera : MonoBehaviour
         if (!down && !up && !held && mMouse.delta.sqrMagnitude <= 0.001f) return;
         if (down) mMouse.delta = Vector2.zero;
 
-        currentTouchID = -1;
         currentTouch = mMouse;
         hoveredObject = Raycast(pos) ?? fallThrough;
         mMouse.current = hoveredObject;
@@ -144,7 +137,6 @@ public class UICamera : MonoBehaviour
 
         if (pressed)
         {
-            t.pressStarted = true;
             Notify(t.pressed, "OnPress", false);
             t.pressed = t.current;
             t.dragged = t.current;
@@ -170,7 +162,6 @@ public class UICamera : MonoBehaviour
 
         if (unpressed)
         {
-            t.pressStarted = false;
             if (t.pressed != null)
             {
                 Notify(t.pressed, "OnPress", false);
@@ -206,10 +197,7 @@ public class UICamera : MonoBehaviour
             float dist = cam.rangeDistance > 0f ? cam.rangeDistance : Mathf.Infinity;
             RaycastHit hit;
             if (Physics.Raycast(ray, out hit, dist, c.cullingMask & cam.eventReceiverMask))
-            {
-                lastHit = hit;
                 return hit.collider.gameObject;
-            }
         }
         return null;
     }

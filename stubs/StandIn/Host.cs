@@ -132,7 +132,7 @@ namespace StandIn
             {
                 Finger f = kv.Value;
                 TouchPhase phase = f.began ? TouchPhase.Began : f.ended ? TouchPhase.Ended : f.position != f.last ? TouchPhase.Moved : TouchPhase.Stationary;
-                touches.Add(new Touch { fingerId = kv.Key, position = f.position, deltaPosition = f.position - f.last, deltaTime = Time.FrameSeconds, tapCount = 1, phase = phase });
+                touches.Add(new Touch { fingerId = kv.Key, position = f.position, tapCount = 1, phase = phase });
             }
             Input.currentTouches = touches.ToArray();
             bool down = touches.Count > 0 && touches[0].phase != TouchPhase.Ended;

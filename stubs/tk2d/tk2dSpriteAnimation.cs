@@ -42,7 +42,7 @@ public class tk2dSpriteAnimationClip
     {
         if (frames != null && frames.Length > 0) return;
         fps = 2f;
-        frames = new[] { new tk2dSpriteAnimationFrame(), new tk2dSpriteAnimationFrame { triggerEvent = true, eventInfo = name } };
+        frames = new[] { new tk2dSpriteAnimationFrame(), new tk2dSpriteAnimationFrame { triggerEvent = true } };
     }
 }
 
@@ -50,5 +50,4 @@ public class tk2dSpriteAnimationClip
 public class tk2dSpriteAnimationFrame
 {
     public bool triggerEvent;
-    public string eventInfo = "";
 }

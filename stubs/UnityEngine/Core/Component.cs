@@ -1,4 +1,4 @@
-// Unity engine stand-in: Component, Behaviour and MonoBehaviour (shortcuts, messages, coroutines, Invoke).
+// Unity engine stand-in: Component, Behaviour and MonoBehaviour (shortcuts, messages, coroutines).
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -12,7 +12,6 @@ namespace UnityEngine
         internal bool isDestroyed;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
-        public HideFlags hideFlags;
 
         public int GetInstanceID() { return instanceId; }
         internal void NewInstanceId() { instanceId = ++nextId; isDestroyed = false; }
@@ -52,7 +51,4 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
     }
-
-    [Flags]
-    public enum HideFlags { HideAndDontSave = 13 }
 }

@@ -4,7 +4,6 @@ namespace UnityEngine
     public struct ContactPoint
     {
         internal Vector3 m_Point, m_Normal;
-        internal Collider m_ThisCollider, m_OtherCollider;
         public Vector3 point { get { return m_Point; } }
         // Points from the other collider towards the receiver.
         public Vector3 normal { get { return m_Normal; } }
@@ -14,7 +13,6 @@ namespace UnityEngine
     {
         internal Collider m_Collider;
         internal Rigidbody m_Rigidbody;
-        internal Vector3 m_RelativeVelocity;
         internal ContactPoint[] m_Contacts = new ContactPoint[0];
 
         public Collider collider { get { return m_Collider; } }

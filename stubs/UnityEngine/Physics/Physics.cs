@@ -1,4 +1,4 @@
-// Unity engine stand-in: Physics queries (Raycast, RaycastAll, Linecast, IgnoreCollision), RaycastHit and LayerMask.
+// Unity engine stand-in: Physics queries (Raycast, RaycastAll, Linecast), RaycastHit and LayerMask.
 // Every collider is its world axis-aligned box; rays hit triggers too and skip colliders they start inside.
 using System;
 using System.Collections.Generic;
@@ -8,7 +8,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
     }
@@ -45,14 +44,12 @@ namespace UnityEngine
         static readonly Vector3 defaultGravity = new Vector3(0f, -9.81f, 0f);
         public static Vector3 gravity = defaultGravity;
 
-        static readonly HashSet<long> ignoredPairs = new HashSet<long>();
         static readonly int[] ignoredLayers = new int[32];
 
         // Back to a new scene's settings (called by the host's Reset).
         internal static void Reset()
         {
             gravity = defaultGravity;
-            ignoredPairs.Clear();
             Array.Clear(ignoredLayers, 0, ignoredLayers.Length);
             pairs.Clear();
             LayerMask.ResetNames();
@@ -131,19 +128,17 @@ namespace UnityEngine
             hits.Sort((a, b) => a.distance != b.distance ? a.distance.CompareTo(b.distance) : a.collider.GetInstanceID().CompareTo(b.collider.GetInstanceID()));
         }
 
-        // Slab test of a ray against a box: the entry face gives the normal; a ray starting inside hits nothing.
+        // Slab test of a ray against a box: the hit point lies on the entry face; a ray starting inside hits nothing.
         internal static bool RaycastBox(Collider collider, Bounds box, Ray ray, float maxDistance, out RaycastHit hit)
         {
             hit = new RaycastHit();
             int axis;
             double t = EntryDistance(box, ray.origin, ray.direction, out axis);
             if (axis < 0 || t < 0.0 || t > maxDistance) return false;
-            Vector3 point = ray.GetPoint((float)t), normal = Vector3.zero;
+            Vector3 point = ray.GetPoint((float)t);
             bool forward = ray.direction[axis] > 0f;
             point[axis] = forward ? box.min[axis] : box.max[axis];
-            normal[axis] = forward ? -1f : 1f;
             hit.point = point;
-            hit.normal = normal;
             hit.distance = (float)t;
             hit.collider = collider;
             return true;
@@ -201,15 +196,13 @@ namespace UnityEngine
                     Bounds grown = new Bounds(other.box.center, other.box.size + s.box.size);
                     int axis;
                     double t = EntryDistance(grown, s.box.center, dir, out axis);
-                    Vector3 normal = Vector3.zero;
-                    if (grown.Contains(s.box.center)) { t = 0.0; normal = -dir; }
+                    if (grown.Contains(s.box.center)) t = 0.0;
                     else if (axis < 0 || t < 0.0 || t > distance) continue;
-                    else normal[axis] = dir[axis] > 0f ? -1f : 1f;
                     if (found && t >= best.distance) continue;
                     Bounds moved = s.box;
                     moved.center += dir * (float)t;
                     found = true;
-                    best = new RaycastHit { point = OverlapCenter(moved, other.box), normal = normal, distance = (float)t, collider = other.collider };
+                    best = new RaycastHit { point = OverlapCenter(moved, other.box), distance = (float)t, collider = other.collider };
                 }
                 if (found) hits.Add(best);
             }

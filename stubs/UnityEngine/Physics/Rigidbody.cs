@@ -19,7 +19,7 @@ namespace UnityEngine
 
         // Forces wait for the next physics step, as in Unity: acceleration per second and instant velocity change.
         Vector3 pendingAcceleration, pendingVelocityChange;
-        internal Vector3 stepStart, stepVelocity;
+        internal Vector3 stepStart;
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public void MovePosition(Vector3 position) { transform.position = position; }
@@ -73,13 +73,12 @@ namespace UnityEngine
             stepStart = transform.position;
             Vector3 acceleration = pendingAcceleration, change = pendingVelocityChange;
             pendingAcceleration = pendingVelocityChange = Vector3.zero;
-            if (isKinematic) { stepVelocity = velocity; return; }
+            if (isKinematic) return;
             Vector3 v = velocity;
             if (useGravity) v += Physics.gravity * dt;
             v += acceleration * dt + change;
             v *= Mathf.Max(0f, 1f - drag * dt);
             velocity = v;
-            stepVelocity = v;
             transform.position += v * dt;
             if (freezeRotation) return;
             Vector3 w = angularVelocity * Mathf.Max(0f, 1f - angularDrag * dt);

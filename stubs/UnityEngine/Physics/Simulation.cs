@@ -92,7 +92,6 @@ namespace UnityEngine
         static bool Interacts(Shape a, Shape b)
         {
             if (ReferenceEquals(a.go, b.go) || SameBody(a, b)) return false;
-            if (ignoredPairs.Count > 0 && ignoredPairs.Contains(PairKey(a.collider, b.collider))) return false;
             return (ignoredLayers[a.layer] & (1 << b.layer)) == 0;
         }
 
@@ -322,9 +321,8 @@ namespace UnityEngine
         static Collision MakeCollision(Shape self, Shape other, Vector3 normal, Vector3 point, bool exit)
         {
             Collision c = new Collision { m_Collider = other.collider, m_Rigidbody = other.body };
-            c.m_RelativeVelocity = (other.body != null ? other.body.stepVelocity : Vector3.zero) - (self.body != null ? self.body.stepVelocity : Vector3.zero);
             if (!exit)
-                c.m_Contacts = new[] { new ContactPoint { m_Point = point, m_Normal = normal, m_ThisCollider = self.collider, m_OtherCollider = other.collider } };
+                c.m_Contacts = new[] { new ContactPoint { m_Point = point, m_Normal = normal } };
             return c;
         }
 

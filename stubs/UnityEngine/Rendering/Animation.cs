@@ -80,7 +80,6 @@ namespace UnityEngine
         public bool playAutomatically = true;
         WrapMode wrap;
         [NonSerialized] List<AnimationState> states = new List<AnimationState>();
-        [NonSerialized] HashSet<int> syncedLayers = new HashSet<int>();
         [NonSerialized] float lastSync;
         [NonSerialized] bool wasRunning;
 
@@ -149,8 +148,8 @@ namespace UnityEngine
             if (s != null) s.Stop();
         }
 
-        // Synced layers keep their clips in step; with placeholder clips there is nothing to align, so only the set is kept.
-        public void SyncLayer(int layer) { syncedLayers.Add(layer); }
+        // Synced layers keep their clips in step; with placeholder clips there is nothing to align.
+        public void SyncLayer(int layer) { }
 
         AnimationState Find(string name)
         {

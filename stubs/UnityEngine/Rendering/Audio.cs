@@ -1,7 +1,6 @@
 // Unity engine stand-in: AudioSource, silent playback that keeps time. A placeholder clip lasts AudioClip.length (1 s);
 // like Unity's audio it runs on unscaled time (Time.realtimeSinceStartup, which the stand-in simulates per frame).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -9,9 +8,8 @@ namespace UnityEngine
     {
         float volumeValue = 1f, pitchValue = 1f;
         bool looping;
-        [NonSerialized] bool playing, paused, wasRunning;
+        [NonSerialized] bool playing, wasRunning;
         [NonSerialized] float position, lastSync;
-        [NonSerialized] List<float> oneShotEnds = new List<float>();
 
         public AudioClip clip;
         public bool playOnAwake = true;
@@ -22,19 +20,18 @@ namespace UnityEngine
         public float pitch { get { return pitchValue; } set { Sync(); pitchValue = value; } }
         public bool loop { get { return looping; } set { Sync(); looping = value; } }
 
-        public bool isPlaying { get { Sync(); return playing || oneShotEnds.Count > 0; } }
+        public bool isPlaying { get { Sync(); return playing; } }
 
-        // Starts the clip from the beginning, or resumes it after Pause.
+        // Starts the clip from the beginning.
         public void Play()
         {
             Sync();
             if (!CanPlay()) return;
             if (clip == null) return;
-            if (!paused) position = 0f;
+            position = 0f;
             playing = true;
-            paused = false;
         }
-        public void Stop() { Sync(); playing = paused = false; position = 0f; oneShotEnds.Clear(); }
+        public void Stop() { Sync(); playing = false; position = 0f; }
 
         float Rate { get { return Mathf.Abs(pitchValue); } }
 
@@ -55,8 +52,8 @@ namespace UnityEngine
             {
                 wasRunning = running;
                 lastSync = now;
-                if (running && playOnAwake && clip != null) { playing = true; paused = false; position = 0f; }
-                if (!running) { playing = paused = false; position = 0f; oneShotEnds.Clear(); }
+                if (running && playOnAwake && clip != null) { playing = true; position = 0f; }
+                if (!running) { playing = false; position = 0f; }
                 return;
             }
             float dt = now - lastSync;
@@ -70,7 +67,6 @@ namespace UnityEngine
                     else { playing = false; position = 0f; }
                 }
             }
-            oneShotEnds.RemoveAll(end => end <= now);
         }
     }
 }

@@ -11,14 +11,12 @@ namespace UnityEngine
     {
         readonly List<float> deaths = new List<float>();
         float clock, carry;
-        internal int emitted;
 
         internal int Count { get { return deaths.Count; } }
 
         internal void Emit(int count, float lifetime)
         {
             for (int i = 0; i < count; i++) deaths.Add(clock + lifetime);
-            emitted += Math.Max(0, count);
         }
 
         // One step of dt seconds emitting at rate particles per second.

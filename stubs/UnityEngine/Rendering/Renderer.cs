@@ -1,4 +1,4 @@
-// Unity engine stand-in: Renderer, MeshRenderer, MeshFilter, LineRenderer and Light. Nothing is drawn; they keep their
+// Unity engine stand-in: Renderer, MeshRenderer, MeshFilter and LineRenderer. Nothing is drawn; they keep their
 // state (materials, meshes, line points) and work out bounds and visibility from the cameras.
 using System;
 
@@ -81,7 +81,6 @@ namespace UnityEngine
         public bool useWorldSpace = true;
         internal Vector3[] positions = new Vector3[0];
         internal float startWidth = 1f, endWidth = 1f;
-        internal Color startColor = Color.white, endColor = Color.white;
 
         public void SetVertexCount(int count) { Array.Resize(ref positions, Math.Max(0, count)); }
         public void SetPosition(int index, Vector3 position)
@@ -90,7 +89,8 @@ namespace UnityEngine
             positions[index] = position;
         }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+        // Nothing draws the line here, so its colours change nothing.
+        public void SetColors(Color start, Color end) { }
 
         // What is drawn, in world space, for the host and tests.
         internal Vector3[] WorldPositions
