@@ -136,14 +136,6 @@ public abstract class UITweener : MonoBehaviour
         enabled = true;
     }
 
-    // Back to the start of the current direction, to run again (with its delay).
-    public void Reset()
-    {
-        mStarted = false;
-        mFactor = mAmountPerDelta < 0f ? 1f : 0f;
-        Sample(mFactor, false);
-    }
-
     // Plays the other way from where it is.
     public void Toggle()
     {
