@@ -37,7 +37,7 @@ public class FingerGestures : MonoBehaviour
         public int Index { get; internal set; }
         public Vector2 Position { get; internal set; }
         public Vector2 StartPosition { get; internal set; }
-        internal Vector2 previous, pairStart;
+        internal Vector2 pairStart;
         internal float startTime, stationarySince, pathLength;
         internal bool ignored, moved, longPressed, seen;
     }
@@ -77,8 +77,6 @@ public class FingerGestures : MonoBehaviour
     // The accepted fingers touching the screen this frame (a finger lifting this frame is not among them).
     public static IList<Finger> Touches { get { Ensure(); return instance.touching.AsReadOnly(); } }
 
-    public static FingerGestures Instance { get { Ensure(); return instance; } }
-
     // The dominant axis of dir; None when dir is shorter than minDistance.
     public static SwipeDirection GetSwipeDirection(Vector2 dir, float minDistance)
     {
@@ -98,7 +96,6 @@ public class FingerGestures : MonoBehaviour
         // of that run go with it.
         if (!ReferenceEquals(instance, null) && !instance.destroyedByGame) ClearStatics();
         GameObject go = new GameObject("FingerGestures");
-        go.hideFlags = HideFlags.HideAndDontSave;
         DontDestroyOnLoad(go);
         instance = go.AddComponent<FingerGestures>();
     }
@@ -134,7 +131,7 @@ public class FingerGestures : MonoBehaviour
             Finger f;
             if (!fingers.TryGetValue(t.fingerId, out f))
             {
-                f = new Finger { Index = t.fingerId, Position = t.position, StartPosition = t.position, previous = t.position, startTime = now, stationarySince = now };
+                f = new Finger { Index = t.fingerId, Position = t.position, StartPosition = t.position, startTime = now, stationarySince = now };
                 // A finger already down when the driver appeared is not followed.
                 f.ignored = t.phase != TouchPhase.Began || (touchFilter != null && !touchFilter(t.fingerId, t.position));
                 fingers[t.fingerId] = f;
@@ -180,7 +177,6 @@ public class FingerGestures : MonoBehaviour
         Vector2 last = f.Position;
         if (position != last)
         {
-            f.previous = last;
             f.Position = position;
             f.pathLength += (position - last).magnitude;
             f.stationarySince = now;

@@ -1,4 +1,4 @@
-// prime31 Job replacement: a coroutine with start/pause/kill, a completion event and child jobs run after its body.
+// prime31 Job replacement: a coroutine with start/kill, a completion event and child jobs run after its body.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,12 +12,9 @@ public class Job
 {
     public event Action<bool> jobComplete;
 
-    bool isRunning, isPaused, wasKilled;
+    bool isRunning, wasKilled;
     readonly IEnumerator coroutine;
     Queue<Job> childJobs;
-
-    public bool running { get { return isRunning; } }
-    public bool paused { get { return isPaused; } }
 
     public Job(IEnumerator coroutine) : this(coroutine, true) { }
 
@@ -28,7 +25,6 @@ public class Job
     }
 
     public static Job Make(IEnumerator coroutine) { return new Job(coroutine); }
-    public static Job Make(IEnumerator coroutine, bool shouldStart) { return new Job(coroutine, shouldStart); }
 
     public Job createAndAddChildJob(IEnumerator coroutine)
     {
@@ -51,15 +47,11 @@ public class Job
         JobRunner.Host.StartCoroutine(Work());
     }
 
-    public void pause() { isPaused = true; }
-    public void unpause() { isPaused = false; }
-
     // The job stops at its next step and then raises jobComplete(true).
     public void kill()
     {
         wasKilled = true;
         isRunning = false;
-        isPaused = false;
     }
 
     IEnumerator StartAsChild()
@@ -73,8 +65,7 @@ public class Job
         yield return null;
         while (isRunning)
         {
-            if (isPaused) yield return null;
-            else if (coroutine.MoveNext()) yield return coroutine.Current;
+            if (coroutine.MoveNext()) yield return coroutine.Current;
             else
             {
                 if (childJobs != null) yield return JobRunner.Host.StartCoroutine(RunChildJobs());
@@ -110,7 +101,6 @@ internal class JobRunner : MonoBehaviour
             if (fallback == null)
             {
                 GameObject go = new GameObject("JobRunner");
-                go.hideFlags = HideFlags.HideAndDontSave;
                 fallback = go.AddComponent<JobRunner>();
             }
             return fallback;

@@ -13,10 +13,6 @@ public class UIButtonColor : MonoBehaviour
 
     [NonSerialized] protected Color mColor = Color.white;
     [NonSerialized] protected bool mStarted;
-    [NonSerialized] protected bool mHighlighted;
-
-    // The colour the target shows when idle.
-    public Color defaultColor { get { Init(); return mColor; } set { Init(); mColor = value; } }
 
     void Start() { Init(); }
 
@@ -48,7 +44,6 @@ public class UIButtonColor : MonoBehaviour
         if (!enabled) return;
         Init();
         TweenColor.Begin(tweenTarget, duration, isOver ? hover : mColor);
-        mHighlighted = isOver;
     }
 }
 

@@ -43,8 +43,6 @@ public abstract class UITweener : MonoBehaviour
             return mAmountPerDelta;
         }
     }
-    // Where the tween is, 0 (from) to 1 (to).
-    public float factor { get { return mFactor; } }
 
     protected virtual void OnEnable() { mLastRealTime = Time.realtimeSinceStartup; }
     // A tween switched off starts over (with its delay) when played again.
@@ -136,14 +134,6 @@ public abstract class UITweener : MonoBehaviour
         mAmountPerDelta = Mathf.Abs(amountPerDelta);
         if (!forward) mAmountPerDelta = -mAmountPerDelta;
         enabled = true;
-    }
-
-    // Back to the start of the current direction, to run again (with its delay).
-    public void Reset()
-    {
-        mStarted = false;
-        mFactor = mAmountPerDelta < 0f ? 1f : 0f;
-        Sample(mFactor, false);
     }
 
     // Plays the other way from where it is.

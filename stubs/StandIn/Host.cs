@@ -44,7 +44,6 @@ namespace StandIn
         public static RuntimePlatform Platform { set { Application.platform = value; } }
         public static SystemLanguage Language { set { Application.systemLanguage = value; } }
         public static NetworkReachability Reachability { set { Application.internetReachability = value; } }
-        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
         public static bool EchoLog { set { Debug.echo = value; } }
         public static IList<string> Log { get { return Debug.lines; } }
         public static IList<Exception> Exceptions { get { return Engine.exceptions; } }
@@ -72,7 +71,6 @@ namespace StandIn
 
         /// <summary>Loads a scene now, as the player does at the end of a frame.</summary>
         public static void LoadScene(int index) { Engine.RequestLoad(index); Engine.LoadPending(); }
-        public static void LoadScene(string name) { LoadScene(Engine.sceneNames.IndexOf(name)); }
 
         /// <summary>Adds objects to the running scene as a scene load does: Awake and OnEnable come once
         /// the builder has set every field.</summary>
@@ -134,7 +132,7 @@ namespace StandIn
             {
                 Finger f = kv.Value;
                 TouchPhase phase = f.began ? TouchPhase.Began : f.ended ? TouchPhase.Ended : f.position != f.last ? TouchPhase.Moved : TouchPhase.Stationary;
-                touches.Add(new Touch { fingerId = kv.Key, position = f.position, deltaPosition = f.position - f.last, deltaTime = Time.FrameSeconds, tapCount = 1, phase = phase });
+                touches.Add(new Touch { fingerId = kv.Key, position = f.position, tapCount = 1, phase = phase });
             }
             Input.currentTouches = touches.ToArray();
             bool down = touches.Count > 0 && touches[0].phase != TouchPhase.Ended;

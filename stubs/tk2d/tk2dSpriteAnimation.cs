@@ -31,7 +31,7 @@ public class tk2dSpriteAnimation
 [Serializable]
 public class tk2dSpriteAnimationClip
 {
-    public enum WrapMode { Loop, Once }
+    public enum WrapMode { Once = 1 }
 
     public string name = "";
     public tk2dSpriteAnimationFrame[] frames = new tk2dSpriteAnimationFrame[0];
@@ -42,7 +42,7 @@ public class tk2dSpriteAnimationClip
     {
         if (frames != null && frames.Length > 0) return;
         fps = 2f;
-        frames = new[] { new tk2dSpriteAnimationFrame(), new tk2dSpriteAnimationFrame { triggerEvent = true, eventInfo = name } };
+        frames = new[] { new tk2dSpriteAnimationFrame(), new tk2dSpriteAnimationFrame { triggerEvent = true } };
     }
 }
 
@@ -50,7 +50,4 @@ public class tk2dSpriteAnimationClip
 public class tk2dSpriteAnimationFrame
 {
     public bool triggerEvent;
-    public string eventInfo = "";
-    public int eventInt;
-    public float eventFloat;
 }

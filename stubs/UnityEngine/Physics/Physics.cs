@@ -1,4 +1,4 @@
-// Unity engine stand-in: Physics queries (Raycast, RaycastAll, Linecast, IgnoreCollision), RaycastHit and LayerMask.
+// Unity engine stand-in: Physics queries (Raycast, RaycastAll, Linecast), RaycastHit and LayerMask.
 // Every collider is its world axis-aligned box; rays hit triggers too and skip colliders they start inside.
 using System;
 using System.Collections.Generic;
@@ -8,11 +8,8 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public struct LayerMask
@@ -31,7 +28,6 @@ namespace UnityEngine
             for (int i = 0; i < names.Length; i++) if (names[i] != null && names[i] == layerName) return i;
             return -1;
         }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 && names[layer] != null ? names[layer] : ""; }
 
         internal static void Register(int index, string name) { names[index] = name; }
         internal static void ResetNames()
@@ -45,18 +41,15 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
         static readonly Vector3 defaultGravity = new Vector3(0f, -9.81f, 0f);
         public static Vector3 gravity = defaultGravity;
 
-        static readonly HashSet<long> ignoredPairs = new HashSet<long>();
         static readonly int[] ignoredLayers = new int[32];
 
         // Back to a new scene's settings (called by the host's Reset).
         internal static void Reset()
         {
             gravity = defaultGravity;
-            ignoredPairs.Clear();
             Array.Clear(ignoredLayers, 0, ignoredLayers.Length);
             pairs.Clear();
             LayerMask.ResetNames();
@@ -80,11 +73,6 @@ namespace UnityEngine
         {
             return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
         }
-        public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(ray, out hit, distance, layerMask);
-        }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             List<RaycastHit> hits = Cast(ray, distance, layerMask);
@@ -99,27 +87,16 @@ namespace UnityEngine
         {
             return RaycastAll(new Ray(origin, direction), distance, layerMask);
         }
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Linecast(start, end, out hit, layerMask);
-        }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
         {
             return Raycast(new Ray(start, end - start), out hitInfo, (end - start).magnitude, layerMask);
         }
 
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
-        {
-            long key = PairKey(collider1, collider2);
-            if (ignore) ignoredPairs.Add(key); else ignoredPairs.Remove(key);
-        }
         internal static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
             if (ignore) { ignoredLayers[layer1] |= 1 << layer2; ignoredLayers[layer2] |= 1 << layer1; }
             else { ignoredLayers[layer1] &= ~(1 << layer2); ignoredLayers[layer2] &= ~(1 << layer1); }
         }
-        internal static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (ignoredLayers[layer1] & (1 << layer2)) != 0; }
 
         static long PairKey(Collider a, Collider b)
         {
@@ -151,19 +128,17 @@ namespace UnityEngine
             hits.Sort((a, b) => a.distance != b.distance ? a.distance.CompareTo(b.distance) : a.collider.GetInstanceID().CompareTo(b.collider.GetInstanceID()));
         }
 
-        // Slab test of a ray against a box: the entry face gives the normal; a ray starting inside hits nothing.
+        // Slab test of a ray against a box: the hit point lies on the entry face; a ray starting inside hits nothing.
         internal static bool RaycastBox(Collider collider, Bounds box, Ray ray, float maxDistance, out RaycastHit hit)
         {
             hit = new RaycastHit();
             int axis;
             double t = EntryDistance(box, ray.origin, ray.direction, out axis);
             if (axis < 0 || t < 0.0 || t > maxDistance) return false;
-            Vector3 point = ray.GetPoint((float)t), normal = Vector3.zero;
+            Vector3 point = ray.GetPoint((float)t);
             bool forward = ray.direction[axis] > 0f;
             point[axis] = forward ? box.min[axis] : box.max[axis];
-            normal[axis] = forward ? -1f : 1f;
             hit.point = point;
-            hit.normal = normal;
             hit.distance = (float)t;
             hit.collider = collider;
             return true;
@@ -221,15 +196,13 @@ namespace UnityEngine
                     Bounds grown = new Bounds(other.box.center, other.box.size + s.box.size);
                     int axis;
                     double t = EntryDistance(grown, s.box.center, dir, out axis);
-                    Vector3 normal = Vector3.zero;
-                    if (grown.Contains(s.box.center)) { t = 0.0; normal = -dir; }
+                    if (grown.Contains(s.box.center)) t = 0.0;
                     else if (axis < 0 || t < 0.0 || t > distance) continue;
-                    else normal[axis] = dir[axis] > 0f ? -1f : 1f;
                     if (found && t >= best.distance) continue;
                     Bounds moved = s.box;
                     moved.center += dir * (float)t;
                     found = true;
-                    best = new RaycastHit { point = OverlapCenter(moved, other.box), normal = normal, distance = (float)t, collider = other.collider };
+                    best = new RaycastHit { point = OverlapCenter(moved, other.box), distance = (float)t, collider = other.collider };
                 }
                 if (found) hits.Add(best);
             }

@@ -19,10 +19,9 @@ namespace UnityEngine
 
         // Forces wait for the next physics step, as in Unity: acceleration per second and instant velocity change.
         Vector3 pendingAcceleration, pendingVelocityChange;
-        internal Vector3 stepStart, stepVelocity;
+        internal Vector3 stepStart;
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
         public void MovePosition(Vector3 position) { transform.position = position; }
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
@@ -55,7 +54,6 @@ namespace UnityEngine
             }
         }
 
-        public RaycastHit[] SweepTestAll(Vector3 direction) { return SweepTestAll(direction, Mathf.Infinity); }
         public RaycastHit[] SweepTestAll(Vector3 direction, float distance) { return Physics.SweepAll(this, direction, distance); }
 
         internal float Mass { get { return mass > 1e-7f ? mass : 1e-7f; } }
@@ -75,13 +73,12 @@ namespace UnityEngine
             stepStart = transform.position;
             Vector3 acceleration = pendingAcceleration, change = pendingVelocityChange;
             pendingAcceleration = pendingVelocityChange = Vector3.zero;
-            if (isKinematic) { stepVelocity = velocity; return; }
+            if (isKinematic) return;
             Vector3 v = velocity;
             if (useGravity) v += Physics.gravity * dt;
             v += acceleration * dt + change;
             v *= Mathf.Max(0f, 1f - drag * dt);
             velocity = v;
-            stepVelocity = v;
             transform.position += v * dt;
             if (freezeRotation) return;
             Vector3 w = angularVelocity * Mathf.Max(0f, 1f - angularDrag * dt);

@@ -6,13 +6,11 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-    public enum AnimationBlendMode { Blend = 0, Additive = 1 }
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
+    public enum AnimationBlendMode { Blend = 0 }
 
     public class AnimationClip : Object
     {
-        public WrapMode wrapMode;
-        public float length { get { return 1f; } }
     }
 
     public class AnimationState
@@ -32,22 +30,6 @@ namespace UnityEngine
         public AnimationBlendMode blendMode { get; set; }
         public float length { get { return 1f; } }
 
-        public bool enabled
-        {
-            get { owner.Sync(); return playing; }
-            set { owner.Sync(); playing = value; }
-        }
-        public float weight
-        {
-            get { owner.Sync(); return weightValue; }
-            set { owner.Sync(); weightValue = value; fading = false; }
-        }
-        public float time
-        {
-            get { owner.Sync(); return timeValue; }
-            set { owner.Sync(); timeValue = value; }
-        }
-        public float normalizedTime { get { return time / length; } set { time = value * length; } }
         public float speed
         {
             get { return speedValue; }
@@ -98,7 +80,6 @@ namespace UnityEngine
         public bool playAutomatically = true;
         WrapMode wrap;
         [NonSerialized] List<AnimationState> states = new List<AnimationState>();
-        [NonSerialized] HashSet<int> syncedLayers = new HashSet<int>();
         [NonSerialized] float lastSync;
         [NonSerialized] bool wasRunning;
 
@@ -118,7 +99,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying { get { Sync(); return states.Exists(s => s.Playing); } }
         public bool IsPlaying(string name)
         {
             Sync();
@@ -152,8 +132,6 @@ namespace UnityEngine
         }
 
         // Fades one state toward a weight without touching the others.
-        public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
-        public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
         public void Blend(string animation, float targetWeight, float fadeLength)
         {
             Sync();
@@ -170,8 +148,8 @@ namespace UnityEngine
             if (s != null) s.Stop();
         }
 
-        // Synced layers keep their clips in step; with placeholder clips there is nothing to align, so only the set is kept.
-        public void SyncLayer(int layer) { syncedLayers.Add(layer); }
+        // Synced layers keep their clips in step; with placeholder clips there is nothing to align.
+        public void SyncLayer(int layer) { }
 
         AnimationState Find(string name)
         {

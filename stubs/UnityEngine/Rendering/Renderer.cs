@@ -1,4 +1,4 @@
-// Unity engine stand-in: Renderer, MeshRenderer, MeshFilter, LineRenderer and Light. Nothing is drawn; they keep their
+// Unity engine stand-in: Renderer, MeshRenderer, MeshFilter and LineRenderer. Nothing is drawn; they keep their
 // state (materials, meshes, line points) and work out bounds and visibility from the cameras.
 using System;
 
@@ -59,25 +59,8 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         Mesh shared;
-        [NonSerialized] Mesh instance;
 
         public Mesh sharedMesh { get { return shared; } set { shared = value; } }
-
-        // Like Renderer.material: the first read copies the shared mesh for this filter alone.
-        public Mesh mesh
-        {
-            get
-            {
-                if (shared != null && !ReferenceEquals(shared, instance))
-                {
-                    instance = new Mesh { name = shared.name + " Instance", vertices = shared.vertices, triangles = (int[])shared.triangles.Clone(), normals = (Vector3[])shared.normals.Clone() };
-                    instance.bounds = shared.bounds;
-                    shared = instance;
-                }
-                return shared;
-            }
-            set { shared = value; }
-        }
     }
 
     public class MeshRenderer : Renderer
@@ -98,7 +81,6 @@ namespace UnityEngine
         public bool useWorldSpace = true;
         internal Vector3[] positions = new Vector3[0];
         internal float startWidth = 1f, endWidth = 1f;
-        internal Color startColor = Color.white, endColor = Color.white;
 
         public void SetVertexCount(int count) { Array.Resize(ref positions, Math.Max(0, count)); }
         public void SetPosition(int index, Vector3 position)
@@ -107,7 +89,8 @@ namespace UnityEngine
             positions[index] = position;
         }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+        // Nothing draws the line here, so its colours change nothing.
+        public void SetColors(Color start, Color end) { }
 
         // What is drawn, in world space, for the host and tests.
         internal Vector3[] WorldPositions
@@ -133,7 +116,4 @@ namespace UnityEngine
             }
         }
     }
-
-    // Not used for lighting here; it is only a Behaviour that can be found and switched.
-    public class Light : Behaviour { }
 }
