@@ -93,7 +93,9 @@ public class BaseNodePlatform : MonoBehaviour
             Node node = platform.nodes[i];
             Transform t = nodes[i];
 
+            nodeGraphData.nodeGraph.SpatialHash.RemoveObjectForPoint(node.position3.x, node.position3.y, node);
             node.position3 = t.position;
+            nodeGraphData.nodeGraph.SpatialHash.InsertObjectForPoint(node.position3.x, node.position3.y, node);
         }
     }
 }

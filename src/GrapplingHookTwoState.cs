@@ -62,6 +62,7 @@ public class GrapplingHookTwoState : IdleState {
 	}
 
 	protected override void OnExit () {
+		controller.ResetPhysicsMaterial();
 				
 		playerData.OnInventoryShow(true);
 		

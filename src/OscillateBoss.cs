@@ -13,15 +13,13 @@ public class OscillateBoss : MonoBehaviour {
 	private Vector3 positionOffset = Vector3.zero;
 	
 	void Start() {
-		// The base position is the world origin, not where the object started.
-		startPosition = new Vector3();
+		startPosition = this.transform.position;
 		timeOffset = Random.Range(randomTimeOffset.x, randomTimeOffset.y);
 	}
 	
 	void LateUpdate() {
 		float time = Time.timeSinceLevelLoad + timeOffset;
-		// positionOffset never changes from zero, so this holds the object at the origin every
-		// frame.
+		positionOffset = Mathf.Sin(2f * Mathf.PI * time * oscillationsPerSecond) * amplitude;
 		this.transform.position = startPosition + positionOffset;
 	}
 }

@@ -134,9 +134,9 @@ public class PathRenderer : MonoBehaviour
 	{		
 		if(isDrawing == true && drawFrom != drawTo)
 		{
-			lineRenderer.SetVertexCount(drawTo-drawFrom);
+			lineRenderer.SetVertexCount(drawTo-drawFrom+1);
 			
-			for(int i = drawFrom; i < drawTo; i++)
+			for(int i = drawFrom; i <= drawTo; i++)
 			{
 			
 				// i already starts at drawFrom, so adding drawFrom again only reads correctly
@@ -167,7 +167,7 @@ public class PathRenderer : MonoBehaviour
 				drawFrom++;
 			}		
 			
-			int numPoints = (drawTo-drawFrom);
+			int numPoints = (drawTo-drawFrom+1);
 			
 			lineRenderer.SetVertexCount( numPoints );
 			

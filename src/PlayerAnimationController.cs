@@ -110,10 +110,9 @@ public class PlayerAnimationController : MonoBehaviour
 	private void OnStateChange(int state)
 	{
 		Vector3 scale = gameObject.transform.localScale;
-		// Squaring x makes the scale positive, which resets the facing to the right before each
-		// state handler runs. With a magnitude other than 1 the size changes as well. For example,
-		// -2 becomes 4.
-		scale.x *= scale.x;
+		// Making x positive resets the facing to the right before each state handler runs, and
+		// keeps the size. For example, -2 becomes 2.
+		scale.x = Mathf.Abs(scale.x);
 		gameObject.transform.localScale = scale;
 
 		switch(state)

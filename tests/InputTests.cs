@@ -243,12 +243,12 @@ public class InputTests : GameTest
         renderer.BeginDraw(Vector3.zero, null);
         for (int x = 1; x <= 4; x++) renderer.UpdatePath(new Vector3(x, 0f, 0f), null, true);
         Host.Step();
-        Assert.Equal(new[] { Vector3.zero, new Vector3(1f, 0f, 0f), new Vector3(2f, 0f, 0f), new Vector3(3f, 0f, 0f) }, line.WorldPositions);
+        Assert.Equal(new[] { Vector3.zero, new Vector3(1f, 0f, 0f), new Vector3(2f, 0f, 0f), new Vector3(3f, 0f, 0f), new Vector3(4f, 0f, 0f) }, line.WorldPositions);
 
         renderer.EndDraw(new Vector3(4f, 0f, 0f), null);
         renderer.follower.position += new Vector3(0.5f, 0f, 0f);
         Host.Step();
-        Assert.Equal(4, line.WorldPositions.Length);
+        Assert.Equal(5, line.WorldPositions.Length);
         Assert.Equal(0.4f, line.WorldPositions[0].x, 3);
         for (int i = 0; i < 12; i++)
         {
@@ -269,7 +269,7 @@ public class InputTests : GameTest
         renderer.UpdatePath(new Vector3(4f, 0f, 0f), null, false);
         renderer.EndDraw(new Vector3(4f, 0f, 0f), null);
         Host.Step();
-        Assert.Equal(2, renderer.GetComponent<LineRenderer>().WorldPositions.Length);
+        Assert.Equal(3, renderer.GetComponent<LineRenderer>().WorldPositions.Length);
     }
 
     [Fact]

@@ -205,6 +205,10 @@ public class NavigationTests : GameTest
         Assert.Equal(bridged, ledge.linkedNodes.Contains(plankNode));
         Assert.Equal(bridged, plankNode.linkedNodes.Contains(ledge));
         Assert.Equal(!bridged, Active(ledge, Node.Type.Fall) != null);
+
+        plank.transform.position += Vector3.up * 4f;
+        Host.Step(1);
+        Assert.Same(plankNode, level.nodeGraph.FindNearestNode(new Vector3(3.5f, top + 4f, 0f), Node.Type.Ground, true));
     }
 
     [Theory]

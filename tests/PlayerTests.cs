@@ -17,6 +17,7 @@ public class PlayerTests : FlowTest
     public void TapOnTheGroundRunsThePlayerThereAndHeStopsIdle()
     {
         PlayerController player = PlayerLevel.Build(PlayerLevel.Flat);
+        player.transform.localScale = new Vector3(1.25f, 1.25f, 1.25f);
         Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 3f));
 
         PlayerLevel.TapAt(new Vector3(10.5f, 1.5f, 0f));
@@ -27,6 +28,13 @@ public class PlayerTests : FlowTest
         Assert.Equal(PlayerState.Idle, player.State());
         Assert.InRange(player.transform.position.x, 10.4f, 11.4f);
         Assert.Equal(0f, player.rigidbody.velocity.x, 2);
+        Assert.Equal(1.25f, player.transform.localScale.x);
+
+        // Back to the left: he faces left at his own size.
+        PlayerLevel.TapAt(new Vector3(7.5f, 1.5f, 0f));
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.Run, 0.5f));
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 5f));
+        Assert.Equal(-1.25f, player.transform.localScale.x);
         Assert.Empty(Host.Exceptions);
     }
 

@@ -240,6 +240,7 @@ public class PropTests : GameTest
     public void DecorationBobsJittersAndKeepsItsSetRotationAndPlane()
     {
         Oscillate bob = null;
+        OscillateBoss boss = null;
         OscillateAdvanced wave = null;
         Gyrator gyrator = null;
         Transform upright = null, flat = null;
@@ -248,6 +249,10 @@ public class PropTests : GameTest
             bob = new GameObject("Bob").AddComponent<Oscillate>();
             bob.randomTimeOffset = Vector2.zero;
             bob.amplitude = new Vector3(0f, 1f, 0f);
+            boss = new GameObject("Boss").AddComponent<OscillateBoss>();
+            boss.transform.position = new Vector3(0f, 3f, 0f);
+            boss.randomTimeOffset = Vector2.zero;
+            boss.amplitude = new Vector3(0f, 1f, 0f);
             wave = new GameObject("Wave").AddComponent<OscillateAdvanced>();
             wave.transform.position = new Vector3(5f, 0f, 0f);
             wave.subObjects = new[] { new GameObject("Leaf") };
@@ -269,6 +274,7 @@ public class PropTests : GameTest
             Host.RunSeconds(0.3f);
             float t = Time.timeSinceLevelLoad;
             Assert.Equal(Mathf.Sin(4f * Mathf.PI * t), bob.transform.position.y, 3);
+            Assert.Equal(3f + Mathf.Sin(4f * Mathf.PI * t), boss.transform.position.y, 3);
             Assert.Equal(5f + Mathf.Sin(2f * Mathf.PI * (t + 0.25f)), wave.subObjects[0].transform.position.x, 3);
             Vector3 jitter = gyrator.transform.localPosition;
             Assert.True(jitter != Vector3.zero && jitter.magnitude <= 0.2f && jitter.x >= 0f && jitter.y >= 0f && jitter.z >= 0f);

@@ -194,14 +194,16 @@ public class ToolTests : GameTest
         Host.RunSeconds(1f);
         Assert.False(hook.GetComponent<GrapplingHookTarget>().isInUse);
         Assert.False(grapple.activeSelf);
-        Host.RunSeconds(3f);
-        Assert.Equal(1f, gate.position.y, 2);
-        Assert.Equal(1f, player.transform.position.y, 2);
         Assert.Equal(two ? PlayerState.GrapplingHookTwo : PlayerState.GrapplingHook, player.State());
 
+        // Put away in mid-air: the player's own material is back.
         ToolScenes.UseTool();
         Assert.Equal(PlayerState.Idle, player.State());
         Assert.Equal(Quaternion.identity, head.localRotation);
+        Assert.Same(player.baseMaterial, player.collider.material);
+        Host.RunSeconds(3f);
+        Assert.Equal(1f, gate.position.y, 2);
+        Assert.Equal(1f, player.transform.position.y, 2);
         Assert.Empty(Host.Exceptions);
     }
 
