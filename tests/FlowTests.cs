@@ -74,9 +74,11 @@ public class FlowTests : FlowTest
     {
         Host.LoadScene((int)GameLevel.LevelSelect);
         Host.Step(2);
+        MessageLog log = Item(item).gameObject.AddComponent<MessageLog>();
         Vector2 at = FlowScenes.ScreenPoint(Item(item).gameObject);
         Host.Drag(at, at + new Vector2(drag, 0f), 3);
         Host.RunSeconds(1f);
+        Assert.Equal(new[] { "OnClick" }, log.received);
         Assert.Equal((int)GameLevel.LevelSelect, Application.loadedLevel);
         Assert.Null(Object.FindObjectOfType<SceneTransitionController>());
     }

@@ -154,7 +154,7 @@ public class PropTests : GameTest
         for (int i = 0; i < times.Length; i++)
         {
             Host.RunSeconds(times[i]);
-            Assert.Equal(heights[i], stomper.transform.position.y, 0);
+            Assert.Equal(heights[i], stomper.transform.position.y, 0.1f);
         }
     }
 

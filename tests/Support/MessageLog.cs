@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Lists the messages that the toolbox components and pTween send to its object.
+// Lists the messages that the toolbox components, pTween and the UI camera's clicks send to its object.
 public class MessageLog : MonoBehaviour
 {
     public List<string> received = new List<string>();
@@ -13,4 +13,5 @@ public class MessageLog : MonoBehaviour
     void OnLongPress() { received.Add("OnLongPress"); }
     void OnTweenUpdate() { received.Add("OnTweenUpdate"); }
     void OnTweenComplete() { received.Add("OnTweenComplete"); }
+    void OnClick() { received.Add("OnClick"); }
 }
