@@ -1,7 +1,7 @@
 // Shared test support for the pickups and the player's tools: PlayerLevel's level with the player's
 // materials and hand, and the in-game HUD under its own NGUI camera: the contextual button and the
-// inventory (held tool's icon, slid by its tween; a click uses the tool), with the touch filter
-// that keeps HUD touches away from the player.
+// inventory (held tool's icon, held at the screen's bottom right by its anchor and slid by its tween;
+// a click uses the tool), with the touch filter that keeps HUD touches away from the player.
 using System;
 using StandIn;
 using UnityEngine;
@@ -59,6 +59,9 @@ public static class ToolScenes
         button.layer = LayerMask.NameToLayer("InGameUI");
         Inventory = button.AddComponent<InventoryController>();
         Inventory.playerData = data;
+        UIAnchor anchor = button.AddComponent<UIAnchor>();
+        anchor.uiCamera = Hud;
+        anchor.side = UIAnchor.Side.BottomRight;
         Inventory.visualTween = button.AddComponent<TweenAnchorOffset>();
         Inventory.inventoryView = button.AddComponent<tk2dAnimatedSprite>();
         button.AddComponent<UIButtonMessage>().functionName = "UseCurrentInventoryItem";

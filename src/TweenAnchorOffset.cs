@@ -1,18 +1,19 @@
-// Stand-in for the project's TweenAnchorOffset, which no file of src declares: a UITweener that moves the object's UIAnchor.relativeOffset.
-using System;
+/*
+ * A UITweener that slides its object by tweening the relativeOffset of the object's UIAnchor (a
+ * fraction of the screen size) from its current value to the one given to Begin; the inventory
+ * panel slides in and out on it.
+ */
 using UnityEngine;
 
 public class TweenAnchorOffset : UITweener
 {
     public Vector2 from;
     public Vector2 to;
-    [NonSerialized] Vector2 mOffset;
 
-    // The UIAnchor's relative offset; without an anchor the tween keeps the value itself.
     public Vector2 offset
     {
-        get { UIAnchor a = GetComponent<UIAnchor>(); return a != null ? a.relativeOffset : mOffset; }
-        set { UIAnchor a = GetComponent<UIAnchor>(); if (a != null) a.relativeOffset = value; mOffset = value; }
+        get { return GetComponent<UIAnchor>().relativeOffset; }
+        set { GetComponent<UIAnchor>().relativeOffset = value; }
     }
 
     protected override void OnUpdate(float factor, bool isFinished) { offset = from + (to - from) * factor; }
