@@ -1,15 +1,14 @@
-// NGUI replacement: the button scripts UIButtonColor, UIButton (isEnabled), UIButtonScale, UIButtonMessage and UIButtonTween, driven by UICamera's OnPress/OnHover/OnClick messages.
+// NGUI replacement: the button scripts UIButtonColor, UIButton (isEnabled), UIButtonScale, UIButtonMessage and UIButtonTween, driven by UICamera's OnPress/OnClick messages.
 using System;
 using UnityEngine;
 using AnimationOrTween;
 
-// Tints its target's widget on hover and press.
+// Shades its target's widget while pressed.
 public class UIButtonColor : MonoBehaviour
 {
     public GameObject tweenTarget;
-    public Color hover = new Color(0.6f, 1f, 0.2f, 1f);
-    public Color pressed = Color.grey;
-    public float duration = 0.2f;
+    public Color pressed = new Color(0.75f, 0.75f, 0.75f, 1f);
+    public float duration = 0.1f;
 
     [NonSerialized] protected Color mColor = Color.white;
     [NonSerialized] protected bool mStarted;
@@ -36,21 +35,14 @@ public class UIButtonColor : MonoBehaviour
     {
         if (!enabled) return;
         Init();
-        TweenColor.Begin(tweenTarget, duration, isPressed ? pressed : (UICamera.IsHighlighted(gameObject) ? hover : mColor));
-    }
-
-    public virtual void OnHover(bool isOver)
-    {
-        if (!enabled) return;
-        Init();
-        TweenColor.Begin(tweenTarget, duration, isOver ? hover : mColor);
+        TweenColor.Begin(tweenTarget, duration, isPressed ? pressed : mColor);
     }
 }
 
-// A button that can be switched off: isEnabled is its collider's state, and a disabled button shows disabledColor.
+// A button that can be switched off: isEnabled is its collider's state, and a disabled button shows disabledColor (greyed and half faded).
 public class UIButton : UIButtonColor
 {
-    public Color disabledColor = Color.grey;
+    public Color disabledColor = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 
     public bool isEnabled
     {
@@ -67,24 +59,22 @@ public class UIButton : UIButtonColor
     void OnEnable() { if (!isEnabled && GetComponent<Collider>() != null) UpdateColor(false, true); }
 
     public override void OnPress(bool isPressed) { if (isEnabled) base.OnPress(isPressed); }
-    public override void OnHover(bool isOver) { if (isEnabled) base.OnHover(isOver); }
 
     public void UpdateColor(bool shouldBeEnabled, bool immediate)
     {
         Init();
         Color c = shouldBeEnabled ? mColor : disabledColor;
-        TweenColor tc = TweenColor.Begin(tweenTarget, 0.15f, c);
+        TweenColor tc = TweenColor.Begin(tweenTarget, duration, c);
         if (immediate) { tc.color = c; tc.enabled = false; }
     }
 }
 
-// Scales its target up on hover and press.
+// Shrinks its target a little while pressed.
 public class UIButtonScale : MonoBehaviour
 {
     public Transform tweenTarget;
-    public Vector3 hover = new Vector3(1.1f, 1.1f, 1.1f);
-    public Vector3 pressed = new Vector3(1.05f, 1.05f, 1.05f);
-    public float duration = 0.2f;
+    public Vector3 pressed = new Vector3(0.9f, 0.9f, 1f);
+    public float duration = 0.1f;
 
     [NonSerialized] Vector3 mScale;
     [NonSerialized] bool mStarted;
@@ -110,38 +100,25 @@ public class UIButtonScale : MonoBehaviour
     {
         if (!enabled) return;
         Init();
-        Vector3 target = isPressed ? Vector3.Scale(mScale, pressed) : (UICamera.IsHighlighted(gameObject) ? Vector3.Scale(mScale, hover) : mScale);
-        TweenScale.Begin(tweenTarget.gameObject, duration, target).method = UITweener.Method.EaseInOut;
-    }
-
-    void OnHover(bool isOver)
-    {
-        if (!enabled) return;
-        Init();
-        TweenScale.Begin(tweenTarget.gameObject, duration, isOver ? Vector3.Scale(mScale, hover) : mScale).method = UITweener.Method.EaseInOut;
+        TweenScale.Begin(tweenTarget.gameObject, duration, isPressed ? Vector3.Scale(mScale, pressed) : mScale).method = UITweener.Method.EaseInOut;
     }
 }
 
 // Sends functionName (with this button's object as the argument) to target when its trigger happens.
 public class UIButtonMessage : MonoBehaviour
 {
-    public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
+    public enum Trigger { OnClick, OnPress, OnRelease }
 
     public GameObject target;
     public string functionName;
     public Trigger trigger = Trigger.OnClick;
     public bool includeChildren = false;
 
-    void OnHover(bool isOver)
-    {
-        if (enabled && ((isOver && trigger == Trigger.OnMouseOver) || (!isOver && trigger == Trigger.OnMouseOut))) Send();
-    }
     void OnPress(bool isPressed)
     {
         if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease))) Send();
     }
     void OnClick() { if (enabled && trigger == Trigger.OnClick) Send(); }
-    void OnDoubleClick() { if (enabled && trigger == Trigger.OnDoubleClick) Send(); }
 
     void Send()
     {
@@ -164,16 +141,11 @@ public class UIButtonTween : MonoBehaviour
     public Direction playDirection = Direction.Forward;
     public bool includeChildren = false;
 
-    void OnHover(bool isOver)
-    {
-        if (enabled && (trigger == Trigger.OnHover || (trigger == Trigger.OnHoverTrue && isOver) || (trigger == Trigger.OnHoverFalse && !isOver))) Play(isOver);
-    }
     void OnPress(bool isPressed)
     {
         if (enabled && (trigger == Trigger.OnPress || (trigger == Trigger.OnPressTrue && isPressed) || (trigger == Trigger.OnPressFalse && !isPressed))) Play(isPressed);
     }
     void OnClick() { if (enabled && trigger == Trigger.OnClick) Play(true); }
-    void OnDoubleClick() { if (enabled && trigger == Trigger.OnDoubleClick) Play(true); }
 
     public void Play(bool forward)
     {

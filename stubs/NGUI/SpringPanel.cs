@@ -10,7 +10,9 @@ public class SpringPanel : MonoBehaviour
     public float strength = 10f;
     public OnFinished onFinished;
 
-    [NonSerialized] float mThreshold;
+    // Within this distance of the target (a pixel on a UI panel) the panel stops on it.
+    const float SnapDistance = 1f;
+
     [NonSerialized] float mLastRealTime;
 
     void OnEnable() { mLastRealTime = Time.realtimeSinceStartup; }
@@ -22,11 +24,9 @@ public class SpringPanel : MonoBehaviour
         mLastRealTime = now;
 
         Vector3 before = transform.localPosition;
-        // Stops within half a percent of the distance it set out to cover.
-        if (mThreshold == 0f) mThreshold = (target - before).magnitude * 0.005f;
         Vector3 after = before + (target - before) * (1f - Mathf.Exp(-strength * delta));
         bool done = false;
-        if (mThreshold >= (after - target).magnitude)
+        if ((after - target).magnitude <= SnapDistance)
         {
             after = target;
             enabled = false;
@@ -53,11 +53,7 @@ public class SpringPanel : MonoBehaviour
         sp.target = pos;
         sp.strength = strength;
         sp.onFinished = null;
-        if (!sp.enabled)
-        {
-            sp.mThreshold = 0f;
-            sp.enabled = true;
-        }
+        sp.enabled = true;
         return sp;
     }
 }

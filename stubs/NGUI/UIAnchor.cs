@@ -1,4 +1,4 @@
-// NGUI replacement: UIAnchor, which keeps its object at a side of the screen, moved by relativeOffset (a fraction of the screen size).
+// NGUI replacement: UIAnchor, which keeps its object at a side of the screen (as its uiCamera sees it), moved by relativeOffset (a fraction of the screen size).
 using System;
 using UnityEngine;
 
@@ -12,7 +12,6 @@ public class UIAnchor : MonoBehaviour
 
     void Update()
     {
-        if (uiCamera == null) uiCamera = UICamera.FindCameraForLayer(gameObject.layer);
         if (uiCamera == null) return;
         float x = side == Side.BottomLeft || side == Side.Left || side == Side.TopLeft ? 0f
                 : side == Side.BottomRight || side == Side.Right || side == Side.TopRight ? Screen.width : Screen.width * 0.5f;

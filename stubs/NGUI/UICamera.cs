@@ -1,4 +1,4 @@
-// NGUI replacement: UICamera, which turns the frame's touches (or, without touches, the mouse) into NGUI's messages OnPress, OnClick, OnDoubleClick, OnDrag, OnDrop and OnHover, sent to the collider under the touch.
+// NGUI replacement: UICamera, which turns the frame's touches (or, without touches, the mouse) into NGUI's messages OnPress, OnClick and OnDrag, sent to the collider under the touch.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -6,7 +6,7 @@ using UnityEngine;
 [RequireComponent(typeof(Camera))]
 public class UICamera : MonoBehaviour
 {
-    // Whether releasing a touch clicks: always (touches), or only while it has not moved past the click threshold (the mouse, and drags of a draggable panel).
+    // Whether releasing a touch clicks: always (touches), or only while it has not moved past the drag distance (the mouse, and drags of a draggable panel).
     public enum ClickNotification { None, Always, BasedOnDelta }
 
     public class MouseOrTouch
@@ -17,31 +17,21 @@ public class UICamera : MonoBehaviour
         public Camera pressedCam;
         public GameObject current;
         public GameObject pressed;
-        public GameObject dragged;
-        public float clickTime;
         public ClickNotification clickNotification = ClickNotification.Always;
         public bool touchBegan = true;
         public bool dragStarted;
     }
 
-    public int eventReceiverMask = -1;
-    public float mouseDragThreshold = 4f;
-    public float mouseClickThreshold = 10f;
-    public float touchDragThreshold = 40f;
-    public float touchClickThreshold = 40f;
-    public float rangeDistance = -1f;
+    // How far (in pixels) a touch or the mouse moves from where it went down before it counts as a drag.
+    const float DragDistance = 50f;
 
     // The touch whose event is being delivered. Outside event delivery it is an idle touch with no movement, so a message sent by code reads as a clean click.
     public static MouseOrTouch currentTouch = new MouseOrTouch();
-    public static GameObject hoveredObject;
-    // Receives the events of touches that hit no collider.
-    public static GameObject fallThrough;
     public static Camera currentCamera;
 
     static readonly List<UICamera> mList = new List<UICamera>();
     static readonly Dictionary<int, MouseOrTouch> mTouches = new Dictionary<int, MouseOrTouch>();
     static MouseOrTouch mMouse = new MouseOrTouch();
-    static GameObject mHover;
     static UICamera mLastHandler;
 
     // The UICamera that reads the input: the first live one.
@@ -67,8 +57,6 @@ public class UICamera : MonoBehaviour
             mLastHandler = this;
             mTouches.Clear();
             mMouse = new MouseOrTouch { pos = Input.mousePosition };
-            mHover = null;
-            hoveredObject = null;
         }
         if (Input.touchCount > 0)
         {
@@ -92,11 +80,9 @@ public class UICamera : MonoBehaviour
             touch.pos = input.position;
             currentTouch = touch;
 
-            hoveredObject = Raycast(touch.pos) ?? fallThrough;
-            touch.current = hoveredObject;
+            touch.current = Raycast(touch.pos);
             if (pressed) touch.pressedCam = currentCamera;
             else if (touch.pressed != null) currentCamera = touch.pressedCam;
-            if (input.tapCount > 1) touch.clickTime = Time.realtimeSinceStartup;
 
             ProcessTouch(pressed, unpressed, false);
             if (unpressed) mTouches.Remove(input.fingerId);
@@ -109,37 +95,26 @@ public class UICamera : MonoBehaviour
         bool down = Input.GetMouseButtonDown(0), up = Input.GetMouseButtonUp(0), held = Input.GetMouseButton(0);
         mMouse.delta = pos - mMouse.pos;
         mMouse.pos = pos;
-        // A still mouse with no button does nothing, so no ray is cast.
-        if (!down && !up && !held && mMouse.delta.sqrMagnitude <= 0.001f) return;
+        // The mouse does nothing without its button, so no ray is cast.
+        if (!down && !up && !held) return;
         if (down) mMouse.delta = Vector2.zero;
 
         currentTouch = mMouse;
-        hoveredObject = Raycast(pos) ?? fallThrough;
-        mMouse.current = hoveredObject;
+        mMouse.current = Raycast(pos);
         if (down) mMouse.pressedCam = currentCamera;
         else if (mMouse.pressed != null) currentCamera = mMouse.pressedCam;
-
-        if (!held && !up && mHover != hoveredObject)
-        {
-            Notify(mHover, "OnHover", false);
-            mHover = hoveredObject;
-            Notify(mHover, "OnHover", true);
-        }
         ProcessTouch(down, up, true);
     }
 
-    // NGUI's press, drag and release logic for the current touch.
+    // Press, drag and release of the current touch: OnPress(true) on the object it went down on, OnDrag to that object once it has moved past the drag distance, then OnPress(false) and, when it still clicks, OnClick.
     void ProcessTouch(bool pressed, bool unpressed, bool isMouse)
     {
         MouseOrTouch t = currentTouch;
-        float drag = isMouse ? mouseDragThreshold : touchDragThreshold;
-        float click = isMouse ? mouseClickThreshold : touchClickThreshold;
 
         if (pressed)
         {
             Notify(t.pressed, "OnPress", false);
             t.pressed = t.current;
-            t.dragged = t.current;
             t.clickNotification = isMouse ? ClickNotification.BasedOnDelta : ClickNotification.Always;
             t.totalDelta = Vector2.zero;
             t.dragStarted = false;
@@ -148,15 +123,13 @@ public class UICamera : MonoBehaviour
         else if (t.pressed != null && t.delta.sqrMagnitude != 0f)
         {
             t.totalDelta += t.delta;
-            float mag = t.totalDelta.magnitude;
             // The first drag message carries all the movement since the press.
-            if (!t.dragStarted && drag < mag) { t.dragStarted = true; t.delta = t.totalDelta; }
+            if (!t.dragStarted && t.totalDelta.magnitude > DragDistance) { t.dragStarted = true; t.delta = t.totalDelta; }
             if (t.dragStarted)
             {
-                bool wasNone = t.clickNotification == ClickNotification.None;
-                Notify(t.dragged, "OnDrag", t.delta);
-                if (wasNone) t.clickNotification = ClickNotification.None;
-                else if (t.clickNotification == ClickNotification.BasedOnDelta && click < mag) t.clickNotification = ClickNotification.None;
+                Notify(t.pressed, "OnDrag", t.delta);
+                // A drag is past the drag distance, so a click that depends on the movement is off.
+                if (t.clickNotification == ClickNotification.BasedOnDelta) t.clickNotification = ClickNotification.None;
             }
         }
 
@@ -165,26 +138,15 @@ public class UICamera : MonoBehaviour
             if (t.pressed != null)
             {
                 Notify(t.pressed, "OnPress", false);
-                if (isMouse && t.pressed == mHover) Notify(t.pressed, "OnHover", true);
-                if (t.dragged == t.current || (t.clickNotification != ClickNotification.None && t.totalDelta.magnitude < drag))
-                {
-                    if (t.clickNotification != ClickNotification.None)
-                    {
-                        float time = Time.realtimeSinceStartup;
-                        Notify(t.pressed, "OnClick", null);
-                        if (t.clickTime + 0.35f > time) Notify(t.pressed, "OnDoubleClick", null);
-                        t.clickTime = time;
-                    }
-                }
-                else Notify(t.current, "OnDrop", t.dragged);
+                bool still = t.pressed == t.current || t.totalDelta.magnitude <= DragDistance;
+                if (still && t.clickNotification != ClickNotification.None) Notify(t.pressed, "OnClick", null);
             }
             t.dragStarted = false;
             t.pressed = null;
-            t.dragged = null;
         }
     }
 
-    // The object whose collider is under the screen point, through each UICamera's camera in turn (its culling mask and eventReceiverMask).
+    // The object whose collider is under the screen point, through each UICamera's camera in turn (the layers it draws).
     static GameObject Raycast(Vector2 screenPos)
     {
         foreach (UICamera cam in mList.ToArray())
@@ -194,9 +156,8 @@ public class UICamera : MonoBehaviour
             if (c == null) continue;
             currentCamera = c;
             Ray ray = c.ScreenPointToRay(new Vector3(screenPos.x, screenPos.y, 0f));
-            float dist = cam.rangeDistance > 0f ? cam.rangeDistance : Mathf.Infinity;
             RaycastHit hit;
-            if (Physics.Raycast(ray, out hit, dist, c.cullingMask & cam.eventReceiverMask))
+            if (Physics.Raycast(ray, out hit, Mathf.Infinity, c.cullingMask))
                 return hit.collider.gameObject;
         }
         return null;
@@ -206,23 +167,6 @@ public class UICamera : MonoBehaviour
     public static void Notify(GameObject go, string funcName, object obj)
     {
         if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
-    }
-
-    // Whether the mouse is over the object.
-    public static bool IsHighlighted(GameObject go) { return go != null && mHover == go; }
-
-    // The first UICamera's camera (else any camera) that draws the layer.
-    public static Camera FindCameraForLayer(int layer)
-    {
-        int mask = 1 << layer;
-        foreach (UICamera cam in mList.ToArray())
-        {
-            Camera c = cam == null ? null : cam.GetComponent<Camera>();
-            if (c != null && (c.cullingMask & mask) != 0) return c;
-        }
-        foreach (Camera c in UnityEngine.Object.FindObjectsOfType<Camera>())
-            if ((c.cullingMask & mask) != 0) return c;
-        return null;
     }
 
     // The world-space movement that a screen movement of delta, ending at screenPos, makes at the depth of worldPoint (one unit per pixel with no camera).

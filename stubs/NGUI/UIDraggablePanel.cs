@@ -1,18 +1,21 @@
-// NGUI replacement: UIDraggablePanel, a clipped panel that drags by the touch (with momentum and a spring back inside its clip), and UIDragPanelContents, which forwards presses and drags on its object to it.
+// NGUI replacement: UIDraggablePanel, a clipped panel that drags by the touch (coasting on after a flick, and springing back inside its clip), and UIDragPanelContents, which forwards presses and drags on its object to it.
 using System;
 using UnityEngine;
 
 public class UIDraggablePanel : MonoBehaviour
 {
-    public enum DragEffect { None, MomentumAndSpring = 2 }
     public delegate void OnDragFinished();
 
-    public bool restrictWithinPanel = true;
-    public DragEffect dragEffect = DragEffect.MomentumAndSpring;
     // Multiplies the drag along the panel's axes: (1, 0, 0) drags horizontally only.
     public Vector3 scale = Vector3.one;
-    public float momentumAmount = 35f;
+    // After a flick the panel coasts on by momentumAmount / 10 times its momentum (the recent move per drag), as the level select reckons.
+    public float momentumAmount = 20f;
     public OnDragFinished onDragFinished;
+
+    // How fast the coast dies away: the part left shrinks by e each 1 / CoastFade seconds.
+    const float CoastFade = 8f;
+    // The strength of the spring that brings the content back inside the clip.
+    const float BackSpring = 10f;
 
     [NonSerialized] Vector3 mMomentum;
     [NonSerialized] bool mPressed;
@@ -73,8 +76,8 @@ public class UIDraggablePanel : MonoBehaviour
         if (b.size == Vector3.zero) return;
         Vector3 constraint = p.CalculateConstrainOffset(b.min, b.max);
         if (constraint.magnitude <= 0.001f) return;
-        if (!instant && dragEffect == DragEffect.MomentumAndSpring)
-            SpringPanel.Begin(gameObject, transform.localPosition + constraint, 13f);
+        if (!instant)
+            SpringPanel.Begin(gameObject, transform.localPosition + constraint, BackSpring);
         else
         {
             MoveRelative(constraint);
@@ -99,7 +102,7 @@ public class UIDraggablePanel : MonoBehaviour
             DisableSpring();
             return;
         }
-        if (restrictWithinPanel && panel != null && panel.isClipping && dragEffect == DragEffect.MomentumAndSpring) RestrictWithinBounds(false);
+        if (panel != null && panel.isClipping) RestrictWithinBounds(false);
         if (onDragFinished != null) onDragFinished();
     }
 
@@ -112,35 +115,21 @@ public class UIDraggablePanel : MonoBehaviour
         offset = transform.InverseTransformDirection(offset);
         offset.Scale(scale);
         offset = transform.TransformDirection(offset);
-        if (dragEffect != DragEffect.None) mMomentum = Vector3.Lerp(mMomentum, mMomentum + offset * (0.01f * momentumAmount), 0.67f);
+        mMomentum = Vector3.Lerp(mMomentum, offset, 0.5f);
         MoveAbsolute(offset);
-        if (restrictWithinPanel && panel != null && panel.isClipping && dragEffect != DragEffect.MomentumAndSpring) RestrictWithinBounds(true);
     }
 
-    // After release the panel coasts on its momentum, which dies away.
+    // The momentum dies away over real time; after release the panel coasts by the part that died.
     void LateUpdate()
     {
         float now = Time.realtimeSinceStartup;
-        float delta = Mathf.Clamp(now - mLastRealTime, 0f, 1f);
+        float keep = Mathf.Exp(-CoastFade * Mathf.Clamp(now - mLastRealTime, 0f, 1f));
         mLastRealTime = now;
-        if (!mPressed && mMomentum.magnitude > 0.0001f)
-        {
-            MoveAbsolute(SpringDampen(ref mMomentum, 9f, delta));
-            if (restrictWithinPanel && panel != null && panel.isClipping) RestrictWithinBounds(false);
-            return;
-        }
-        SpringDampen(ref mMomentum, 9f, delta);
-    }
-
-    // Each millisecond the velocity carries 0.06 of itself and loses strength/1000 of itself; returns the distance covered.
-    internal static Vector3 SpringDampen(ref Vector3 velocity, float strength, float deltaTime)
-    {
-        int ms = Mathf.RoundToInt(Mathf.Min(deltaTime, 1f) * 1000f);
-        float keep = 1f - strength * 0.001f;
-        float decay = Mathf.Pow(keep, ms);
-        Vector3 offset = velocity * (0.06f * (1f - decay) / (1f - keep));
-        velocity *= decay;
-        return offset;
+        Vector3 coast = mMomentum * (momentumAmount * 0.1f * (1f - keep));
+        mMomentum *= keep;
+        if (mPressed || coast.sqrMagnitude < 0.0001f) return;
+        MoveAbsolute(coast);
+        if (panel != null && panel.isClipping) RestrictWithinBounds(false);
     }
 }
 

@@ -1,16 +1,14 @@
-// NGUI replacement: UISlider, a 0..1 value (sliderValue) shown by scaling its foreground, reported to onValueChange.
+// NGUI replacement: UISlider, a 0..1 value (sliderValue) shown by scaling its foreground.
 using System;
 using UnityEngine;
 
 public class UISlider : MonoBehaviour
 {
     public enum Direction { Horizontal }
-    public delegate void OnValueChange(float val);
 
     public Transform foreground;
     public Direction direction = Direction.Horizontal;
     public Vector2 fullSize = Vector2.zero;
-    public OnValueChange onValueChange;
     public float rawValue = 1f;
 
     [NonSerialized] bool mInitDone;
@@ -39,6 +37,5 @@ public class UISlider : MonoBehaviour
         rawValue = val;
         if (foreground != null)
             foreground.localScale = direction == Direction.Horizontal ? new Vector3(fullSize.x * val, fullSize.y, 1f) : new Vector3(fullSize.x, fullSize.y * val, 1f);
-        if (onValueChange != null) onValueChange(val);
     }
 }

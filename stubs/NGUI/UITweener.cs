@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace AnimationOrTween
 {
-    public enum Trigger { OnClick, OnHover, OnPress, OnHoverTrue, OnHoverFalse, OnPressTrue, OnPressFalse, OnDoubleClick }
+    public enum Trigger { OnClick, OnPress, OnPressTrue, OnPressFalse }
     public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
 }
 
