@@ -3,21 +3,18 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum eOrientationMode { NODE = 0 }
 public enum eWrapMode { ONCE = 0, LOOP }
 
 // The nodes are the direct children of SplineRoot, ordered by name. The whole path takes Duration
-// seconds, the same time for each segment. AutoClose adds a segment from the last node back to the first.
+// seconds, the same time for each segment; a path of more than one node closes with a segment from the
+// last node back to the first. The nodes' renderers are hidden when the path starts.
 [RequireComponent(typeof(SplineInterpolator))]
 public class SplineController : MonoBehaviour
 {
     public GameObject SplineRoot;
     public float Duration = 10f;
-    public eOrientationMode OrientationMode = eOrientationMode.NODE;
     public eWrapMode WrapMode = eWrapMode.ONCE;
     public bool AutoStart = true;
-    public bool AutoClose = true;
-    public bool HideOnExecute = true;
 
     void Start()
     {
@@ -33,9 +30,8 @@ public class SplineController : MonoBehaviour
             UnityEngine.Debug.LogWarning("SplineController on " + name + ": no spline nodes");
             return;
         }
-        if (HideOnExecute)
-            foreach (SplineNode node in nodes)
-                if (node.source.renderer != null) node.source.renderer.enabled = false;
+        foreach (SplineNode node in nodes)
+            if (node.source.renderer != null) node.source.renderer.enabled = false;
         int start = 0;
         if (startNode != null)
         {
@@ -49,7 +45,7 @@ public class SplineController : MonoBehaviour
         }
         SplineInterpolator interpolator = GetComponent<SplineInterpolator>();
         if (interpolator == null) interpolator = gameObject.AddComponent<SplineInterpolator>();
-        interpolator.Begin(nodes, start, Duration, AutoClose && nodes.Count > 1, WrapMode, OrientationMode);
+        interpolator.Begin(nodes, start, Duration, nodes.Count > 1, WrapMode);
     }
 
     List<SplineNode> ReadNodes()

@@ -19,9 +19,9 @@ public class SplineNode
 }
 
 // The path passes through every node on a Catmull-Rom curve (end tangents of an open path use the
-// end node twice). OnNode is raised on reaching each node, the start node included. ONCE stops at the
-// last node; LOOP goes on round a closed path, or jumps from the last node back to the first on an
-// open one. Disabling the component pauses the motion.
+// end node twice), turning from each node's rotation to the next's. OnNode is raised on reaching each
+// node, the start node included. ONCE stops at the last node; LOOP goes on round a closed path, or
+// jumps from the last node back to the first on an open one. Disabling the component pauses the motion.
 public class SplineInterpolator : MonoBehaviour
 {
     public delegate void OnNodeHandler(SplineNode node);
@@ -30,7 +30,6 @@ public class SplineInterpolator : MonoBehaviour
     List<SplineNode> nodes = new List<SplineNode>();
     bool closed, running;
     eWrapMode wrapMode;
-    eOrientationMode orientationMode;
     float segmentTime, time;
     int current;
 
@@ -44,12 +43,11 @@ public class SplineInterpolator : MonoBehaviour
         return nodes[next];
     }
 
-    internal void Begin(List<SplineNode> path, int start, float duration, bool closePath, eWrapMode wrap, eOrientationMode orientation)
+    internal void Begin(List<SplineNode> path, int start, float duration, bool closePath, eWrapMode wrap)
     {
         nodes = path;
         closed = closePath;
         wrapMode = wrap;
-        orientationMode = orientation;
         int segments = closed ? nodes.Count : nodes.Count - 1;
         segmentTime = segments > 0 ? Mathf.Max(duration / segments, 1e-4f) : 0f;
         time = 0f;
@@ -75,7 +73,7 @@ public class SplineInterpolator : MonoBehaviour
     {
         current = index;
         transform.position = nodes[index].Point;
-        if (orientationMode == eOrientationMode.NODE) transform.rotation = nodes[index].Rot;
+        transform.rotation = nodes[index].Rot;
         Raise(nodes[index]);
         if (!running || Next(current) >= 0) return;
         if (wrapMode == eWrapMode.LOOP && nodes.Count > 1)
@@ -109,12 +107,6 @@ public class SplineInterpolator : MonoBehaviour
         float t = time / segmentTime;
         Vector3 a = 2f * p1, b = p2 - p0, c = 2f * p0 - 5f * p1 + 4f * p2 - p3, d = -p0 + 3f * p1 - 3f * p2 + p3;
         transform.position = 0.5f * (a + b * t + c * (t * t) + d * (t * t * t));
-        if (orientationMode == eOrientationMode.NODE)
-            transform.rotation = Quaternion.Slerp(nodes[i1].Rot, nodes[i2].Rot, t);
-        else
-        {
-            Vector3 tangent = 0.5f * (b + c * (2f * t) + d * (3f * t * t));
-            if (tangent.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(tangent);
-        }
+        transform.rotation = Quaternion.Slerp(nodes[i1].Rot, nodes[i2].Rot, t);
     }
 }

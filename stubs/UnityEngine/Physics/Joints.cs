@@ -25,7 +25,6 @@ namespace UnityEngine
 
     public class ConfigurableJoint : Joint
     {
-        public Vector3 secondaryAxis = Vector3.up;
         public ConfigurableJointMotion xMotion = ConfigurableJointMotion.Free;
         public ConfigurableJointMotion yMotion = ConfigurableJointMotion.Free;
         public ConfigurableJointMotion zMotion = ConfigurableJointMotion.Free;

@@ -12,7 +12,6 @@ namespace UnityEngine
         public Vector3 angularVelocity { get; set; }
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         public bool useGravity = true;
         public bool isKinematic;
         public bool freezeRotation;
@@ -81,8 +80,7 @@ namespace UnityEngine
             velocity = v;
             transform.position += v * dt;
             if (freezeRotation) return;
-            Vector3 w = angularVelocity * Mathf.Max(0f, 1f - angularDrag * dt);
-            angularVelocity = w;
+            Vector3 w = angularVelocity;
             if (w.sqrMagnitude > 1e-12f) transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w.normalized) * transform.rotation;
         }
     }

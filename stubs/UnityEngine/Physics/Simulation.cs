@@ -111,7 +111,7 @@ namespace UnityEngine
             if (!joint.bound) { joint.Bind(); return; }
             Rigidbody other = joint.connectedBody;
             if (other != null && !other.gameObject.activeInHierarchy) return;
-            Vector3 x = joint.axis.normalized, y = joint.secondaryAxis.normalized;
+            Vector3 x = joint.axis.normalized, y = Vector3.up;
             Vector3 z = Vector3.Cross(x, y).normalized;
             y = Vector3.Cross(z, x);
             Quaternion frame = own.transform.rotation;

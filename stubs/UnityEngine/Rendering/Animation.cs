@@ -77,7 +77,6 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         public AnimationClip clip;
-        public bool playAutomatically = true;
         WrapMode wrap;
         [NonSerialized] List<AnimationState> states = new List<AnimationState>();
         [NonSerialized] float lastSync;
@@ -164,7 +163,7 @@ namespace UnityEngine
         }
 
         // Brings the states up to Time.time; a state runs only while this component is enabled on an active object.
-        // Becoming enabled plays the default clip when playAutomatically is set.
+        // Becoming enabled plays the default clip.
         internal override void EnabledChanged() { Sync(); }
         internal void Sync()
         {
@@ -173,7 +172,7 @@ namespace UnityEngine
             {
                 wasRunning = running;
                 lastSync = Time.time;
-                if (running && playAutomatically && clip != null) Play(clip.name);
+                if (running && clip != null) Play(clip.name);
                 return;
             }
             float dt = Time.time - lastSync;

@@ -10,9 +10,7 @@ namespace UnityEngine
 
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public int cullingMask { get; set; } = -1;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
@@ -57,10 +55,11 @@ namespace UnityEngine
             set { aspectOverride = value; }
         }
 
-        // Half the view's height at the given distance along the camera's forward axis.
+        // Half the view's height at the given distance along the camera's forward axis. A perspective view
+        // here is a right angle high: half its height equals the distance.
         float HalfHeight(float distance)
         {
-            return orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return orthographic ? orthographicSize : distance;
         }
 
         public Vector3 ScreenToViewportPoint(Vector3 position)
@@ -99,22 +98,23 @@ namespace UnityEngine
             return new Ray(origin, orthographic ? transform.forward : origin - transform.position);
         }
 
-        // Whether a world box lies (at least partly) inside this camera's view volume, for Renderer.isVisible.
+        // Whether a world box lies (at least partly) inside this camera's view volume (beyond the near plane,
+        // without a far end), for Renderer.isVisible.
         internal bool Sees(Bounds bounds, int layer)
         {
             if ((cullingMask & (1 << layer)) == 0) return false;
             Vector3 lo = bounds.min, hi = bounds.max;
             float minX = float.MaxValue, minY = float.MaxValue, maxX = float.MinValue, maxY = float.MinValue;
-            float minZ = float.MaxValue, maxZ = float.MinValue;
+            float maxZ = float.MinValue;
             Quaternion inv = Quaternion.Inverse(transform.rotation);
             Vector3[] locals = new Vector3[8];
             for (int i = 0; i < 8; i++)
             {
                 Vector3 corner = new Vector3((i & 1) == 0 ? lo.x : hi.x, (i & 2) == 0 ? lo.y : hi.y, (i & 4) == 0 ? lo.z : hi.z);
                 locals[i] = inv * (corner - transform.position);
-                minZ = Mathf.Min(minZ, locals[i].z); maxZ = Mathf.Max(maxZ, locals[i].z);
+                maxZ = Mathf.Max(maxZ, locals[i].z);
             }
-            if (maxZ < nearClipPlane || minZ > farClipPlane) return false;
+            if (maxZ < nearClipPlane) return false;
             foreach (Vector3 l in locals)
             {
                 // Corners behind the near plane are taken at the near plane (a conservative box).

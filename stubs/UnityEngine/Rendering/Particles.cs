@@ -1,6 +1,6 @@
-// Unity engine stand-in: the legacy ParticleEmitter and the ParticleSystem. Nothing is drawn; they count their particles,
-// emitting at the mean of their rates and living the mean of their lifetimes (no random draws), brought up to
-// Time.time when asked about.
+// Unity engine stand-in: the legacy ParticleEmitter and the ParticleSystem. Nothing is drawn. The emitter counts its
+// particles, emitting at maxEmission and each living maxEnergy (no random draws), brought up to Time.time when asked
+// about; the system only keeps whether it plays.
 using System;
 using System.Collections.Generic;
 
@@ -37,8 +37,8 @@ namespace UnityEngine
     public class ParticleEmitter : Component
     {
         bool enabledFlag = true, emitting = true;
-        public float minEmission = 50f, maxEmission = 50f;
-        public float minEnergy = 3f, maxEnergy = 3f;
+        public float maxEmission = 50f;
+        public float maxEnergy = 3f;
         [NonSerialized] ParticlePool pool = new ParticlePool();
         [NonSerialized] float lastSync = -1f;
 
@@ -50,12 +50,10 @@ namespace UnityEngine
         // Runs the emitter ahead by the given time at once.
         public void Simulate(float deltaTime) { Sync(); Run(deltaTime); }
 
-        float Energy { get { return (minEnergy + maxEnergy) * 0.5f; } }
-
         void Run(float seconds)
         {
             for (float left = seconds; left > 0f; left -= Time.FrameSeconds)
-                pool.Step(Mathf.Min(left, Time.FrameSeconds), emitting ? (minEmission + maxEmission) * 0.5f : 0f, Energy);
+                pool.Step(Mathf.Min(left, Time.FrameSeconds), emitting ? maxEmission : 0f, maxEnergy);
         }
 
         // Particles live and are emitted while the emitter is enabled on an active object.
@@ -69,68 +67,23 @@ namespace UnityEngine
         }
     }
 
+    // Plays from when it becomes active (as a system set to play on awake does) until stopped; Play and Stop
+    // reach the systems below it too.
     public class ParticleSystem : Component
     {
-        public bool playOnAwake = true;
-        public bool loop = true;
-        public float duration = 5f;
-        public float emissionRate = 10f;
-        public bool enableEmission = true;
-        public float startLifetime = 5f;
-        [NonSerialized] ParticlePool pool = new ParticlePool();
-        [NonSerialized] bool playing, wasRunning;
-        [NonSerialized] float systemTime, lastSync;
+        [NonSerialized] bool playing;
 
-        public bool isPlaying { get { Sync(); return playing; } }
+        public bool isPlaying { get { return playing; } }
 
-        public void Play() { Play(true); }
-        public void Play(bool withChildren)
+        public void Play() { SetPlaying(true); }
+        public void Stop() { SetPlaying(false); }
+
+        void SetPlaying(bool value)
         {
-            Sync();
-            if (!playing) { playing = true; systemTime = 0f; }
-            if (withChildren) foreach (ParticleSystem child in Children()) child.Play(false);
-        }
-        // Stops emitting; the particles already out live their time.
-        public void Stop() { Stop(true); }
-        public void Stop(bool withChildren)
-        {
-            Sync();
-            playing = false;
-            if (withChildren) foreach (ParticleSystem child in Children()) child.Stop(false);
+            playing = value;
+            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>()) ps.playing = value;
         }
 
-        IEnumerable<ParticleSystem> Children()
-        {
-            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>())
-                if (ps != this) yield return ps;
-        }
-
-        // Runs up to Time.time while the object is active. Becoming active plays the system when playOnAwake is set.
-        internal override void EnabledChanged() { Sync(); }
-        void Sync()
-        {
-            float now = Time.time;
-            bool running = enabledState;
-            if (running != wasRunning)
-            {
-                wasRunning = running;
-                lastSync = now;
-                if (running && playOnAwake) { playing = true; systemTime = 0f; }
-                return;
-            }
-            float dt = now - lastSync;
-            lastSync = now;
-            if (!running) return;
-            for (float left = dt; left > 0f; left -= Time.FrameSeconds)
-            {
-                float h = Mathf.Min(left, Time.FrameSeconds);
-                bool emitting = playing && enableEmission && (loop || systemTime < duration);
-                pool.Step(h, emitting ? emissionRate : 0f, startLifetime);
-                if (!playing) continue;
-                systemTime += h;
-                if (loop) systemTime %= duration;
-                else if (systemTime >= duration && pool.Count == 0) playing = false;
-            }
-        }
+        internal override void EnabledChanged() { if (enabledState) playing = true; }
     }
 }

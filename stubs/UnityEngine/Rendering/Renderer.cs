@@ -78,7 +78,6 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        public bool useWorldSpace = true;
         internal Vector3[] positions = new Vector3[0];
         internal float startWidth = 1f, endWidth = 1f;
 
@@ -92,16 +91,8 @@ namespace UnityEngine
         // Nothing draws the line here, so its colours change nothing.
         public void SetColors(Color start, Color end) { }
 
-        // What is drawn, in world space, for the host and tests.
-        internal Vector3[] WorldPositions
-        {
-            get
-            {
-                Vector3[] result = new Vector3[positions.Length];
-                for (int i = 0; i < result.Length; i++) result[i] = useWorldSpace ? positions[i] : transform.TransformPoint(positions[i]);
-                return result;
-            }
-        }
+        // What is drawn, in world space (the positions are world points), for the host and tests.
+        internal Vector3[] WorldPositions { get { return (Vector3[])positions.Clone(); } }
 
         public override Bounds bounds
         {
