@@ -46,7 +46,7 @@ namespace UnityEngine
             Bounds b = (Bounds)other;
             return center.Equals(b.center) && extents.Equals(b.extents);
         }
-        public override int GetHashCode() { return center.GetHashCode() ^ (extents.GetHashCode() << 2); }
+        public override int GetHashCode() { return System.HashCode.Combine(center, extents); }
         public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
     }
 }

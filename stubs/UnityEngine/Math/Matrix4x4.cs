@@ -136,10 +136,7 @@ namespace UnityEngine
             for (int i = 0; i < 16; i++) if (!this[i].Equals(m[i])) return false;
             return true;
         }
-        public override int GetHashCode()
-        {
-            return GetColumn(0).GetHashCode() ^ (GetColumn(1).GetHashCode() << 2) ^ (GetColumn(2).GetHashCode() >> 2) ^ (GetColumn(3).GetHashCode() >> 1);
-        }
+        public override int GetHashCode() { return System.HashCode.Combine(GetColumn(0), GetColumn(1), GetColumn(2), GetColumn(3)); }
         public override string ToString()
         {
             CultureInfo c = CultureInfo.InvariantCulture;

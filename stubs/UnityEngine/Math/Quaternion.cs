@@ -195,7 +195,11 @@ namespace UnityEngine
                 (xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
         }
 
-        public static bool operator ==(Quaternion lhs, Quaternion rhs) { return Dot(lhs, rhs) > 0.999999f; }
+        // Equal when no component differs by more than a hundred-thousandth (q and -q, the same turn, count as different).
+        public static bool operator ==(Quaternion lhs, Quaternion rhs)
+        {
+            return Mathf.Abs(lhs.x - rhs.x) <= 1e-5f && Mathf.Abs(lhs.y - rhs.y) <= 1e-5f && Mathf.Abs(lhs.z - rhs.z) <= 1e-5f && Mathf.Abs(lhs.w - rhs.w) <= 1e-5f;
+        }
         public static bool operator !=(Quaternion lhs, Quaternion rhs) { return !(lhs == rhs); }
 
         public override bool Equals(object other)
@@ -204,7 +208,7 @@ namespace UnityEngine
             Quaternion q = (Quaternion)other;
             return x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
         }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
+        public override int GetHashCode() { return System.HashCode.Combine(x, y, z, w); }
         public override string ToString() { return ToString("F1"); }
         public string ToString(string format)
         {

@@ -39,7 +39,7 @@ namespace UnityEngine
             Rect r = (Rect)other;
             return x.Equals(r.x) && y.Equals(r.y) && width.Equals(r.width) && height.Equals(r.height);
         }
-        public override int GetHashCode() { return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
+        public override int GetHashCode() { return System.HashCode.Combine(x, y, width, height); }
         public override string ToString()
         {
             CultureInfo c = CultureInfo.InvariantCulture;

@@ -21,12 +21,12 @@ namespace UnityEngine
             return new Vector2(from.x + (to.x - from.x) * t, from.y + (to.y - from.y) * t);
         }
         public static float Dot(Vector2 lhs, Vector2 rhs) { return lhs.x * rhs.x + lhs.y * rhs.y; }
-        public static float SqrMagnitude(Vector2 a) { return a.x * a.x + a.y * a.y; }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static bool operator ==(Vector2 lhs, Vector2 rhs) { return SqrMagnitude(lhs - rhs) < 9.99999944E-11f; }
+        // Equal when no component differs by more than a hundred-thousandth, so float rounding does not tell them apart.
+        public static bool operator ==(Vector2 lhs, Vector2 rhs) { return Mathf.Abs(lhs.x - rhs.x) <= 1e-5f && Mathf.Abs(lhs.y - rhs.y) <= 1e-5f; }
         public static bool operator !=(Vector2 lhs, Vector2 rhs) { return !(lhs == rhs); }
 
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
@@ -38,7 +38,7 @@ namespace UnityEngine
             Vector2 v = (Vector2)other;
             return x.Equals(v.x) && y.Equals(v.y);
         }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
+        public override int GetHashCode() { return System.HashCode.Combine(x, y); }
         public override string ToString() { return ToString("F1"); }
         public string ToString(string format)
         {

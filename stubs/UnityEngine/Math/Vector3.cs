@@ -55,11 +55,6 @@ namespace UnityEngine
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z)); }
         public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z)); }
-        public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-        {
-            if (vector.sqrMagnitude > maxLength * maxLength) return vector.normalized * maxLength;
-            return vector;
-        }
 
         public static Vector3 Lerp(Vector3 from, Vector3 to, float t)
         {
@@ -95,28 +90,17 @@ namespace UnityEngine
             return current + d / m * maxDistanceDelta;
         }
 
+        // One Time.deltaTime step of a spring that pulls current to target without bouncing, starting at
+        // currentVelocity and leaving the new velocity there: from rest it covers about 98% of the way in
+        // smoothTime.
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
         {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-        }
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            smoothTime = Mathf.Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime;
-            float xd = omega * deltaTime;
-            float exp = 1f / (1f + xd + 0.48f * xd * xd + 0.235f * xd * xd * xd);
-            Vector3 change = ClampMagnitude(current - target, maxSpeed * smoothTime);
-            Vector3 originalTo = target;
-            target = current - change;
-            Vector3 temp = (currentVelocity + omega * change) * deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * exp;
-            Vector3 output = target + (change + temp) * exp;
-            if (Dot(originalTo - current, output - originalTo) > 0f)
-            {
-                output = originalTo;
-                currentVelocity = zero;
-            }
-            return output;
+            float rate = 6f / Mathf.Max(smoothTime, 1e-4f), dt = Time.deltaTime;
+            Vector3 offset = current - target;
+            Vector3 pull = currentVelocity + offset * rate;
+            float fade = Mathf.Exp(-rate * dt);
+            currentVelocity = (currentVelocity - pull * (rate * dt)) * fade;
+            return target + (offset + pull * dt) * fade;
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -125,7 +109,11 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-        public static bool operator ==(Vector3 lhs, Vector3 rhs) { return SqrMagnitude(lhs - rhs) < 9.99999944E-11f; }
+        // Equal when no component differs by more than a hundred-thousandth, so float rounding does not tell them apart.
+        public static bool operator ==(Vector3 lhs, Vector3 rhs)
+        {
+            return Mathf.Abs(lhs.x - rhs.x) <= 1e-5f && Mathf.Abs(lhs.y - rhs.y) <= 1e-5f && Mathf.Abs(lhs.z - rhs.z) <= 1e-5f;
+        }
         public static bool operator !=(Vector3 lhs, Vector3 rhs) { return !(lhs == rhs); }
 
         public override bool Equals(object other)
@@ -134,7 +122,7 @@ namespace UnityEngine
             Vector3 v = (Vector3)other;
             return x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
         }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
+        public override int GetHashCode() { return System.HashCode.Combine(x, y, z); }
         public override string ToString() { return ToString("F1"); }
         public string ToString(string format)
         {

@@ -14,12 +14,11 @@ namespace UnityEngine
 
         public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
 
-        public float sqrMagnitude { get { return Dot(this, this); } }
-
-        public static float Dot(Vector4 a, Vector4 b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-
-        public static Vector4 operator -(Vector4 a, Vector4 b) { return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w); }
-        public static bool operator ==(Vector4 lhs, Vector4 rhs) { return (lhs - rhs).sqrMagnitude < 9.99999944E-11f; }
+        // Equal when no component differs by more than a hundred-thousandth, so float rounding does not tell them apart.
+        public static bool operator ==(Vector4 lhs, Vector4 rhs)
+        {
+            return Mathf.Abs(lhs.x - rhs.x) <= 1e-5f && Mathf.Abs(lhs.y - rhs.y) <= 1e-5f && Mathf.Abs(lhs.z - rhs.z) <= 1e-5f && Mathf.Abs(lhs.w - rhs.w) <= 1e-5f;
+        }
         public static bool operator !=(Vector4 lhs, Vector4 rhs) { return !(lhs == rhs); }
 
         // As in Unity: Vector3 -> Vector4 sets w to 0; Vector2 -> Vector4 sets z and w to 0.
@@ -32,7 +31,7 @@ namespace UnityEngine
             Vector4 v = (Vector4)other;
             return x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z) && w.Equals(v.w);
         }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
+        public override int GetHashCode() { return System.HashCode.Combine(x, y, z, w); }
         public override string ToString() { return ToString("F1"); }
         public string ToString(string format)
         {
