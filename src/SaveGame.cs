@@ -91,7 +91,6 @@ public class SaveGame : MonoBehaviour
 
 	private static void Write<T>(string fileName, T value)
 	{
-		Directory.CreateDirectory(Application.persistentDataPath);
 		using (FileStream stream = File.Create(PathFor(fileName)))
 		{
 			new XmlSerializer(typeof(T)).Serialize(stream, value);

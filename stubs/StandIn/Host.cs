@@ -2,6 +2,7 @@
 // scenes and prefabs, loads scenes, steps frames, injects touches, mouse and keys, and resets all.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 namespace StandIn
@@ -14,7 +15,7 @@ namespace StandIn
         static readonly HashSet<string> buttonsHeld = new HashSet<string>();
 
         /// <summary>Destroys everything and starts again: no scenes, prefabs, input, time or logs;
-        /// PlayerPrefs and saves go under the given folder.</summary>
+        /// PlayerPrefs and saves go under the given folder, which is created as Unity guarantees it exists.</summary>
         public static void Reset(string persistentDataPath)
         {
             Engine.Reset();
@@ -30,6 +31,7 @@ namespace StandIn
             Application.systemLanguage = SystemLanguage.English;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Application.persistentDataPath = persistentDataPath;
+            Directory.CreateDirectory(persistentDataPath);
             Application.loadedLevel = 0;
             Application.loadedLevelName = "";
             Application.openedUrls.Clear();
@@ -38,8 +40,6 @@ namespace StandIn
             PlayerPrefs.Forget();
             Physics.Reset();
         }
-
-        /// <summary>Names a physics layer as the project's tag manager does (the built-in layers stay).</summary>
 
         public static RuntimePlatform Platform { set { Application.platform = value; } }
         public static SystemLanguage Language { set { Application.systemLanguage = value; } }

@@ -44,7 +44,6 @@ namespace UnityEngine
         {
             List<string> lines = new List<string>();
             foreach (KeyValuePair<string, string> kv in Values) lines.Add(Escape(kv.Key) + "\t" + Escape(kv.Value));
-            Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllLines(FilePath, lines);
         }
         internal static void Forget() { values = null; }
