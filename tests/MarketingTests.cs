@@ -43,11 +43,7 @@ public class MarketingTests : FlowTest
     public void ButtonWithoutTheServerShowsOnlyASavedImageWhoseLastStatusWasNotFalse(bool reachable, bool imageSaved, string status, bool enabled)
     {
         if (!reachable) Host.Reachability = NetworkReachability.NotReachable;
-        if (imageSaved)
-        {
-            Directory.CreateDirectory(saveFolder);
-            File.Copy(Path.Combine(MarketingServer.Folder, "marketing.png"), Saved("marketing-texture.png"));
-        }
+        if (imageSaved) File.Copy(Path.Combine(MarketingServer.Folder, "marketing.png"), Saved("marketing-texture.png"));
         PlayerPrefs.SetString("marketing-status", status);
         MarketingButtonViewController marketing = BuildButton();
         Host.Step(4);
