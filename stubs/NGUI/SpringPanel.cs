@@ -1,14 +1,11 @@
-// NGUI replacement: SpringPanel, which springs a panel's local position to a target over the frames (its clip rectangle moving the other way) and then calls onFinished.
+// NGUI replacement: SpringPanel, which springs a panel's local position to a target over the frames (its clip rectangle moving the other way) and stops on it.
 using System;
 using UnityEngine;
 
 public class SpringPanel : MonoBehaviour
 {
-    public delegate void OnFinished();
-
     public Vector3 target = Vector3.zero;
     public float strength = 10f;
-    public OnFinished onFinished;
 
     // Within this distance of the target (a pixel on a UI panel) the panel stops on it.
     const float SnapDistance = 1f;
@@ -25,12 +22,10 @@ public class SpringPanel : MonoBehaviour
 
         Vector3 before = transform.localPosition;
         Vector3 after = before + (target - before) * (1f - Mathf.Exp(-strength * delta));
-        bool done = false;
         if ((after - target).magnitude <= SnapDistance)
         {
             after = target;
             enabled = false;
-            done = true;
         }
         transform.localPosition = after;
 
@@ -43,7 +38,6 @@ public class SpringPanel : MonoBehaviour
             cr.y -= offset.y;
             p.clipRange = cr;
         }
-        if (done && onFinished != null) onFinished();
     }
 
     public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
@@ -52,7 +46,6 @@ public class SpringPanel : MonoBehaviour
         if (sp == null) sp = go.AddComponent<SpringPanel>();
         sp.target = pos;
         sp.strength = strength;
-        sp.onFinished = null;
         sp.enabled = true;
         return sp;
     }

@@ -67,8 +67,8 @@ public class UIDraggablePanel : MonoBehaviour
         MoveRelative(a - b);
     }
 
-    // Brings the content back inside the clip: at once, or with a spring.
-    public void RestrictWithinBounds(bool instant)
+    // Springs the content back inside the clip.
+    void RestrictWithinBounds()
     {
         UIPanel p = panel;
         if (p == null || !p.isClipping) return;
@@ -76,13 +76,7 @@ public class UIDraggablePanel : MonoBehaviour
         if (b.size == Vector3.zero) return;
         Vector3 constraint = p.CalculateConstrainOffset(b.min, b.max);
         if (constraint.magnitude <= 0.001f) return;
-        if (!instant)
-            SpringPanel.Begin(gameObject, transform.localPosition + constraint, BackSpring);
-        else
-        {
-            MoveRelative(constraint);
-            mMomentum = Vector3.zero;
-        }
+        SpringPanel.Begin(gameObject, transform.localPosition + constraint, BackSpring);
     }
 
     void DisableSpring()
@@ -102,7 +96,7 @@ public class UIDraggablePanel : MonoBehaviour
             DisableSpring();
             return;
         }
-        if (panel != null && panel.isClipping) RestrictWithinBounds(false);
+        if (panel != null && panel.isClipping) RestrictWithinBounds();
         if (onDragFinished != null) onDragFinished();
     }
 
@@ -129,7 +123,7 @@ public class UIDraggablePanel : MonoBehaviour
         mMomentum *= keep;
         if (mPressed || coast.sqrMagnitude < 0.0001f) return;
         MoveAbsolute(coast);
-        if (panel != null && panel.isClipping) RestrictWithinBounds(false);
+        if (panel != null && panel.isClipping) RestrictWithinBounds();
     }
 }
 

@@ -195,12 +195,6 @@ namespace UnityEngine
                 (xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
         }
 
-        // Equal when no component differs by more than a hundred-thousandth (q and -q, the same turn, count as different).
-        public static bool operator ==(Quaternion lhs, Quaternion rhs)
-        {
-            return Mathf.Abs(lhs.x - rhs.x) <= 1e-5f && Mathf.Abs(lhs.y - rhs.y) <= 1e-5f && Mathf.Abs(lhs.z - rhs.z) <= 1e-5f && Mathf.Abs(lhs.w - rhs.w) <= 1e-5f;
-        }
-        public static bool operator !=(Quaternion lhs, Quaternion rhs) { return !(lhs == rhs); }
 
         public override bool Equals(object other)
         {

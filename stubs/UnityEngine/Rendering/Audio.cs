@@ -12,7 +12,6 @@ namespace UnityEngine
         [NonSerialized] float position, lastSync;
 
         public AudioClip clip;
-        public bool playOnAwake = true;
         public float minDistance = 1f;
         public float dopplerLevel = 1f;
 
@@ -42,7 +41,7 @@ namespace UnityEngine
             return false;
         }
 
-        // Brings playback up to the current time. Becoming enabled plays the clip when playOnAwake is set; becoming disabled stops it, as Unity does.
+        // Brings playback up to the current time. Becoming enabled plays the clip (as a source set to play on awake does); becoming disabled stops it, as Unity does.
         internal override void EnabledChanged() { Sync(); }
         void Sync()
         {
@@ -52,7 +51,7 @@ namespace UnityEngine
             {
                 wasRunning = running;
                 lastSync = now;
-                if (running && playOnAwake && clip != null) { playing = true; position = 0f; }
+                if (running && clip != null) { playing = true; position = 0f; }
                 if (!running) { playing = false; position = 0f; }
                 return;
             }
