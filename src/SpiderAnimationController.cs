@@ -67,7 +67,9 @@ public class SpiderAnimationController : MonoBehaviour
     private void OnStateChange(int state)
     {
         Vector3 tempVec = gameObject.transform.localScale;
-        tempVec.x = tempVec.x * tempVec.x;
+        // Making x positive resets the facing to the right before each state handler runs, and
+        // keeps the size. For example, -1.5 becomes 1.5.
+        tempVec.x = Mathf.Abs(tempVec.x);
         gameObject.transform.localScale = tempVec;
 
         switch (state)

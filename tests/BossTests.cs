@@ -144,9 +144,12 @@ public class BossTests : FlowTest
     {
         BossScenes.Load(BossScenes.Spider, Bump);
         List<EnemyState> states = Record(BossScenes.Enemy<SpiderData>());
+        // A model scaled other than 1 keeps its size through every facing change.
+        BossScenes.Enemy<SpiderData>().transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
         SpiderData spider = SpiderDropsInAsThePlayerRunsTo(new Vector3(20.5f, 1.5f, 0f));
         Assert.True(Host.RunUntil(() => spider.State() == EnemyState.Idle, 2.5f));
         Assert.Equal(2.5f, spider.transform.position.x);
+        Assert.Equal(1.5f, Mathf.Abs(spider.transform.localScale.x));
 
         Assert.True(Host.RunUntil(() => Player.State() == PlayerState.SpiderDeath, 10f));
         Assert.Equal(new[] { EnemyState.Wait, EnemyState.Threat, EnemyState.Enter, EnemyState.Land, EnemyState.Idle,
@@ -154,6 +157,7 @@ public class BossTests : FlowTest
             EnemyState.Idle, EnemyState.Walk, EnemyState.Attack }, states);
         Assert.Equal(1f, spider.transform.position.y, 1);
         Assert.InRange(Player.transform.position.x - spider.transform.position.x, 0f, 1.5f);
+        Assert.Equal(1.5f, Mathf.Abs(spider.transform.localScale.x));
         Assert.True(Player.GetComponent<PlayerData>().IsDead);
 
         Assert.True(Host.RunUntil(() => spider.State() == EnemyState.AttackRetreat, 1f));
