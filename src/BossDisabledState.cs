@@ -18,7 +18,7 @@ public class BossDisabledState : BaseBossState
         base.OnEnter();
 
 		// Stops any running approach or grab tweens so they cannot fight the exit move.
-		Go.killAllTweensWithTarget(gameObject);
+		Go.killAllTweensWithTarget(transform);
 
 		Go.to(transform, 1, new TweenConfig()
 			.position(new Vector3(0, 10, 0), true)

@@ -18,7 +18,7 @@ public class SpiderAnimationController : MonoBehaviour
 
         enemyData.StateChange += OnStateChange;
 
-        if (enemyData.State.Equals(null))
+        if (!enemyData.State.Equals(null))
         {
             OnStateChange(enemyData.State);
         }

@@ -11,7 +11,7 @@ public class SpiderFrustrum : MonoBehaviour {
 	void OnTriggerEnter (Collider other)
 	{
 		if(other.gameObject == spiderData.spiderTarget){
-			if(spiderData.State != (int)alertState || spiderData.State != (int)EnemyState.AttackRetreat){
+			if(spiderData.State != (int)alertState && spiderData.State != (int)EnemyState.AttackRetreat){
 				this.gameObject.collider.enabled = false;
 				spiderData.State = (int)alertState;
 			}
@@ -24,7 +24,7 @@ public class SpiderFrustrum : MonoBehaviour {
 	/// </summary>
 	void OnTriggerStay(Collider other){
 		if(other.gameObject == spiderData.spiderTarget){
-			if(spiderData.State != (int)alertState || spiderData.State != (int)EnemyState.AttackRetreat){
+			if(spiderData.State != (int)alertState && spiderData.State != (int)EnemyState.AttackRetreat){
 				this.gameObject.collider.enabled = false;
 				spiderData.State = (int)alertState;
 			}

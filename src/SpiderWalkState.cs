@@ -64,10 +64,9 @@ public class SpiderWalkState : BasePlayerState
 			return;
 		}
         
-		// No return follows here, so the rest of this frame still runs after the state is set to
-		// idle.
 		if(!controller.ValidatePath(path)){
 			data.State = (int)EnemyState.Idle;
+			return;
 		}
 		
 		// Only ground nodes end the walk; other node types keep the spider moving past them.

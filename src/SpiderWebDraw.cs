@@ -23,7 +23,8 @@ public class SpiderWebDraw : MonoBehaviour
     private SpiderWeb ropeLine;
 
     /// <summary>
-    /// Starts far from any real point so the first move always exceeds the threshold.
+    /// Starts, and restarts with each drag, far from any real point so the first move always
+    /// exceeds the threshold.
     /// </summary>
     private Vector3 lastPosition = Vector3.one * float.MaxValue; 
 
@@ -62,6 +63,7 @@ public class SpiderWebDraw : MonoBehaviour
             ropeLine.Rope = false;
 
             linePoints = new List<Vector3>();
+            lastPosition = Vector3.one * float.MaxValue;
 
             var position = (Vector3)fingerPosition;
             // Depth equals the camera's distance from z=0 so ScreenToWorldPoint lands on that
