@@ -10,6 +10,7 @@ public class AlienBullet : IEnemy
 	public float speedSmoothing = 5f;
 	public float maxVelocityChange = 5f;
     private float gravity;
+	private float cachedSpeed;
 	private Vector3 targetVelocity = Vector3.zero;
 	private Vector3 tempVector = Vector3.zero;
 	#endregion
@@ -18,9 +19,22 @@ public class AlienBullet : IEnemy
 	
 	public void Awake()
 	{
+		this.cachedSpeed = this.speed;
 		// Gravity is applied manually in FixedUpdate and is zero until the player hits the bullet.
 		this.rigidbody.freezeRotation = true;
 		this.rigidbody.useGravity = false;
+	}
+	
+	/// <summary>
+	/// A pooled bullet fired again is no longer stomped or stopped: it flies level at its speed
+	/// (also when it left the screen before the deactivation coroutine restored the speed) and can
+	/// hit the player.
+	/// </summary>
+	private void OnEnable()
+	{
+		this.speed = this.cachedSpeed;
+		this.gravity = 0f;
+		this.collider.enabled = true;
 	}
 	
 	private void FixedUpdate()

@@ -37,6 +37,8 @@ public class AlienStatic : IEnemy
 	/// </summary>
 	public void setActive(bool val)
 	{
+		// Ends a wind-up or pause still running, so cycles never overlap or run while inactive.
+		StopAllCoroutines();
 		isActive = val;
 		if(val)
 		{
@@ -69,7 +71,7 @@ public class AlienStatic : IEnemy
 	
 	/// <summary>
 	/// An inactive alien waits for activation; once active, leaving the screen resets it when
-	/// resetOffScreen is set and destroys it otherwise.
+	/// resetOffScreen is set, else destroys it when destroyOnExitScreen is set.
 	/// </summary>
 	void Update()
 	{
@@ -81,7 +83,7 @@ public class AlienStatic : IEnemy
 		{
 			CheckForReset();
 		}
-		else
+		else if(destroyOnExitScreen)
 		{
 			CheckForDestruction();
 		}

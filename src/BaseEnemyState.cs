@@ -32,6 +32,8 @@ public abstract class BaseEnemyState : BaseEntityState
 			AddCollision(collision);
 			OnHitPlayer(collision);
 		}
+
+		base.OnCollisionStay(collision);
 	}
 	
 	public override void OnCollisionExit(Collision collision)
@@ -40,6 +42,8 @@ public abstract class BaseEnemyState : BaseEntityState
 		{
 			RemoveCollision(collision);
 		}
+
+		base.OnCollisionExit(collision);
 	}
 
 	/// <summary>

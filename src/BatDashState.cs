@@ -24,8 +24,9 @@ public class BatDashState : BaseEnemyState
 		// again.
 		rigidbody.isKinematic = false;
 
-		// Uses movement.target directly, so entering Dash with no target throws.
-		direction = (movement.lastKnownTargetPosition + movement.target.transform.up - transform.position).normalized;
+		// Aims one unit above the last known target position, so it also dashes once the target is
+		// lost.
+		direction = (movement.lastKnownTargetPosition + Vector3.up - transform.position).normalized;
 		
 		rigidbody.velocity = direction * movement.runSpeed;
 

@@ -98,7 +98,7 @@ public class CactusSpine : IEnemy
 		// A stomped spine falls out of play, and the player bounces off it.
 		gravity = 100;
 		gameObject.layer = CollisionLayer.PlayerIgnore;
-		// The collider is not turned back on in OnEnable, so a reused spine keeps it off.
+		// OnEnable turns the collider back on and clears the gravity when the spine is reused.
 		collider.enabled = false;
 		player.Bounce();
 	}
@@ -127,16 +127,22 @@ public class CactusSpine : IEnemy
 
     void OnEnable()
     {
-    	// Restores speed when a pooled spine is fired again.
+    	// Restores speed, gravity and the collider when a pooled spine is fired again.
     	speed = cachedSpeed;
+    	gravity = 0;
+    	collider.enabled = true;
         Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();
         SetRenderersActive(renderers, true);
     }
 
     IEnumerator DeactivateAfterFixedUpdate()
     {
-    	// Saves speed before zeroing it so the spine holds still until it is deactivated.
-    	cachedSpeed = speed;
+    	// Saves speed before zeroing it so the spine holds still until it is deactivated; a second
+    	// collision before then finds it already zero and keeps the saved speed.
+    	if (speed != 0)
+    	{
+    		cachedSpeed = speed;
+    	}
     	speed = 0;
     	
     	yield return new WaitForFixedUpdate();

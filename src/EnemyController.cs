@@ -32,16 +32,15 @@ public class EnemyController : EntityController
 	
     /// <summary>
     /// Subclasses pick the state before calling this; this leaves the old state and enters the
-    /// current one.
+    /// current one. With no current state yet there is nothing to leave or enter.
     /// </summary>
     protected override void OnSetState(int state)
     {
         if(currentState != null)
         {
             currentState.Exit();
+            currentState.Enter(data);
         }
-        
-        currentState.Enter(data);
     }
     
     /// <summary>

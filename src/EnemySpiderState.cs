@@ -34,11 +34,11 @@ public abstract class EnemySpiderState : BaseEnemyState
 		wasKilled = false;
 		spiderData = data as SpiderData;
 		spiderMovement = (SpiderMovement)movement;
-		playerData = spiderData.spiderTarget.GetComponent<PlayerData>();
 		//ensures its replaced or else there is no target
 		if (spiderData.spiderTarget == null) {
 			spiderData.spiderTarget = GameObject.Find ("Figaro");
 		}
+		playerData = spiderData.spiderTarget.GetComponent<PlayerData>();
 		// Uses real time, so it keeps counting while the game is paused or slowed.
 		spiderData.EnterTime = Time.realtimeSinceStartup;
 		pathFinder = gameObject.GetComponent<EnemyPathFinder> ();

@@ -21,6 +21,14 @@ public class GenericAlertState : BaseEnemyState {
 		// The coroutine runs on the controller because the state is not a component.
 		controller.StartCoroutine(ExitStateOnAnimationComplete());
 	}
+	
+	protected override void OnExit() {
+		// A state set before the wait ends is not overridden by the run. An alert left before it
+		// was ever entered has no controller yet.
+		if (controller != null) {
+			controller.StopAllCoroutines();
+		}
+	}
     
     protected virtual IEnumerator ExitStateOnAnimationComplete()
     {

@@ -27,7 +27,14 @@ public class GenericTurnState : BaseEnemyState
 		Turn();
 	}
 
+	/// <summary>
+	/// Stops the pending turn, so leaving early (for example on spotting the player) is not undone.
+	/// A turn left before it was ever entered has no controller yet, and nothing to stop.
+	/// </summary>
 	protected override void OnExit() {
+		if (controller != null) {
+			controller.StopAllCoroutines();
+		}
 	}
 
 	private void Turn() {

@@ -36,8 +36,8 @@ public class SplineEnemyController : IEnemy
 	
 	public void Update()
     {
-		// While inactive, every frame polls the activation area; once active, the enemy is either
-		// reset or destroyed when it goes off screen.
+		// While inactive, every frame polls the activation area; once active, the enemy is reset
+		// or, when destroyOnExitScreen is set, destroyed when it goes off screen.
 		if(!isActive){
 			setActive(SideScrollingCamera.IsInActivationArea(collider));
 		}
@@ -45,7 +45,7 @@ public class SplineEnemyController : IEnemy
         {
 			CheckForReset();
 		}
-        else
+        else if(destroyOnExitScreen)
         {
             CheckForDestruction();
         }

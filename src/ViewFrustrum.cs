@@ -73,8 +73,9 @@ public class ViewFrustrum : MonoBehaviour
         Ray ray = new Ray(transform.position, dirToTarget);
         RaycastHit hit;
 
-        // The cast reaches only to the target's centre and checks just the Environment layer.
-        if (Physics.Raycast(ray, out hit, Vector3.Distance(transform.position, other.bounds.center), 1 << CollisionLayer.Environment))
+        // The cast reaches only to the target's centre and checks just the Environment layer;
+        // with canSeeThroughWalls set, walls do not block sight.
+        if (!canSeeThroughWalls && Physics.Raycast(ray, out hit, Vector3.Distance(transform.position, other.bounds.center), 1 << CollisionLayer.Environment))
         {
             // Only a solid environment hit blocks sight; trigger colliders on that layer are
             // looked through.

@@ -99,6 +99,47 @@ public class EnemyTests : FlowTest
     }
 
     [Fact]
+    public void MonkeySeesThePlayerWhileItTurnsAtTheLedgeAndDashesAtHimNotAway()
+    {
+        PlayerController player = PlayerLevel.Build(
+            "................",
+            "................",
+            "................",
+            "..######....P...",
+            "################");
+        EnemyController monkey = Walker("CymbalMonkey", 4.5f, 2f);
+        List<EnemyState> states = EnemyScenes.States(monkey);
+        Assert.True(Host.RunUntil(() => states.Count == 3, 3f));   // idle at the right ledge
+        PlayerLevel.TapAt(new Vector3(9.5f, 1.5f, 0f));   // he walks into its cone as it turns
+
+        Assert.True(Host.RunUntil(() => states.Contains(EnemyState.Run), 2f));
+        Assert.Equal(new[] { EnemyState.Idle, EnemyState.Walk, EnemyState.Idle, EnemyState.Turn, EnemyState.Alert, EnemyState.Run }, states);
+        Assert.True(monkey.transform.forward.x > 0.99f);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    // A cockroach on a fan is blown off the floor when the fan is turned on: no longer grounded.
+    [Fact]
+    public void GroundEnemyBlownOffTheFloorIsNoLongerGrounded()
+    {
+        Host.Build(() =>
+        {
+            TileLevel.Build("................", "################");
+            PlayerLevel.Camera(new Vector3(8f, 3f, 0f));
+            PropScenes.Fan(new Vector3(4f, 1f, 0f), new Vector3(1f, 1.5f, 0f), 400f);
+        });
+        EnemyController roach = Walker("Cockroach", 4f, 1f);
+        Movement movement = roach.GetComponent<Movement>();
+        Host.RunSeconds(0.5f);
+        Assert.True(movement.isGrounded);
+
+        PlayerLevel.TapAt(new Vector3(1f, 1.5f, 0f));
+        Assert.True(Host.RunUntil(() => roach.transform.position.y > 3f, 1f));
+        Assert.False(movement.isGrounded);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void AlienAlertsThenFiresAPooledBulletFromItsAttackClipEventThatKillsThePlayer()
     {
         PlayerController player = PlayerLevel.Build(PlayerAt11);
@@ -166,6 +207,7 @@ public class EnemyTests : FlowTest
     {
         PlayerController player = PlayerLevel.Build(PlayerAt10);
         IEnemy shooter = Shooter(kind, 15.5f, 1f, 2f);
+        kind.GetField("poolSize").SetValue(shooter, 1);   // the stomped spine is the next one fired
         List<GameObject> pool = EnemyScenes.Pool(shooter);
         Assert.True(Host.RunUntil(() => pool.Count > 0 && pool[0].activeSelf, 3f));
         Transform spine = pool[0].transform;
@@ -181,6 +223,52 @@ public class EnemyTests : FlowTest
         Assert.False(player.Data().IsDead);
         Assert.True(spine.position.y < stompedAt - 0.4f);   // it falls
         Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 2f));   // he lands, alive
+        Assert.True(Host.RunUntil(() => player.Data().IsDead, 8f));   // fired again, it flies level at him
+        Assert.Empty(Host.Exceptions);
+    }
+
+    // Two stacked crates break as one spine hits both at once; pushed back off screen, the same
+    // spine (a pool of one) flies at its speed when it is fired again.
+    [Theory]
+    [InlineData(typeof(Cactus))]
+    [InlineData(typeof(AlienStatic))]
+    public void SpineThatHitTwoCratesAtOnceFliesAtItsSpeedWhenFiredAgain(Type kind)
+    {
+        PlayerController player = PlayerLevel.Build(PlayerAt10);
+        Host.Build(() =>
+        {
+            foreach (float y in new[] { 1.15f, 1.45f })
+                PropScenes.Block("Crate", new Vector3(13f, y, 0f), new Vector3(0.4f, 0.3f, 1f)).AddComponent<DestroyOnHit>();
+        });
+        IEnemy shooter = Shooter(kind, 15.5f, 1f, 2f);
+        kind.GetField("poolSize").SetValue(shooter, 1);
+
+        Assert.True(Host.RunUntil(() => GameObject.Find("Crate") == null, 4f));
+        Assert.False(player.Data().IsDead);
+        Assert.True(Host.RunUntil(() => player.Data().IsDead, 6f));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AlienThatResetsOffScreenLeavesItInItsWindUpAndDoesNotAttack()
+    {
+        PlayerController player = PlayerLevel.Build(
+            "........................",
+            "........................",
+            "........................",
+            "...P....................",
+            "########################");
+        AlienStatic alien = (AlienStatic)Shooter(typeof(AlienStatic), 20.5f, 1f, 5f);
+        alien.resetOffScreen = true;
+        List<EnemyState> states = EnemyScenes.States(alien);
+        Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 3f));
+        PlayerLevel.TapAt(new Vector3(16.5f, 1.5f, 0f));
+        Assert.True(Host.RunUntil(() => states.Count > 0, 4f));
+
+        PlayerLevel.TapAt(new Vector3(3.5f, 1.5f, 0f));   // he turns back at once
+        Assert.True(Host.RunUntil(() => !SideScrollingCamera.IsVisible(alien.collider, true), 0.9f));
+        Host.RunSeconds(2f);
+        Assert.Equal(new[] { EnemyState.Idle, EnemyState.Wait }, states);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -197,6 +285,8 @@ public class EnemyTests : FlowTest
             : kind == typeof(BeeController) ? EnemyScenes.Flyer<BeeController>(EnemyState.Alert, route)
             : EnemyScenes.Flyer<RocketController>(EnemyState.Alert, route));
         EnemyScenes.Neck(player);
+        // The bat keeps no target: its cone loses him as it turns to him, and it dashes at where he was.
+        if (kind == typeof(BatController)) flyer.GetComponentInChildren<ViewFrustrum>().storeTarget = false;
         List<EnemyState> states = EnemyScenes.States(flyer);
         List<float> path = new List<float>();
         flyer.GetComponent<EntityData>().StateChange += state => path.Add(flyer.transform.position.x);
@@ -225,6 +315,52 @@ public class EnemyTests : FlowTest
         Assert.True(Host.RunUntil(() => states.Contains(EnemyState.ReturnToPatrol), 3f));
         Assert.True(Host.RunUntil(() => states[states.Count - 1] == EnemyState.Patrol, 3f));
         Assert.InRange(Vector3.Distance(flyer.transform.position, route[0]), 0f, 0.5f);   // back on its spline
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void FlyerThatSeesThroughWallsAlertsOnThePlayerUnderAPlatform()
+    {
+        PlayerController player = PlayerLevel.Build(PlayerAt10);
+        BeeController bee = Host.Build(() =>
+        {
+            PropScenes.Block("Ledge", new Vector3(10.5f, 3.1f, 0f), new Vector3(4f, 0.2f, 1f)).layer = CollisionLayer.Environment;
+            return EnemyScenes.Flyer<BeeController>(EnemyState.Alert, new Vector3(7f, 3.8f, 0f), new Vector3(14f, 3.8f, 0f));
+        });
+        bee.GetComponentInChildren<ViewFrustrum>().canSeeThroughWalls = true;
+        List<EnemyState> states = EnemyScenes.States(bee);
+        Assert.True(Host.RunUntil(() => states.Contains(EnemyState.Alert), 3f));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void FlyerSetNotToBeDestroyedOffScreenStaysWhenItLeavesTheScreen()
+    {
+        Host.Build(() => { TileLevel.Build(Platform); PlayerLevel.Camera(new Vector3(7f, 2f, 0f)); });
+        BeeController bee = Host.Build(() => EnemyScenes.Flyer<BeeController>(EnemyState.Alert, new Vector3(7f, 3.5f, 0f), new Vector3(40f, 3.5f, 0f)));
+        bee.GetComponent<SplineEnemyController>().destroyOnExitScreen = false;
+        Assert.True(Host.RunUntil(() => !SideScrollingCamera.IsVisible(bee.collider, true), 3f));
+        Host.Step(2);
+        Assert.True(bee != null);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    // An enemy of the base controller, with no states of its own, put back out by the teleport remote.
+    [Fact]
+    public void BaseEnemyControllerTakesAStateWithNoneSet()
+    {
+        Host.Build(() => { TileLevel.Build(Platform); PlayerLevel.Camera(new Vector3(7f, 2f, 0f)); });
+        EnemyController enemy = Host.Build(() =>
+        {
+            GameObject go = EnemyScenes.Body("Enemy", new Vector3(4.5f, 2f, 0f), new Vector3(0.8f, 0.8f, 0.8f));
+            go.AddComponent<EntityData>();
+            go.AddComponent<Movement>();
+            return go.AddComponent<EnemyController>();
+        });
+        Host.Step(2);
+        enemy.BroadcastMessage("RespawnAfterTeleport", SendMessageOptions.DontRequireReceiver);
+        Host.Step(2);
+        Assert.Equal((int)EnemyState.Idle, enemy.data.State);
         Assert.Empty(Host.Exceptions);
     }
 
