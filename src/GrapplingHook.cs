@@ -201,14 +201,21 @@ public class GrapplingHook : MonoBehaviour {
 			
 			Go.removeTween(fireTween);
 			Go.removeTween(retractTween);
-			// Removes the earlier tweens so an old chain can't move the hook or call ReelTarget.
+			// Removes the earlier tweens, and a detach still tweening the hook home, so an old chain
+			// can't move the hook or call ReelTarget and an old detach can't hide it.
 			Go.removeTween(chain);
+			Go.killAllTweensWithTarget(grappleKit.transform);
 			
 			chain = new TweenChain();
 			chain.autoRemoveOnComplete = true;
 
 			// if already has a target, retract back before firing at new target		
 			if(currentTarget != null) {
+				// The target let go of is no longer in use.
+				var heldTarget = currentTarget.GetComponent<GrapplingHookTarget>();
+				if(heldTarget != null) {
+					heldTarget.isInUse = false;
+				}
 				// Retargeting retracts for 0.2 s and then fires for 0.2 s.
 				retractTween = new Tween(grappleKit.transform, 0.2f, new TweenConfig()
 				                         .position(firePoint.transform.position, false)
@@ -221,7 +228,7 @@ public class GrapplingHook : MonoBehaviour {
 			
 			var grapplingTarget = currentTarget.GetComponent<GrapplingHookTarget>();
 			if(grapplingTarget != null) {
-				// Stays marked in use until Detach clears it.
+				// Stays marked in use until Detach, or a shot at another target, clears it.
 				grapplingTarget.isInUse = true;
 			}
 
@@ -248,7 +255,8 @@ public class GrapplingHook : MonoBehaviour {
 	
 	protected void onDetachTweenComplete(AbstractTween tween) {
 		
-		if(reset) {
+		// Only a detach tween's callback is skipped; a detach without a tween always finishes.
+		if(reset && tween != null) {
 			reset = false;
 			return;
 		}
@@ -300,8 +308,7 @@ public class GrapplingHook : MonoBehaviour {
 	}
 	
 	public void Destroy() {
-		// The hook is hidden here as well, because onDetachTweenComplete skips hiding while reset
-		// is set.
+		// Detach(false) hides the hook already; hiding it here as well does no harm.
 		Detach(false);
 		
 		if(grappleKit) {

@@ -162,12 +162,19 @@ public class GrapplingHookTwo : MonoBehaviour {
 			Go.removeTween(fireTween);
 			Go.removeTween(retractTween);
             Go.removeTween(chain);
+            // A detach still tweening the kit home is dropped too, so its callback can't hide this shot.
+            Go.killAllTweensWithTarget(grappleKit.transform);
             chain = new TweenChain();
             chain.autoRemoveOnComplete = true;
 
             // If a target is already held, the kit first flies back to the fire point and only
             // then heads for the new target.
             if (currentTarget != null) {
+                // The target let go of is no longer in use.
+                GrapplingHookTarget held = currentTarget.GetComponent<GrapplingHookTarget>();
+                if (held != null) {
+                    held.isInUse = false;
+                }
                 retractTween =
                     new Tween(grappleKit.transform, 0.2f, new TweenConfig().position(firePoint.transform.position, false).setEaseType(EaseType.Linear));
                 retractTween.autoRemoveOnComplete = true;
@@ -203,7 +210,8 @@ public class GrapplingHookTwo : MonoBehaviour {
 	#region Event Handlers
 	
 	protected void onDetachTweenComplete(AbstractTween tween) {
-		if(reset) {
+		// Only a detach tween's callback is skipped; a detach without a tween always finishes.
+		if(reset && tween != null) {
 			reset = false;
 			return;
 		}

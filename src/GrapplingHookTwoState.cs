@@ -66,21 +66,31 @@ public class GrapplingHookTwoState : IdleState {
 				
 		playerData.OnInventoryShow(true);
 		
-		lookController.ResetSegments();
-		lookController.enabled = false;
+		// An entry that found no kit set up neither the look nor the hook.
+		if (lookController != null) {
+			lookController.ResetSegments();
+			lookController.enabled = false;
+		}
 		
 		PlayerController.OnGrapplingHookTargetActivated -= HandleGrappligHookTargetOnGrapplingHookTargetActivated;
 		
-		grapplingHook.Destroy();
-		grapplingHookKit.SetActive(false);
+		if (grapplingHookKit != null) {
+			grapplingHook.Destroy();
+			grapplingHookKit.SetActive(false);
+		}
 		
 		fireOnEnter = false;
 		enterTarget = null;
+		// Cleared so that a destroy before the next entry has nothing to tear down.
+		playerData = null;
 		base.OnExit ();
 	}
 	
 	protected override void OnDestroy() {
-		OnExit();
+		// Only a state still entered is torn down.
+		if (playerData != null) {
+			OnExit();
+		}
 		base.OnDestroy();
 	}
 

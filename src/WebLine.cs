@@ -113,6 +113,8 @@ public class WebLine : MonoBehaviour {
 		{
 			hasFired = false;
 			attached = false;
+			// The attach timer restarts with each shot, so an earlier attach can't let the new line go.
+			timeAttached = 0f;
 			
 			if (firePoint == null) {
 				firePoint = GameObject.Find ("FirePoint");
@@ -122,6 +124,8 @@ public class WebLine : MonoBehaviour {
 				// The grapple end is made once and reused until a detach destroys it.
 				webLineEnd = Instantiate(Resources.Load("Items/Grapple"), firePoint.transform.position, Quaternion.identity) as GameObject;
 			}
+			// A detach still tweening the reused end back is dropped, so its callback can't destroy it.
+			Go.killAllTweensWithTarget(webLineEnd.transform);
 			
 			isActive = true;
 			

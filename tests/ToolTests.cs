@@ -161,6 +161,9 @@ public class ToolTests : GameTest
         hook.tag = "GrapplingHookSelector";
         hook.transform.parent = chain.transform;
         pulley.grappleTarget = hook.AddComponent<GrapplingHookTarget>();
+        GameObject other = PropScenes.Block("Hook2", new Vector3(3.3f, 5f, 0f), Vector3.one * 0.6f, true);
+        other.tag = "GrapplingHookSelector";
+        other.AddComponent<GrapplingHookTarget>();
         PulleyMover gate = new GameObject("Gate").AddComponent<PulleyMover>();
         gate.positionA = new Vector3(12f, 1f, 0f);
         gate.positionB = new Vector3(12f, 4f, 0f);
@@ -204,6 +207,79 @@ public class ToolTests : GameTest
         Host.RunSeconds(3f);
         Assert.Equal(1f, gate.position.y, 2);
         Assert.Equal(1f, player.transform.position.y, 2);
+
+        // Put away while a finger still holds the hook on its target (finger 1 on the inventory), then
+        // taken out again: the hook is home, so a tap walks the player.
+        Host.TouchDown(0, PlayerLevel.ScreenOf(hook.transform.position));
+        Host.Step(2);
+        Host.TouchDown(1, ToolScenes.Hud.WorldToScreenPoint(ToolScenes.Inventory.transform.position));
+        Host.Step(1);
+        Host.TouchUp(1);
+        Host.TouchUp(0);
+        Host.Step(1);
+        Assert.Equal(PlayerState.Idle, player.State());
+        ToolScenes.UseTool();
+        Assert.Equal(two ? PlayerState.GrapplingHookTwo : PlayerState.GrapplingHook, player.State());
+        PlayerLevel.TapAt(new Vector3(8.5f, 1.5f, 0f));
+        Host.RunSeconds(3f);
+        Assert.InRange(player.transform.position.x, 8f, 10f);
+
+        // Destroyed before the other kit's state, just set, is entered: it has nothing to tear down.
+        player.GetComponent<PlayerData>().State = two ? PlayerData.GRAPPLING_HOOK : PlayerData.GRAPPLING_HOOK_TWO;
+        Object.DestroyImmediate(player.gameObject);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ASecondHookTargetTakenAsTheHookComesHomeHoldsAndTheFirstTakenAgainLetsGoOfIt(bool two)
+    {
+        GameObject hook = null;
+        PlayerController player = ToolScenes.Level(p => hook = HookLevel(p, two), PlayerLevel.Flat);
+        player.Give(two ? Parcel.Type.GrapplingHookTwo : Parcel.Type.GrapplingHook);
+        GrapplingHookTarget first = hook.GetComponent<GrapplingHookTarget>(), other = GameObject.Find("Hook2").GetComponent<GrapplingHookTarget>();
+        Host.RunSeconds(0.5f);
+        PlayerLevel.TapAt(hook.transform.position);
+        Assert.True(Host.RunUntil(() => !first.isInUse, 2f));
+
+        PlayerLevel.TapAt(other.transform.position);
+        Host.RunSeconds(0.3f);
+        Assert.True(other.isInUse);
+        Assert.True(GameObject.Find("Grapple(Clone)").activeSelf);
+
+        PlayerLevel.TapAt(hook.transform.position);
+        Host.RunSeconds(0.5f);
+        Assert.True(first.isInUse);
+        Assert.False(other.isInUse);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AWebLineFiredAtANewTargetThatIsReachedBeforeTheLineArrivesStillAttaches()
+    {
+        WebLine web = null;
+        PlayerController player = ToolScenes.Level(p =>
+        {
+            Host.RegisterPrefab("Items/Grapple", () => new GameObject("Grapple"));
+            web = new GameObject("Web").AddComponent<WebLine>();
+            web.firePoint = new GameObject("FirePoint");
+            web.firePoint.transform.parent = p.transform;
+        }, PlayerLevel.Flat);
+        GameObject first = new GameObject("A"), second = new GameObject("B");
+        first.transform.position = new Vector3(2.5f, 5f, 0f);
+        second.transform.position = new Vector3(6.5f, 5f, 0f);
+        // The first line attaches and lets go; the second target is reached before its line arrives.
+        web.Initialise(player.gameObject);
+        web.Fire(first);
+        Host.RunSeconds(1f);
+        web.Fire(null);
+        Host.RunSeconds(0.3f);
+
+        web.Fire(second);
+        web.TargetReached(second);
+        Host.RunSeconds(0.3f);
+        Assert.True(player.rigidbody.velocity.x > 1f);
         Assert.Empty(Host.Exceptions);
     }
 
