@@ -59,6 +59,8 @@ public class BlinkChildren : MonoBehaviour
 	
 	public void Begin()
 	{
+		// OnEnable and Start both begin; stopping first keeps a single loop.
+		End();
 		StartCoroutine(this.FadeOut());
 	}
 	

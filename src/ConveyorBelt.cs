@@ -60,8 +60,10 @@ public class ConveyorBelt : MonoBehaviour {
 	private void SetActive(bool val) {
 		isActive = val;
 
-		textureScroller.enabled = val;
-		forceVolume.enabled = val;
+		if(textureScroller != null)
+			textureScroller.enabled = val;
+		if(forceVolume != null)
+			forceVolume.enabled = val;
 	}
 
 	private void SetSpeed(float speed) {
@@ -80,10 +82,12 @@ public class ConveyorBelt : MonoBehaviour {
 		}
 
 		// set correct materials
-		if(speed < 0)
-			textureScroller.material = leftMaterial;
-		else
-			textureScroller.material = rightMaterial;
+		if(textureScroller != null) {
+			if(speed < 0)
+				textureScroller.material = leftMaterial;
+			else
+				textureScroller.material = rightMaterial;
+		}
 	}
 
 	private void PowerSwitchStateChange(Switch _switch, Switch.State state) {

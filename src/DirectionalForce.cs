@@ -15,9 +15,11 @@ public class DirectionalForce : MonoBehaviour {
 		
 		var contact = collision.contacts[0];
 		// Scales by the other body's mass so every body gets the same change in speed. Example:
-		// mass 2 and force 1000 give 2000 along the reversed normal.
-		var bounceForce = contact.normal * collision.gameObject.rigidbody.mass * force * -1;
-		collision.gameObject.rigidbody.AddForce(bounceForce + collision.gameObject.rigidbody.velocity);
+		// mass 2 and force 1000 give 2000 along the reversed normal. A static collider gets no force.
+		if (collision.gameObject.rigidbody != null) {
+			var bounceForce = contact.normal * collision.gameObject.rigidbody.mass * force * -1;
+			collision.gameObject.rigidbody.AddForce(bounceForce + collision.gameObject.rigidbody.velocity);
+		}
 		
 		EntityData.SendNotification((int)EntityAction.Bounce);
 	}

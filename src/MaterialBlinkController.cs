@@ -37,6 +37,15 @@ public class MaterialBlinkController : MonoBehaviour
 		}
 	}
 	
+	void OnDisable ()
+	{
+		// Deactivating stops a waiting blink, so its end is done here.
+		if(isBlinking){
+			root.gameObject.renderer.material = mainMaterial;
+			ResetBlink();
+		}
+	}
+	
 	private IEnumerator Blink()
 	{
 		isBlinking = true;

@@ -22,7 +22,7 @@ public class ParallaxController : MonoBehaviour
 		lastPos = transform.position;
 		
 		PlayerData p = GameObject.FindObjectOfType(typeof(PlayerData)) as PlayerData;
-		if(p != null) { playerTransform = p.gameObject.transform; }
+		if(p != null) { playerTransform = p.gameObject.transform; lastPos = playerTransform.position; }
 	}
 	
 	void Update () 

@@ -30,7 +30,7 @@ public class pTweenObject  {
 	}
 	
 	/// <summary>
-	/// Missing keys keep their defaults; with no easeType, ease stays null.
+	/// Missing keys keep their defaults; with no easeType, ease is GetEaseFunction's QuadInOut default.
 	/// </summary>
 	public pTweenObject(GameObject gameObject, Hashtable args)
 	{
@@ -52,6 +52,10 @@ public class pTweenObject  {
 		{
 			// easeType is unboxed as int first and then cast to the enum.
 			this.ease = pTween.GetEaseFunction((pTween.EaseType)(int)args["easeType"]);
+		}
+		else
+		{
+			this.ease = pTween.GetEaseFunction(pTween.EaseType.QuadInOut);
 		}
 		if(args.ContainsKey("onComplete"))
 		{

@@ -59,11 +59,19 @@ public class pTweenUpdater : MonoBehaviour {
 		{
 			Rigidbody rb;
 			pTweenObject tweenObject = currentTweens[i];
+			// Drops the tween of an object destroyed while it ran.
+			if(tweenObject.gameObject == null)
+			{
+				currentTweens.RemoveAt(i);
+				continue;
+			}
 			rb = tweenObject.gameObject.rigidbody;
 			if(rb == null)
 			{
-				// Adds a rigidbody so that velocity can move the object.
+				// Adds a rigidbody without gravity so that velocity can move the object and it stays
+				// at the end.
 				rb = tweenObject.gameObject.AddComponent<Rigidbody>();
+				rb.useGravity = false;
 			}
 			float timeElapsed = Time.time - tweenObject.startTime;
 			if(timeElapsed < tweenObject.duration)

@@ -223,6 +223,25 @@ public class InputTests : GameTest
         Assert.Single(received.FindAll(m => m == "OnTweenComplete"));
     }
 
+    [Fact]
+    public void PTweenWithNoEaseOrRigidbodyStaysAtItsEndPastADestroyedObjectsTween()
+    {
+        GameObject crate = Host.Build(() => new GameObject("Crate"));
+        GameObject doomed = Host.Build(() => new GameObject("Doomed"));
+        Hashtable args = new Hashtable();
+        args["position"] = new Vector3(0f, 5f, 0f);
+        args["duration"] = 0.5f;
+        pTween.MoveTo(crate, args);
+        pTweenObject doomedTween = pTween.MoveTo(doomed, new Vector3(3f, 0f, 0f), 1f, pTween.EaseType.Linear);
+        Host.RunSeconds(0.2f);
+        Object.Destroy(doomed);
+        Host.RunSeconds(0.1f);
+        Assert.DoesNotContain(doomedTween, pTween.currentTweens);
+        Host.RunSeconds(1.4f);
+        Assert.Empty(Host.Exceptions);
+        Assert.Equal(5f, crate.transform.position.y, 2);
+    }
+
     static PathRenderer FollowedPathRenderer()
     {
         PathRenderer renderer = Host.Build(() =>

@@ -116,6 +116,11 @@ public class PropTests : GameTest
             belt.reverseSwitch = PropScenes.Plate(new Vector3(-20f, 0f, 0f), 5f);
             belt.powerSwitch = PropScenes.Plate(new Vector3(-30f, 0f, 0f), 5f);
             box = PropScenes.Box(new Vector3(-2f, 1f, 0f));
+            // A belt with no texture scroller, on the same reverse switch.
+            GameObject bare = PropScenes.Block("Bare belt", new Vector3(0f, 10f, 0f), new Vector3(10f, 1f, 1f));
+            ConveyorBelt plain = bare.AddComponent<ConveyorBelt>();
+            plain.reverseSwitch = belt.reverseSwitch;
+            plain.startOn = false;
         });
         Host.RunSeconds(1f);
         Assert.Equal(-1f, box.transform.position.x, 1);
@@ -170,6 +175,23 @@ public class PropTests : GameTest
         Assert.True(Host.RunUntil(() => box.rigidbody.velocity.y > 10f, 2f));
         Host.RunSeconds(0.5f);
         Assert.True(box.transform.position.y > 3f, "box at " + box.transform.position);
+    }
+
+    [Fact]
+    public void DirectionalForceOnABodyLandingOnStaticGroundStillNotifiesTheBounce()
+    {
+        int bounces = 0;
+        EntityData.ActionNotificationHandler count = a => { if (a == (int)EntityAction.Bounce) bounces++; };
+        EntityData.ActionNotification += count;
+        Host.Build(() =>
+        {
+            PropScenes.Block("Floor", Vector3.zero, new Vector3(10f, 1f, 1f));
+            PropScenes.Box(new Vector3(0f, 2f, 0f), "Bumper").AddComponent<DirectionalForce>();
+        });
+        Host.RunSeconds(1f);
+        EntityData.ActionNotification -= count;
+        Assert.Empty(Host.Exceptions);
+        Assert.True(bounces > 0);
     }
 
     [Fact]
