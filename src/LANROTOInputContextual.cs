@@ -15,6 +15,7 @@ public class LANROTOInputContextual : LANROTOInputButton {
         if(gameObject==null){
 			return;
 		}
+		this.context = context;
 		if(context == string.Empty){
 			gameObject.layer = LayerMask.NameToLayer("InGameUI");
 		}else{

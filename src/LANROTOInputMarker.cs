@@ -19,9 +19,9 @@ public class LANROTOInputMarker : MonoBehaviour {
 	private Tween tweenOut;
 	private Tween tweenScale;
 	
-	private void Start() {
+	private void Awake() {
 		// Emitters are gathered once here and reused by Show and InputMarkerComplete. They start
-		// switched off.
+		// switched off. Awake runs when Show first activates the object, before it turns them on.
 		emitters = gameObject.GetComponentsInChildren<ParticleEmitter>();
 		foreach (ParticleEmitter emitter in emitters) {
 			emitter.enabled = false;

@@ -85,7 +85,7 @@ public class MovingPlatform : MonoBehaviour, IStateHandler
 		nodeGraphData = FindObjectOfType(typeof(NodeGraphData)) as NodeGraphData;
 		if (nodeGraphData != null) {
 			platform = BuildPlatform(nodes);
-			nodeGraphData.AddPlatform(platform);
+			if (platform != null) nodeGraphData.AddPlatform(platform);
 			
 			nodegraph = nodeGraphData.nodeGraph;
 		}
@@ -207,6 +207,8 @@ public class MovingPlatform : MonoBehaviour, IStateHandler
     }
 	
 	private void UpdatePlatform() {
+		// With no node graph in the scene, or no nodes, there is no platform to move.
+		if (platform == null || nodegraph == null) { return; }
 		int i = 0;
 		// Nodes are matched to the transforms by index, so this relies on BuildPlatform having
 		// made one node per transform in the same order.

@@ -12,7 +12,7 @@ public class PathRenderer : MonoBehaviour
 	
 	private bool isDrawing = false;
 	/// <summary>
-	/// A fixed buffer of 1500 points; inserts are not bounds-checked.
+	/// A buffer of 1500 points, doubled when a long sketch fills it.
 	/// </summary>
 	private Vector3[] points = new Vector3[1500];
 	
@@ -83,6 +83,7 @@ public class PathRenderer : MonoBehaviour
 		// Points closer than 0.25 to the last one are dropped to thin the line.
 		if(Vector3.Distance(points[insertIndex-1], point) > 0.25f)
 		{
+			if(insertIndex == points.Length) System.Array.Resize(ref points, points.Length * 2);
 			points[insertIndex] = point;
 			drawTo = insertIndex;
 			insertIndex++;

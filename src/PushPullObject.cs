@@ -235,7 +235,7 @@ public class PushPullObject : MonoBehaviour, IStateHandler
         }
 
         // Remove-then-add forces the graph to recompute links for the platform's current position.
-        if (nodes.Length > 0)
+        if (nodes.Length > 0 && nodeGraphData != null)
         {
             nodeGraphData.RemovePlatform( platform );
             nodeGraphData.AddPlatform( platform );

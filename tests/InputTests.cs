@@ -168,6 +168,25 @@ public class InputTests : GameTest
     }
 
     [Fact]
+    public void InputMarkerHiddenUntilTheFirstTouchStillBursts()
+    {
+        PlayerLevel.Camera(Vector3.zero);
+        ParticleEmitter sparks = null;
+        LANROTOInputMarker marker = Host.Build(() =>
+        {
+            LANROTOInputMarker m = new GameObject("Hand of god").AddComponent<LANROTOInputMarker>();
+            m.marker = m.gameObject.AddComponent<UISprite>();
+            sparks = m.gameObject.AddComponent<ParticleEmitter>();
+            m.gameObject.SetActive(false);
+            return m;
+        });
+        Host.Step();
+        marker.Show(centre, Color.green);
+        Host.Step();
+        Assert.True(sparks.enabled && sparks.emit);
+    }
+
+    [Fact]
     public void TurningTheRotaryInputMovesTheControlledObject()
     {
         PlayerLevel.MainCamera(Vector3.zero);

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using LANROTO.DataStructure;
 using LANROTO.PathFinding;
 using StandIn;
 using UnityEngine;
@@ -77,6 +79,55 @@ public class NavigationTests : GameTest
         Assert.Same(jumpNode.landing, jumpNode.linkedNodes.Single());
         Assert.Same(level.NodeAt(5.5f, 1f), jumpNode.landing.linkedNodes.Single());
         Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ASecondTileMapLeavesNoJumpsOffTheFirstOnesLedges()
+    {
+        PlayerJump jump = null;
+        NodeGraphData level = Host.Build(() => { jump = Jumper("Player"); return TileLevel.Build(TwoHeights); });
+        Host.Step(1);
+        level.AddJumpActor(jump);
+        object builder = typeof(NodeGraphData).GetField("nodeGraphBuilder", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(level);
+        ((tk2dNodeGraphBuilder)builder).SetTileMap(level.tileMap);
+        level.AddJumpActor(jump);
+
+        List<JumpNode> jumps = level.nodeGraph.nodes.OfType<JumpNode>().ToList();
+        Assert.Equal(6, jumps.Count);
+        Assert.All(jumps, j => Assert.Contains(j.ledge, level.nodeGraph.nodes));
+    }
+
+    // A jump node queued by an area update before any rebuild reads its ledge's (not yet linked) fall
+    // node; one removed while still queued is not put back on its ledge.
+    [Fact]
+    public void JumpNodeManagerUpdatesQueuedNodesAndForgetsRemovedOnes()
+    {
+        JumpNodeManager manager = new JumpNodeManager();
+        PlayerJump jump = Jumper("Player");
+        manager.AddJumpActor(jump);
+        Platform platform = new Platform();
+        platform.nodes = new List<Node> { new GroundNode(), new GroundNode { position3 = Vector3.right } };
+        manager.AddPlatform(platform);
+
+        manager.UpdateJumpNodesForArea(new Rect(-1f, -1f, 3f, 2f));
+        manager.Update();
+        Assert.Contains(manager.JumpNodes, n => !n.active);
+        manager.RemoveJumpActor(jump);
+        manager.Update();
+        Assert.DoesNotContain(platform.nodes.SelectMany(n => n.linkedNodes), n => n.type == Node.Type.Jump);
+    }
+
+    [Fact]
+    public void SpatialHashesFindObjectsOnlyInTheCellsTheyCover()
+    {
+        SpatialHash<string> grid = new SpatialHash<string>(10f);
+        grid[9, 0] = "end of row 0";
+        grid[0, 1] = "start of row 1";
+        Assert.Equal(new[] { "start of row 1" }, grid.getObjectsInRange(0, 1, 1));
+
+        SpatialHash2 hash = new SpatialHash2(1f);
+        hash.SetObject("plank", new Rect(0.5f, 0f, 0.7f, 0.1f));
+        Assert.Equal(new object[] { "plank" }, hash.GetObjectsForBox(new Rect(1.1f, 0f, 0.05f, 0.05f)));
     }
 
     [Theory]

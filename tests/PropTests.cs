@@ -396,6 +396,33 @@ public class PropTests : GameTest
         Assert.Empty(Host.Exceptions);
     }
 
+    [Theory]
+    [InlineData(false)]  // no node graph in the scene
+    [InlineData(true)]   // a node graph, and a platform with no nodes
+    public void PlatformAndBoxWorkWithoutNodesInAGraph(bool graph)
+    {
+        MovingPlatform platform = null;
+        Host.Build(() =>
+        {
+            if (graph) TileLevel.Build(".");
+            PlayerLevel.Camera(new Vector3(8f, 3f, 0f));
+            GameObject p = PropScenes.Lift("Platform", new Vector3(8f, 5f, 0f), new Vector3(3f, 1f, 1f));
+            p.AddComponent<DeathCollider>();
+            platform = p.AddComponent<MovingPlatform>();
+            platform.nodes = graph ? new Transform[0] : PropScenes.Nodes(p.transform, -1f, 1f);
+            platform.switches = new Switch[0];
+            platform.isEnabled = true;
+            platform.positionB = new Vector3(8f, 1.5f, 0f);
+            platform.moveDuration = 1f;
+            GameObject box = PropScenes.Box(new Vector3(3f, 0f, 0f));
+            box.AddComponent<PushPullObject>().nodes = PropScenes.Nodes(box.transform, 0f);
+        });
+        PlayerLevel.TapAt(new Vector3(8f, 5f, 0f));
+        Host.RunSeconds(1.5f);
+        Near(new Vector3(8f, 1.5f, 0f), platform.transform.position);
+        Assert.Empty(Host.Exceptions);
+    }
+
     [Fact]
     public void TapOnTheElevatorRidesThePlayerUpAndDownAndTellsHimWhenTheRideIsOver()
     {

@@ -224,6 +224,7 @@ namespace LANROTO
 				jn.ledge = direction > 0 ? platform.ledgeRight as GroundNode : platform.ledgeLeft as GroundNode;
 				jn.clearance = jn.ledge.clearance;
 				jn.actor = actor;
+				jn.ledgeConnections = direction > 0 ? platform.rightConnections : platform.leftConnections;
 				jn.position2 = jn.ledge.position2;
 				jn.position3 = jn.ledge.position3;
 				jn.direction = velocityVector;
@@ -280,10 +281,10 @@ namespace LANROTO
 				platformNode.linkedNodes.Remove(jn);
 				collection.Remove(actor);
 				jumpNodes.Remove(jn);
+				updateQueue.Remove(jn);
             }
             /// <summary>
-            /// Unlike the add path, this also sets ledgeConnections, which UpdateJumpNode reads; a
-            /// node updated before any call here needs it set elsewhere.
+            /// Like the add path, this sets ledgeConnections, which UpdateJumpNode reads.
             /// </summary>
             private void UpdateJumpNodeForPlatformAndActor(Platform platform, float direction, PlayerJump actor, Hashtable collection)
             {

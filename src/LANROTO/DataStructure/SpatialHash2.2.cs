@@ -23,17 +23,17 @@ namespace LANROTO.DataStructure{
 				RemoveObject(instance, this._dictionary[instance]);
 			}
 			this._dictionary[instance] = rect;
-			// Steps by 1 from xMin while x <= xMax, so a rect 0..2 wide fills cells 0, 1 and 2 and
-			// a fractional xMin shifts every sampled cell.
-			for(float x = rect.xMin; x <= rect.xMax; x++) {
-				for(float y = rect.yMin; y <= rect.yMax; y++) {
+			// Steps by 1 from the cell holding xMin while x <= xMax, so a rect 0..2 wide fills cells
+			// 0, 1 and 2, and one from 0.5 to 1.2 fills cells 0 and 1.
+			for(float x = Mathf.Floor(rect.xMin); x <= rect.xMax; x++) {
+				for(float y = Mathf.Floor(rect.yMin); y <= rect.yMax; y++) {
 					List<object> list = _array[x,y];
 					if(list == null) {
 						list = new List<object>();
 						_array[x,y] = list;
 					}
-					// The Contains guard prevents duplicates when two sampled floats truncate to
-					// the same cell.
+					// The Contains guard prevents duplicates when two sampled cells share the same
+					// key.
 					if(!list.Contains(instance)) list.Add (instance);
 				}
 			}
@@ -57,8 +57,8 @@ namespace LANROTO.DataStructure{
 		/// Emptied lists stay in the array, so their cells keep counting toward count.
 		/// </summary>
 		public void RemoveObject(object instance, Rect rect) {
-			for(float x = rect.xMin; x <= rect.xMax; x++) {
-				for(float y = rect.yMin; y <= rect.yMax; y++) {
+			for(float x = Mathf.Floor(rect.xMin); x <= rect.xMax; x++) {
+				for(float y = Mathf.Floor(rect.yMin); y <= rect.yMax; y++) {
 					List<object> list = _array[x,y];
 					if(list != null) {
 						list.Remove(instance);
@@ -73,8 +73,8 @@ namespace LANROTO.DataStructure{
 		/// </summary>
 		List<object> GetSetObjectsForBox(Rect rect, List<object> result) {
 			List<object> list;
-			for(float x = rect.xMin; x <= rect.xMax; x++) {
-				for(float y = rect.yMin; y <= rect.yMax; y++) {
+			for(float x = Mathf.Floor(rect.xMin); x <= rect.xMax; x++) {
+				for(float y = Mathf.Floor(rect.yMin); y <= rect.yMax; y++) {
 					list = _array[x,y];
 					if(list != null) {
 						for(int i = list.Count-1; i >= 0; i--) {

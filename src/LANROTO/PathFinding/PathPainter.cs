@@ -77,9 +77,9 @@ namespace LANROTO.PathFinding{
 			if(pathSegment == null) { Debug.Log("Could not path to destination"); return false; }
 			// remove first node from set, since startNode we found is already in the path
 			if(IsOverlap()) { return false; }
-			// The segment starts at startNode, which is already the path's last node (or was
-			// trimmed away), so it is dropped to avoid a duplicate.
-			pathSegment.Nodes.RemoveAt(0);
+			// The segment starts at startNode; when that is already the path's last node it is
+			// dropped to avoid a duplicate, and kept when the path was trimmed away.
+			if(path.Nodes.Count > 0) pathSegment.Nodes.RemoveAt(0);
 			
 			// find waypoints
 			if(IsWayPoint != null) {

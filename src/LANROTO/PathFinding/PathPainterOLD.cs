@@ -34,7 +34,7 @@ namespace LANROTO.PathFinding{
 				if(path.Nodes[path.Nodes.Count-1] == tempNodeB) return;
 				
 				int index = path.Nodes.LastIndexOf(tempNodeB);
-				path.Nodes.RemoveRange(index, path.Nodes.Count-index);
+				path.Nodes.RemoveRange(index+1, path.Nodes.Count-index-1);
 				
 			}else{
 				

@@ -1089,18 +1089,17 @@ namespace LANROTO.PathFinding {
 					// Need to check those nodes are either directly above/below one another or in the correct place.
 					if (groundNode.position2.y != lastNode.position2.y || groundNode.position2.x != lastNode.position2.x+1.0f) {
 						platform.nodes = platformNodes;
+						// The jump node manager reads the ledges, so a platform joins it once its
+						// nodes are set.
+						jumpNodeManager.AddPlatform(platform);
 						platform = new Platform();
 						platformNodes = new List<Node>();
 						platforms.Add (platform);
-						
-						jumpNodeManager.AddPlatform(platform);
 					}
 				} else {
 					platform = new Platform();
 					platformNodes = new List<Node>();
 					platforms.Add (platform);
-					
-					jumpNodeManager.AddPlatform(platform);
 				}
 				
 				// Every node in the list is expected to be a GroundNode; the cast yields null
@@ -1112,12 +1111,21 @@ namespace LANROTO.PathFinding {
 			// An empty input leaves platform null and produces no platforms.
 			if (platform != null) {
 				platform.nodes = platformNodes;
+				jumpNodeManager.AddPlatform(platform);
 			}
 			
 			// Ground nodes are linked before platforms go into the hashes and before ledge links
 			// are made, so walking links exist when the ledges are joined.
 			LinkGroundNodes(platforms);
 			
+			// The platforms of an earlier tilemap leave the hashes and the jump node manager.
+			if (staticPlatforms != null) {
+				RemovePlatformsFromHash(staticPlatforms, columnHash);
+				RemovePlatformsFromHash(staticPlatforms, rowHash);
+				foreach (Platform oldPlatform in staticPlatforms) {
+					jumpNodeManager.RemovePlatform(oldPlatform);
+				}
+			}
 			staticPlatforms = platforms;
 
 			AddPlatformsToHash(platforms, columnHash, "x");

@@ -232,6 +232,7 @@ namespace LANROTO.PathFinding
 		/// <value>Remove a dynamic platform from the build list, then rebuild and return the node graph</value>
 		public NodeGraph Remove(Platform platform){
 			if(dynamicPlatforms.Contains(platform)){
+				RemoveDynamicPlatformLinks(platform);
 				dynamicPlatforms.Remove(platform);
 			}
 			return Build();
