@@ -17,6 +17,10 @@ public class FearViewController : MonoBehaviour {
 	private void OnEnable() {
 		playerData.FearChange += HandlePlayerDataFearChange;
 	}
+	
+	private void OnDisable() {
+		playerData.FearChange -= HandlePlayerDataFearChange;
+	}
 
 	private void HandlePlayerDataFearChange(PlayerFear fear) {
 		float amount = 1.0f - fear.Amount;

@@ -53,9 +53,9 @@ public class GameEndMenuController : MonoBehaviour {
 		if (saveGameData != null) {
 			levelData = saveGameData.Data.levelData.GetDataForId(currentLevelId);
 			levelRating = levelData.rating;
+			
+			saveGameData.Save();
 		}
-		
-		saveGameData.Save();
 	}
 	
 	protected void LoadLevels() {

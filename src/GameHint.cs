@@ -90,7 +90,7 @@ public class GameHint : MonoBehaviour {
 		
 		StopAllCoroutines();
 		// Both paths animate over 0.3 s; instant only skips the one-second wait. The delayed path
-		// leaves the flags unchanged until WaitAndHide calls Hide again.
+		// clears only shown, so a Show during the wait cancels the pending hide.
 		if (instant) {
 			shown = false;
 			hidden = true;
@@ -102,6 +102,7 @@ public class GameHint : MonoBehaviour {
 			
 			tween.autoRemoveOnComplete = true;
 		} else {
+			shown = false;
 			StartCoroutine(WaitAndHide());
 		}
 	}

@@ -39,7 +39,7 @@ public class LanguageData
 
 	public void Load(String fileLocation)
 	{
-		TextAsset textAsset = (TextAsset)Resources.Load("Data/Language/Language", typeof(TextAsset));
+		TextAsset textAsset = (TextAsset)Resources.Load(fileLocation == String.Empty ? "Data/Language/Language" : fileLocation, typeof(TextAsset));
 
 		data = (Dictionary<String, object>)PList.readPlistSource(textAsset.text);
 	}

@@ -54,9 +54,8 @@ public class LevelSelectViewController : PagedViewController
 		
 		LoadLevels();
 		
-		// With 13 levels and 6 per page, (13-1)/6 = 2 pages, so the last level gets no page; 7
-		// levels still give 1 page.
-		float value = ((gameLevels.Count-1) / (float)itemsPerPage);
+		// With 13 levels and 6 per page, 13/6 rounds up to 3 pages, the last holding one level.
+		float value = (gameLevels.Count / (float)itemsPerPage);
 		
 		numPages = Mathf.CeilToInt(value);
 				
@@ -95,7 +94,7 @@ public class LevelSelectViewController : PagedViewController
 		
 		draggablePanel.MoveAbsolute(Vector3.zero);
 		// This shift sets the starting view; InitPage then moves from here, so it must run first.
-		draggablePanel.MoveRelative(new Vector3(-cellHeightItem, cellHeightItem-100, 0));
+		draggablePanel.MoveRelative(new Vector3(-300, 200, 0));
 		
 		InitPage(GetPageFromLevel());
 		

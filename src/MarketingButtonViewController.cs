@@ -124,6 +124,12 @@ public class MarketingButtonViewController : SceneSelectButton
 		
 		string imagePath = GetImagePath( values );		
 
+		// The record arrives over plain http, so only web links from it are fetched or stored.
+		if(!IsWebURL( imagePath ) || !IsWebURL( GetMarketingURI( values ) ))
+		{
+			yield break;
+		}
+
 		WWW www = new WWW(imagePath);
 		
 		yield return www;
@@ -164,6 +170,12 @@ public class MarketingButtonViewController : SceneSelectButton
 		string imagePath = values[(int)DataKeys.ImagePath]+GetLanguageSupport( values )+values[(int)DataKeys.Image];
 		
 		return imagePath;
+	}
+	
+	private static bool IsWebURL( string uri )
+	{
+		System.Uri parsed;
+		return System.Uri.TryCreate(uri, System.UriKind.Absolute, out parsed) && (parsed.Scheme == System.Uri.UriSchemeHttp || parsed.Scheme == System.Uri.UriSchemeHttps);
 	}
 	
 	private string GetLanguageSupport( string[] values )

@@ -35,8 +35,8 @@ public class PagedViewController : MonoBehaviour
 		// Movements within the 50 threshold do not count as a swipe.
 		FingerGestures.SwipeDirection swipeDirection = FingerGestures.GetSwipeDirection(direction, 50);
 
-		// Only one page turn per drag, however long it lasts.
-		if(!hasTurned)
+		// Only one page turn per drag, however long it lasts; moves within the threshold wait.
+		if(!hasTurned && swipeDirection != FingerGestures.SwipeDirection.None)
 		{
 			TurnPage( swipeDirection );
 			hasTurned = true;

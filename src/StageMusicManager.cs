@@ -214,19 +214,19 @@ public class StageMusicManager : SoundManager
 	}
 
 	/// <summary>
-	/// Kills running fades, whose completion handlers then remove themselves from the list during
-	/// this loop.
+	/// Kills running fades over a copy of the list, whose completion handlers then remove
+	/// themselves from the emptied list.
 	/// </summary>
 	public void OnDestroy()
 	{
 		if(currentJobs == null)
 			return;
 		
-		foreach(Job j in currentJobs)
+		foreach(Job j in currentJobs.ToArray())
 		{
 			j.kill();
 		}
 		
-		currentJobs = null;
+		currentJobs.Clear();
 	}
 }

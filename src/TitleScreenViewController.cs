@@ -43,7 +43,7 @@ public class TitleScreenViewController : SceneSelectButton
         }
         if (screenIndex < screens.Count - 1)
         {
-            yield return new WaitForSeconds(nextLevelWaitTime);
+            yield return new WaitForSeconds(nextScreenWaitTime);
             TweenAlpha.Begin(screens[screenIndex].gameObject, 0.5f, 0);
             screenIndex++;
             

@@ -67,6 +67,16 @@ public class FlowTests : FlowTest
         Assert.True(Host.RunUntil(() => FlowScenes.Arrived(GameLevel.GameLevel_G2_intro_controls_jump), 4f));
     }
 
+    [Fact]
+    public void LevelSelectGivesTheLastLevelAPageWhenItIsAloneOnIt()
+    {
+        Host.LoadScene((int)GameLevel.LevelSelect);
+        FlowScenes.Find<LevelSelectViewController>("LevelSelect Panel").itemsPerPage = 1;   // 42 levels: 42 pages
+        Host.Step(2);
+        Assert.Equal(42, GameObject.Find("LevelSelect").transform.childCount);
+        Assert.NotNull(Item(41));
+    }
+
     [Theory]
     [InlineData(2, 0f)]   // a locked level
     [InlineData(0, 30f)]  // an unlocked level, but the touch moved

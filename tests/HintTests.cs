@@ -164,6 +164,11 @@ public class HintTests : GameTest
         Assert.Equal(Vector3.one, hint.transform.localScale);
         Assert.Equal("NeedKey", hint.message.CurrentClip.name);
         hint.Hide(false);
+        Host.RunSeconds(0.5f);
+        hint.Show(GameHint.Type.NeedKey);   // shown again before the delayed hide: it stays
+        Host.RunSeconds(1f);
+        Assert.Equal(Vector3.one, hint.transform.localScale);
+        hint.Hide(false);
         Host.RunSeconds(1.4f);
         Assert.Equal(Vector3.zero, hint.transform.localScale);
     }
@@ -221,5 +226,9 @@ public class CutSceneTests : FlowTest
         Host.RunSeconds(1.1f);
         Assert.Same(art[1], book.page.mainTexture);
         Assert.True(next.button.isEnabled);
+
+        Host.Drag(new Vector2(300f, 300f), new Vector2(600f, 300f), 15);   // a slow swipe: its first moves are short
+        Host.RunSeconds(1.1f);
+        Assert.Same(art[0], book.page.mainTexture);
     }
 }

@@ -103,6 +103,11 @@ public class SoundTests : GameTest
         Assert.Equal(1f, track.volume);
         Assert.Empty(music.currentJobs);
         Assert.NotNull(GameObject.Find("JobManager"));
+
+        music.FadeOut(0f, 0.5f);   // the manager goes while a fade runs
+        Object.Destroy(music.gameObject);
+        Host.RunSeconds(0.7f);
+        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]
