@@ -26,7 +26,7 @@ public class BaseNodePlatform : MonoBehaviour
         if (nodeGraphData != null)
         {
             platform = BuildPlatform(nodes);
-            nodeGraphData.AddPlatform(platform);
+            if (platform != null) nodeGraphData.AddPlatform(platform);
         }
     }
 
@@ -37,7 +37,7 @@ public class BaseNodePlatform : MonoBehaviour
 
     protected Platform BuildPlatform(Transform[] transforms)
     {
-        // An empty array yields no platform, and Start then passes null to AddPlatform.
+        // An empty array yields no platform, and Start then adds none to the graph.
         if (transforms.Length == 0)
         {
             return null;

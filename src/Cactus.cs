@@ -45,6 +45,8 @@ public class Cactus : IEnemy
 
     public void setActive(bool val)
     {
+        // Ends a wind-up or pause still running, so cycles never overlap or run while inactive.
+        StopAllCoroutines();
         isActive = val;
 
         if (val)
@@ -87,7 +89,7 @@ public class Cactus : IEnemy
 			{
 				CheckForReset();
 			}
-			else
+			else if (destroyOnExitScreen)
 			{
 	        	CheckForDestruction();
 	        }
@@ -138,7 +140,7 @@ public class Cactus : IEnemy
 
 	private void Reset()
 	{
-		// Reset only clears the activation flags; it does not stop running coroutines.
+		// Deactivating also stops the running wind-up or pause.
 		setActive(false);
 		
 		isInActivationArea = false;

@@ -20,7 +20,7 @@ public class DynamicPlatform : MonoBehaviour
 		if(nodeGraphData != null)
 		{
 		    platform = BuildPlatform(nodes);
-		    nodeGraphData.AddPlatform(platform); 
+		    if(platform != null) nodeGraphData.AddPlatform(platform); 
 			nodegraph = nodeGraphData.nodeGraph;       
 		}
 	}

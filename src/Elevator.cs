@@ -52,7 +52,7 @@ public class Elevator : MonoBehaviour {
 			// Without a NodeGraphData in the scene, platform stays null and UpdatePlatform returns
 			// at once.
 			platform = BuildPlatform(nodes);
-			nodeGraphData.AddPlatform(platform);
+			if(platform != null) nodeGraphData.AddPlatform(platform);
 		}
 	}
 

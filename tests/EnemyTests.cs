@@ -249,8 +249,10 @@ public class EnemyTests : FlowTest
         Assert.Empty(Host.Exceptions);
     }
 
-    [Fact]
-    public void AlienThatResetsOffScreenLeavesItInItsWindUpAndDoesNotAttack()
+    [Theory]
+    [InlineData(typeof(AlienStatic))]
+    [InlineData(typeof(Cactus))]
+    public void ShooterThatResetsOffScreenLeavesItInItsWindUpAndDoesNotAttack(Type kind)
     {
         PlayerController player = PlayerLevel.Build(
             "........................",
@@ -258,8 +260,8 @@ public class EnemyTests : FlowTest
             "........................",
             "...P....................",
             "########################");
-        AlienStatic alien = (AlienStatic)Shooter(typeof(AlienStatic), 20.5f, 1f, 5f);
-        alien.resetOffScreen = true;
+        IEnemy alien = Shooter(kind, 20.5f, 1f, 5f);
+        if (alien is Cactus) ((Cactus)alien).resetOffScreen = true; else ((AlienStatic)alien).resetOffScreen = true;
         List<EnemyState> states = EnemyScenes.States(alien);
         Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 3f));
         PlayerLevel.TapAt(new Vector3(16.5f, 1.5f, 0f));

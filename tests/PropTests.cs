@@ -438,6 +438,8 @@ public class PropTests : GameTest
             platform.moveDuration = 1f;
             GameObject box = PropScenes.Box(new Vector3(3f, 0f, 0f));
             box.AddComponent<PushPullObject>().nodes = PropScenes.Nodes(box.transform, 0f);
+            if (graph) PropScenes.Lift("Other", new Vector3(12f, 5f, 0f), Vector3.one).AddComponent<DynamicPlatform>().nodes = new Transform[0];
+            if (graph) PropScenes.Lift("Spring", new Vector3(14f, 5f, 0f), Vector3.one).AddComponent<BoxSpringPlatform>().nodes = new Transform[0];
         });
         PlayerLevel.TapAt(new Vector3(8f, 5f, 0f));
         Host.RunSeconds(1.5f);
