@@ -361,7 +361,7 @@ public class CannonState : BasePlayerState
         }
 
         // A throwaway component hosts the coroutine so it can be stopped and destroyed on its own.
-        currentTween = gameObject.AddComponent<MonoBehaviour>();
+        currentTween = gameObject.AddComponent<CameraTweenHost>();
         currentTween.StartCoroutine(TweenCameraOrthographicSize(size, duration, currentTween));
     }
     

@@ -81,8 +81,9 @@ public class ClimbState : BasePlayerState
         gameObject.collider.enabled = true;
         gameObject.collider.isTrigger = false;
 
-        // Pulls the final position back by half the collider width from the node.
-        climbTo.x -= gameObject.collider.bounds.extents.x;
+        // Pulls the final position back, against the climb direction, by half the collider width
+        // from the node.
+        climbTo.x -= movement.direction.x * gameObject.collider.bounds.extents.x;
         transform.position = climbTo;
 
         gameObject.animation.Play(animationName + postFix);

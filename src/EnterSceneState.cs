@@ -45,10 +45,14 @@ public class EnterSceneState : BasePlayerState
         float tweenTime = 1.1f;
         transform.positionTo(tweenTime, cachedPosition, EaseType.QuartInOut, false);
         
-        // Waits for the position tween to finish before handing control to Run.
+        // Waits for the position tween to finish before handing control to Run, unless the state
+        // was left meanwhile.
         yield return new WaitForSeconds(tweenTime);
         
-        data.State = (int)PlayerState.Run;
+        if (Entered)
+        {
+            data.State = (int)PlayerState.Run;
+        }
     }
     #endregion
 }

@@ -24,6 +24,12 @@ public class PlayerCameraTargetController : MonoBehaviour
 		FingerGestures.OnTwoFingerDragMove += HandleFingerGesturesOnTwoFingerDragMove;
 	}
 
+	public void OnDestroy()
+	{
+		FingerGestures.OnTwoFingerDragBegin -= HandleFingerGesturesOnTwoFingerDragBegin;
+		FingerGestures.OnTwoFingerDragMove -= HandleFingerGesturesOnTwoFingerDragMove;
+	}
+
 	private void HandleFingerGesturesOnTwoFingerDragBegin(Vector2 fingerPos, Vector2 startPos)
 	{
 		// Stores the starting point in viewport units (0 to 1) so each move can apply a relative

@@ -74,6 +74,8 @@ public class PropulsionState : BasePlayerState {
 			movement.direction = rigidbody.velocity.x > 0f ? Vector3.right : Vector3.left;
 		}
 		else {
+			// Without thrust the force drops back, so the next thrust warms up again.
+			propulsion.currentForce = Vector3.zero;
 			Vector3 tempVector = transform.localScale;			
 			// Flips the model by the sign of scale x to face the movement direction.
 			tempVector.x = (movement.direction.x > 0f ? Mathf.Abs(tempVector.x) : Mathf.Abs(tempVector.x) * -1f);

@@ -50,6 +50,7 @@ public class PushPullState : BasePlayerState {
     protected override void OnEnter() {
 
         data.InputContextual.ShowInputContext("PushPullExit");
+        pushObject = null;
         
         // Entry needs a path whose current node is the interactive node of the block; anything
         // else drops straight to idle before any component is touched.
@@ -166,6 +167,13 @@ public class PushPullState : BasePlayerState {
         data.ignoredCollision = null;
 
         rigidbody.velocity *= 0;
+
+        // An entry that dropped to idle before fetching the block has nothing to put back.
+        if (pushObject == null) {
+            base.OnExit();
+            return;
+        }
+
         pushObject.rigidbody.mass = cachedObjectMass;
         pushObject.rigidbody.velocity *= 0;
         pushObject.Detach();

@@ -448,8 +448,9 @@ public class TeleportState : BasePlayerState
 			{
 				clearance = GetObjectClearance(node.position3);
 				// If the tap is below the ceiling clearance over the node, the tapped height is
-				// used instead, so an object can be dropped in mid-air under a roof.
-				useY = worldPoint.y - node.position3.y < clearance ? worldPoint.y : useY;
+				// used instead, so an object can be dropped in mid-air under a roof; never lower
+				// than resting on the node.
+				useY = worldPoint.y - node.position3.y < clearance ? Mathf.Max(worldPoint.y, useY) : useY;
 
 				retVal = new Vector3(node.position3.x, useY, 0);
 			}

@@ -230,6 +230,20 @@ public class PlayerTests : FlowTest
         float fear = player.GetComponent<PlayerFear>().Amount;
         Assert.Equal(Time.timeSinceLevelLoad * 0.1f, fear, 1);
         Assert.Equal(200f * (1f - fear), bar.localScale.x, 2);
+
+        // Back in the level select, a two-finger drag no longer reaches the level's camera target.
+        Host.LoadScene((int)GameLevel.LevelSelect);
+        Host.TouchDown(0, new Vector2(100f, 100f));
+        Host.TouchDown(1, new Vector2(200f, 100f));
+        for (int i = 1; i <= 5; i++)
+        {
+            Host.Step(1);
+            Host.TouchMove(0, new Vector2(100f, 100f + 20f * i));
+            Host.TouchMove(1, new Vector2(200f, 100f + 20f * i));
+        }
+        Host.TouchUp(0);
+        Host.TouchUp(1);
+        Host.Step(2);
         Assert.Empty(Host.Exceptions);
     }
 }

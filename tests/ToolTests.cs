@@ -341,7 +341,8 @@ public class ToolTests : GameTest
         Assert.True(a.gameObject.activeSelf);
         Assert.Equal(new Vector3(10.5f, 1.5f, 0f), a.transform.position);
 
-        PlayerLevel.TapAt(new Vector3(4.6f, 1.8f, 0f));
+        PlayerLevel.TapAt(new Vector3(4.6f, 1.2f, 0f));   // below where it rests: put on the ground, not in it
+        Assert.Equal(1.5f, b.transform.position.y, 2);
         Host.RunSeconds(0.5f);
         Assert.Null(remote.CurrentTeleportable);
         Assert.Same(b, remote.LastTeleportable);
@@ -387,6 +388,8 @@ public class ToolTests : GameTest
         Host.RunSeconds(1f);
         Assert.True((player.transform.up - new Vector3(0.6f, 0.8f, 0f)).magnitude < 0.1f);
         Assert.True(Quaternion.Angle(player.transform.rotation, cannon.cannonMuzzle.rotation) < 1f);
+        ScrollingCameraTargetAttributes view = player.GetComponent<ScrollingCameraTargetAttributes>();
+        Assert.Equal(7f, view.orthographicSize, 2);   // the camera zooms out for the cannon
         ToolScenes.PressContextual();
         Host.RunSeconds(0.8f);
         Host.TouchUp(0);
@@ -396,6 +399,7 @@ public class ToolTests : GameTest
         Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 4f));
         Assert.InRange(player.transform.position.x, 20f, 30f);
         Assert.Equal(1f, player.transform.position.y, 1);
+        Assert.Equal(5f, view.orthographicSize, 2);   // and back once out of it
         Assert.Empty(Host.Exceptions);
     }
 
