@@ -260,15 +260,15 @@ public class EnemyTests : FlowTest
             "........................",
             "...P....................",
             "########################");
-        IEnemy alien = Shooter(kind, 20.5f, 1f, 5f);
-        if (alien is Cactus) ((Cactus)alien).resetOffScreen = true; else ((AlienStatic)alien).resetOffScreen = true;
-        List<EnemyState> states = EnemyScenes.States(alien);
+        IEnemy shooter = Shooter(kind, 20.5f, 1f, 5f);
+        kind.GetField("resetOffScreen").SetValue(shooter, true);
+        List<EnemyState> states = EnemyScenes.States(shooter);
         Assert.True(Host.RunUntil(() => player.State() == PlayerState.Idle, 3f));
         PlayerLevel.TapAt(new Vector3(16.5f, 1.5f, 0f));
         Assert.True(Host.RunUntil(() => states.Count > 0, 4f));
 
         PlayerLevel.TapAt(new Vector3(3.5f, 1.5f, 0f));   // he turns back at once
-        Assert.True(Host.RunUntil(() => !SideScrollingCamera.IsVisible(alien.collider, true), 0.9f));
+        Assert.True(Host.RunUntil(() => !SideScrollingCamera.IsVisible(shooter.collider, true), 0.9f));
         Host.RunSeconds(2f);
         Assert.Equal(new[] { EnemyState.Idle, EnemyState.Wait }, states);
         Assert.Empty(Host.Exceptions);
