@@ -15,7 +15,7 @@ public class OnDestroyEffect : MonoBehaviour {
 			// skipped in OnDestroy.
 			if (emitter == null || emitter.particleEmitter == null) continue;
 			
-			((ParticleEmitter)emitter.particleEmitter).emit = false;
+			emitter.particleEmitter.emit = false;
 			_emitters[i] = emitter;
 		}
 	}
@@ -25,7 +25,7 @@ public class OnDestroyEffect : MonoBehaviour {
 			if (emitter == null || emitter.particleEmitter == null) continue;
 			
 			emitter.transform.position = transform.position;
-			((ParticleEmitter)emitter.particleEmitter).emit = true;
+			emitter.particleEmitter.emit = true;
 		}
 	}
 }
