@@ -26,7 +26,7 @@ public class GameData:MonoBehaviour
     public static event LevelCompleteHandler LevelComplete;
 
     // Properties
-    public int startingLevelId = 6;
+    public int startingLevelId = (int)GameLevel.GameLevel_G2_intro_controls_basic;
     
     private static GameData instance = null;
     private bool isSoundOn;

@@ -13,6 +13,6 @@ public class LevelIntroduction : MonoBehaviour
 		if(Application.loadedLevel < Application.levelCount - 3)
 			GameData.Instance.SceneTransition.LoadScene(Application.loadedLevel + 1, "loading");
 		else	
-			GameData.Instance.SceneTransition.LoadScene(2, "loading");
+			GameData.Instance.SceneTransition.LoadScene((int)GameLevel.LevelSelect, "loading");
 	}
 }
