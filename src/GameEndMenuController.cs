@@ -62,7 +62,7 @@ public class GameEndMenuController : MonoBehaviour {
 		gameLevels = new List<GameLevel>();
 		// Only enum values whose names contain "GameLevel" count as playable levels. Their order
 		// here, sorted by value, sets the numbers shown in level names.
-		foreach (GameLevel gameLevel in (GameLevel[])Enum.GetValues(typeof(GameLevel))) {
+		foreach (GameLevel gameLevel in Enum.GetValues(typeof(GameLevel))) {
 			if (gameLevel.ToString().Contains("GameLevel")) {
 				gameLevels.Add(gameLevel);
 			}

@@ -42,7 +42,7 @@ public class SaveGame : MonoBehaviour
 	{
 		data = Read<SaveGameVO>(SAVE_FILE) ?? new SaveGameVO();
 
-		foreach (GameLevel level in (GameLevel[])Enum.GetValues(typeof(GameLevel)))
+		foreach (GameLevel level in Enum.GetValues(typeof(GameLevel)))
 		{
 			if ((int)level >= startingLevelId && data.levelData.GetDataForId((int)level) == null)
 			{
