@@ -55,7 +55,6 @@ public class AchievementPageViewController : MonoBehaviour {
 		GameObject instance = Instantiate(Resources.Load("GUI/Achievements/AchievementItem"),Vector3.zero,Quaternion.identity) as GameObject;
 		// The counter pads item names to three digits, so index 7 becomes "Achievement-007".
 		instance.name = "Achievement-"+(achievementIndex++).ToString().PadLeft(3,'0');
-		AchievementItemViewController viewItem = instance.GetComponent<AchievementItemViewController>();
-		return viewItem;
+		return instance.GetComponent<AchievementItemViewController>();
 	}
 }

@@ -23,7 +23,6 @@ public class FearViewController : MonoBehaviour {
 	}
 
 	private void HandlePlayerDataFearChange(PlayerFear fear) {
-		float amount = 1.0f - fear.Amount;
-		healthIndicator.sliderValue = amount;
+		healthIndicator.sliderValue = 1.0f - fear.Amount;
 	}
 }

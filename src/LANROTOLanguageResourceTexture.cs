@@ -28,8 +28,7 @@ public class LANROTOLanguageResourceTexture : MonoBehaviour {
 		// transparent.
 		texture.alpha = 0f;
 
-		string imageName = GetTextureName();
-		string path = basePath + imageName;
+		string path = basePath + GetTextureName();
 		// A null result means no image exists at that path; the texture and scale are then left as
 		// they were, but the fade still runs.
 		Texture2D temp = Resources.Load(path, typeof(Texture2D)) as Texture2D;

@@ -52,8 +52,7 @@ public class LANROTOLanguageSprite : MonoBehaviour {
 
 		// The language prefix is always added here, e.g. "en", "-" and "play" give "en-iOS-play"
 		// on iOS with platformSpecific, otherwise "en-play".
-		string name = platformSpecific ? lang + separator + platform + separator + spritename : lang + separator + spritename;
-		return name;
+		return platformSpecific ? lang + separator + platform + separator + spritename : lang + separator + spritename;
 	}
 
 	/// <summary>

@@ -55,9 +55,7 @@ public class LevelSelectViewController : PagedViewController
 		LoadLevels();
 		
 		// With 13 levels and 6 per page, 13/6 rounds up to 3 pages, the last holding one level.
-		float value = (gameLevels.Count / (float)itemsPerPage);
-		
-		numPages = Mathf.CeilToInt(value);
+		numPages = Mathf.CeilToInt(gameLevels.Count / (float)itemsPerPage);
 				
 		levelSelect = new GameObject("LevelSelect");
 		levelSelect.transform.parent = transform;
@@ -123,9 +121,7 @@ public class LevelSelectViewController : PagedViewController
 		index = index < 0 ? 0 : index;
 		
 		// With 6 per page, index 7 is on page 1.
-		int page = Mathf.FloorToInt(index / (float)itemsPerPage);
-		
-		return page;
+		return Mathf.FloorToInt(index / (float)itemsPerPage);
 	}
 	
 	public override void InitPage( int page )
@@ -292,9 +288,7 @@ public class LevelSelectViewController : PagedViewController
 		levelSelectButton.level = gameLevels[itemIndex];
 		
 		// Labels count from 1, so index 0 shows as level 1.
-		int levelId = (itemIndex+1);
-		
-		levelSelectButton.levelId = levelId;
+		levelSelectButton.levelId = itemIndex+1;
 		
 		// Throws if a GameLevel is added twice, so duplicate enum values would break the build.
 		levelItems.Add(levelSelectButton.level,levelSelectButton);

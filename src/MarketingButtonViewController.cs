@@ -167,9 +167,7 @@ public class MarketingButtonViewController : SceneSelectButton
 	{		
 		// The result is the image path, plus "<lang>-" when that language is offered, plus the
 		// file name.
-		string imagePath = values[(int)DataKeys.ImagePath]+GetLanguageSupport( values )+values[(int)DataKeys.Image];
-		
-		return imagePath;
+		return values[(int)DataKeys.ImagePath]+GetLanguageSupport( values )+values[(int)DataKeys.Image];
 	}
 	
 	private static bool IsWebURL( string uri )

@@ -13,8 +13,7 @@ public class StarRating : MonoBehaviour {
 	{
         if (ratingStars[starId] != null)
 		{
-			UICheckbox star = ratingStars[starId];
-			star.isChecked = checkState;
+			ratingStars[starId].isChecked = checkState;
 		}		
 	}
 }
