@@ -210,16 +210,16 @@ public class LevelSelectViewController : PagedViewController
 		// Page-010.
 		string pageIndexString = pageIndex.ToString().PadLeft(3, System.Convert.ToChar("0"));
 				
-		GameObject pigSpriteContainer = new GameObject("Page-"+pageIndexString);
+		GameObject pageObject = new GameObject("Page-"+pageIndexString);
 		
-		pigSpriteContainer.layer = 13; //Interface Layer
-		pigSpriteContainer.transform.parent = pageContainer.gameObject.transform;
+		pageObject.layer = 13; //Interface Layer
+		pageObject.transform.parent = pageContainer.gameObject.transform;
 		
-		pigSpriteContainer.transform.localScale = Vector3.one;
+		pageObject.transform.localScale = Vector3.one;
 		
-		pigSpriteContainer.AddComponent<UIDragPanelContents>();
+		pageObject.AddComponent<UIDragPanelContents>();
 		
-		BoxCollider collider = pigSpriteContainer.AddComponent<BoxCollider>(); 
+		BoxCollider collider = pageObject.AddComponent<BoxCollider>(); 
 		
 		// The collider covers the whole page so it can be dragged anywhere on it.
 		Vector3 colliderSize = new Vector3(cellWidthPage, 640, 0);
@@ -229,7 +229,7 @@ public class LevelSelectViewController : PagedViewController
 		collider.center = colliderOffset;
 		collider.isTrigger = true;
 		
-		UIGrid spriteGrid = pigSpriteContainer.AddComponent<UIGrid>();	
+		UIGrid spriteGrid = pageObject.AddComponent<UIGrid>();	
 		spriteGrid.arrangement = UIGrid.Arrangement.Horizontal;
 		// Gives two rows: 6 per page makes 3 per line.
 		spriteGrid.maxPerLine = itemsPerPage/2;
@@ -247,7 +247,7 @@ public class LevelSelectViewController : PagedViewController
 		{
 			GameObject itemGameObject = BuildItem(i);
 			
-			itemGameObject.transform.parent = pigSpriteContainer.transform;
+			itemGameObject.transform.parent = pageObject.transform;
 			
 			itemGameObject.transform.localScale = new Vector3(1.35f, 1.35f, 1f);
 		
@@ -271,19 +271,19 @@ public class LevelSelectViewController : PagedViewController
 		
 		string itemCountString = itemIndex.ToString().PadLeft(3, System.Convert.ToChar("0"));
 		
-		GameObject sceneGamObject = GameObject.Instantiate(Resources.Load("GUI/LevelSelect/LevelSelectItem-"+buttonType),  Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject itemGameObject = GameObject.Instantiate(Resources.Load("GUI/LevelSelect/LevelSelectItem-"+buttonType),  Vector3.zero, Quaternion.identity) as GameObject;
 		
-		sceneGamObject.name = "LevelItem-"+itemCountString;
+		itemGameObject.name = "LevelItem-"+itemCountString;
 		
-		Vector3 offset = sceneGamObject.transform.position;
+		Vector3 offset = itemGameObject.transform.position;
 		
 		offset.z = -0.5f;
 		
-		sceneGamObject.transform.position = offset;
+		itemGameObject.transform.position = offset;
 		
-		sceneGamObject.AddComponent<UIDragPanelContents>();
+		itemGameObject.AddComponent<UIDragPanelContents>();
 		
-		LevelSelectButton levelSelectButton = sceneGamObject.GetComponent<LevelSelectButton>();
+		LevelSelectButton levelSelectButton = itemGameObject.GetComponent<LevelSelectButton>();
 		
 		levelSelectButton.level = gameLevels[itemIndex];
 		
@@ -293,7 +293,7 @@ public class LevelSelectViewController : PagedViewController
 		// Throws if a GameLevel is added twice, so duplicate enum values would break the build.
 		levelItems.Add(levelSelectButton.level,levelSelectButton);
 		
-		return sceneGamObject;
+		return itemGameObject;
 	}
 	
 	private void Update()
