@@ -185,9 +185,9 @@ public class GameData:MonoBehaviour
 				sceneTransition = FindObjectOfType(typeof(SceneTransitionController)) as SceneTransitionController;
 				
 				if (!sceneTransition) {
-					GameObject temp				= Instantiate(Resources.Load("GUI/SceneTransitionNew")) as GameObject;
-					sceneTransition			    = temp.GetComponent<SceneTransitionController>();
-					DontDestroyOnLoad(temp);
+					GameObject transitionObject				= Instantiate(Resources.Load("GUI/SceneTransitionNew")) as GameObject;
+					sceneTransition			    = transitionObject.GetComponent<SceneTransitionController>();
+					DontDestroyOnLoad(transitionObject);
 
 				}
 			}

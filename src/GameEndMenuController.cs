@@ -107,7 +107,7 @@ public class GameEndMenuController : MonoBehaviour {
 
 		TimeSpan t = TimeSpan.FromSeconds( levelAttributes.parTime );
 		// Only the Minutes and Seconds parts are used, so 125.7 seconds shows as "2:05".
-		string answer = string.Format("{0:D1}:{1:D2}", 
+		string par = string.Format("{0:D1}:{1:D2}", 
 			t.Minutes, 
 			t.Seconds);
 		
@@ -116,7 +116,7 @@ public class GameEndMenuController : MonoBehaviour {
 			t.Minutes, 
 			t.Seconds);
 		
-		parTime.text = answer;
+		parTime.text = par;
 		playedTime.text = complete;
 		
 		tokensRequired.text = levelAttributes.tokensRequired.ToString();

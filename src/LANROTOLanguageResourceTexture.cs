@@ -31,10 +31,10 @@ public class LANROTOLanguageResourceTexture : MonoBehaviour {
 		string path = basePath + GetTextureName();
 		// A null result means no image exists at that path; the texture and scale are then left as
 		// they were, but the fade still runs.
-		Texture2D temp = Resources.Load(path, typeof(Texture2D)) as Texture2D;
-		if(temp != null){
-			texture.mainTexture = temp;
-			texture.transform.localScale = new Vector2(temp.width,temp.height);
+		Texture2D image = Resources.Load(path, typeof(Texture2D)) as Texture2D;
+		if(image != null){
+			texture.mainTexture = image;
+			texture.transform.localScale = new Vector2(image.width,image.height);
 		}
 		if(autoFade){
 			TweenAlpha.Begin(texture.gameObject, 0.5f, 1f);

@@ -36,12 +36,12 @@ public class LANROTOLanguageSprite : MonoBehaviour {
 		string spritePath = GetSpritePath();
 
 		// A null result means the atlas has no entry with that name.
-		UIAtlas.Sprite tempSprite = atlas.GetSprite(spritePath);
-		if(tempSprite != null){
+		UIAtlas.Sprite atlasSprite = atlas.GetSprite(spritePath);
+		if(atlasSprite != null){
 			sprite.spriteName = spritePath;
 			// The inner rectangle's pixel width and height become the scale, so the widget matches
 			// the chosen entry.
-			sprite.transform.localScale = new Vector2(tempSprite.inner.width,tempSprite.inner.height);
+			sprite.transform.localScale = new Vector2(atlasSprite.inner.width,atlasSprite.inner.height);
 		}
 	}
 
