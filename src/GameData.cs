@@ -26,7 +26,7 @@ public class GameData:MonoBehaviour
     public static event LevelCompleteHandler LevelComplete;
 
     // Properties
-    public int startingLevelId = 6;
+    public int startingLevelId = (int)GameLevel.GameLevel_G2_intro_controls_basic;
     
     private static GameData instance = null;
     private bool isSoundOn;
@@ -185,9 +185,9 @@ public class GameData:MonoBehaviour
 				sceneTransition = FindObjectOfType(typeof(SceneTransitionController)) as SceneTransitionController;
 				
 				if (!sceneTransition) {
-					GameObject temp				= Instantiate(Resources.Load("GUI/SceneTransitionNew")) as GameObject;
-					sceneTransition			    = temp.GetComponent<SceneTransitionController>();
-					DontDestroyOnLoad(temp);
+					GameObject transitionObject				= Instantiate(Resources.Load("GUI/SceneTransitionNew")) as GameObject;
+					sceneTransition			    = transitionObject.GetComponent<SceneTransitionController>();
+					DontDestroyOnLoad(transitionObject);
 
 				}
 			}
