@@ -17,7 +17,7 @@ public abstract class BaseEntityState : IEntityState {
 	protected GameObject gameObject;
 	protected Transform transform;
 	protected Rigidbody rigidbody;
-	protected SideScrollingCamera ct;
+	protected SideScrollingCamera sideScrollingCamera;
 	protected Path path;
 	
 	#region Properties

@@ -11,7 +11,7 @@ public abstract class BasePlayerState : BaseEntityState {
 	protected new PlayerData data;
 	protected new PlayerController controller;
 	protected EntityPathPainter pathFinder;
-	protected ScrollingCameraTargetAttributes cy;
+	protected ScrollingCameraTargetAttributes scrollingCameraTargetAttributes;
 	protected bool isStateControllable;
 
 	/// <summary>

@@ -51,7 +51,7 @@ public class GrapplingHookState : IdleState {
 		lookController = gameObject.GetComponent<HeadLookController>();
 		lookController.enabled = true;
 		
-		ct = SideScrollingCamera.GetActiveCamera();
+		sideScrollingCamera = SideScrollingCamera.GetActiveCamera();
 		// A target set through EnterTarget before entry fires immediately; OnExit clears it so it
 		// fires only once.
 		if (enterTarget) {
@@ -99,7 +99,7 @@ public class GrapplingHookState : IdleState {
 		}
 
 		Vector3 v;
-		v = ct.camera.ScreenToWorldPoint(Input.mousePosition);
+		v = sideScrollingCamera.camera.ScreenToWorldPoint(Input.mousePosition);
 		// Pointer x across the screen maps to 0..180 degrees, negated and offset by 60, so the
 		// left edge faces -60 and the right edge -240 degrees of yaw.
 		float x = Input.mousePosition.x / Screen.width * 180f;

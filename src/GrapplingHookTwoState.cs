@@ -53,7 +53,7 @@ public class GrapplingHookTwoState : IdleState {
 		lookController = gameObject.GetComponent<HeadLookController>();
 		lookController.enabled = true;
 		
-		ct = SideScrollingCamera.GetActiveCamera();
+		sideScrollingCamera = SideScrollingCamera.GetActiveCamera();
 		// A pending EnterTarget fires as soon as the state is entered and is cleared on exit.
 		if (enterTarget) {
 			grapplingHook.Fire(enterTarget);	
@@ -100,7 +100,7 @@ public class GrapplingHookTwoState : IdleState {
 		}		
 
 		Vector3 v;
-		v = ct.camera.ScreenToWorldPoint(Input.mousePosition);
+		v = sideScrollingCamera.camera.ScreenToWorldPoint(Input.mousePosition);
 		// Pointer x from 0 to Screen.width gives 0..180, so the yaw runs from -60 to -240 degrees
 		// across the screen.
 		float x = Input.mousePosition.x / Screen.width * 180f;

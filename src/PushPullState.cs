@@ -100,7 +100,7 @@ public class PushPullState : BasePlayerState {
         pathFinder.maxFallHeight = 0;
         pathFinder.maxClimbHeight = 0;
 
-        cy = gameObject.GetComponent<ScrollingCameraTargetAttributes>() as ScrollingCameraTargetAttributes;
+        scrollingCameraTargetAttributes = gameObject.GetComponent<ScrollingCameraTargetAttributes>() as ScrollingCameraTargetAttributes;
 
         // The node that led here is consumed; the player stays still until a new tap sets a path.
         path.RemoveAllNodes();
