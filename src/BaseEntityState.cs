@@ -175,7 +175,7 @@ public abstract class BaseEntityState : IEntityState {
 		FingerGestures.OnFingerDown += this.OnFingerDown;
 		FingerGestures.OnFingerUp += this.OnFingerUp;
 		FingerGestures.OnFingerStationary += this.OnFingerStationary;
-		FingerGestures.OnTwoFingerDragMove += this.OnTwoFingerDragEnd;
+		FingerGestures.OnTwoFingerDragMove += this.OnTwoFingerDragMove;
 	}
 	
 	protected virtual void RemoveFingerGestureHandlers()
@@ -188,7 +188,7 @@ public abstract class BaseEntityState : IEntityState {
 		FingerGestures.OnFingerDown -= this.OnFingerDown;
 		FingerGestures.OnFingerUp -= this.OnFingerUp;
 		FingerGestures.OnFingerStationary -= this.OnFingerStationary;
-		FingerGestures.OnTwoFingerDragMove -= this.OnTwoFingerDragEnd;
+		FingerGestures.OnTwoFingerDragMove -= this.OnTwoFingerDragMove;
 	}
 	
 	/// <returns>The speed smoothing.</returns>
@@ -310,7 +310,7 @@ public abstract class BaseEntityState : IEntityState {
 		
 	}
 	
-	protected void OnTwoFingerDragEnd (Vector2 fingerPos, Vector2 endPosition)
+	protected void OnTwoFingerDragMove (Vector2 fingerPos, Vector2 dragDelta)
 	{
 		
 	}
