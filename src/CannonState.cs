@@ -44,9 +44,9 @@ public class CannonState : BasePlayerState
     {
         SetCameraOrthographicSize(cannonCameraOrthographicSize, 2.0f);
         
-        ((PlayerData)data).InputContextual.ShowInputContext(string.Empty);
+        data.InputContextual.ShowInputContext(string.Empty);
         
-        playerData = (PlayerData)data;
+        playerData = data;
         playerData.OnInventoryShow(false);
 		
         path.RemoveAllNodes();
@@ -116,14 +116,14 @@ public class CannonState : BasePlayerState
         // the handlers would pile up across cannon uses.
         FingerGestures.OnFingerDown -= HandleFingerGesturesOnFingerDown;
         FingerGestures.OnFingerUp -= HandleFingerGesturesOnFingerUp;
-        ((PlayerController)controller).ResetPhysicsMaterial();
+        controller.ResetPhysicsMaterial();
 
         isAiming = false;
         canRotate = false;
         hasFired = false;
         fuseLit = false;
         gameObject.layer = CollisionLayer.Player;
-        ((PlayerData)data).InputContextual.ShowInputContext(string.Empty);
+        data.InputContextual.ShowInputContext(string.Empty);
 
         base.OnExit();
     }
@@ -196,7 +196,7 @@ public class CannonState : BasePlayerState
     protected virtual void OnAnimationComplete()
     {
         CannonArmed();
-        ((PlayerData)data).InputContextual.ShowInputContext("Fire");
+        data.InputContextual.ShowInputContext("Fire");
     }
     
     public void LightFuse()
@@ -205,7 +205,7 @@ public class CannonState : BasePlayerState
         // is burning.
         fuseLit = true;
         
-        ((PlayerData)data).InputContextual.ShowInputContext(string.Empty);
+        data.InputContextual.ShowInputContext(string.Empty);
         
         // When the cannon shake finishes, Fire is called. The player shakes for the same duration
         // so the two move together.
@@ -261,7 +261,7 @@ public class CannonState : BasePlayerState
             }
         }
         
-        ((PlayerController)controller).ActivateSlipperyMaterial();
+        controller.ActivateSlipperyMaterial();
         rigidbody.AddForce(rigidbody.transform.up * (force * cannonData.explosionForce), ForceMode.Impulse);
 
         if (playerData.Inventory.Items.Count > 0)
@@ -313,7 +313,7 @@ public class CannonState : BasePlayerState
         
         // canRotate becomes true only after the enter animation, so the fuse cannot be lit before
         // the cannon is armed.
-        if (((PlayerData)data).IsContextualPressed && !fuseLit && canRotate)
+        if (data.IsContextualPressed && !fuseLit && canRotate)
         {
             LightFuse();
             fuseLit = true;

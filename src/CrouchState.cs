@@ -22,7 +22,7 @@ public class CrouchState : BasePlayerState
         playerCollider = gameObject.GetComponent<CapsuleCollider>();
         cachedColliderHeight = playerCollider.height;
         cachedColliderCenter = playerCollider.center;
-        playerCollider.height = cachedColliderHeight * ((PlayerData)data).Crouch.colliderHeightModifier;
+        playerCollider.height = cachedColliderHeight * data.Crouch.colliderHeightModifier;
         newColliderCenter = playerCollider.center;
         newColliderCenter.y -= 0.5f * (cachedColliderHeight - playerCollider.height);
         playerCollider.center = newColliderCenter;

@@ -7,7 +7,7 @@ public class DeathFallState : BasePlayerState
 {
     protected override void OnEnter()
     {
-        ((PlayerData)data).IsDead = true;
+        data.IsDead = true;
         data.State = (int)PlayerState.DeathRagdoll;
     }
 }

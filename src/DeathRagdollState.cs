@@ -17,10 +17,10 @@ public class DeathRagdollState : BasePlayerState
 
     protected override void OnEnter()
     {
-        ((PlayerData)data).IsDead = true;
-        ((PlayerData)data).IsStateLocked = true;
+        data.IsDead = true;
+        data.IsStateLocked = true;
 
-        ((PlayerController)controller).ActivateRagdoll();
+        controller.ActivateRagdoll();
 
         hasCalledLoad = false;
         

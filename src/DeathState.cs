@@ -23,9 +23,9 @@ public class DeathState : BasePlayerState
     {
         playerRoot = gameObject.transform.Find("Main/FKSystem/CenterExtra_M/Center_M/Root_M");
         
-        if (((PlayerData)data).IsMagnetActive)
+        if (data.IsMagnetActive)
         {
-            ((PlayerData)data).IsMagnetActive = false;    
+            data.IsMagnetActive = false;    
         }
         
         data.IsStateLocked = true;

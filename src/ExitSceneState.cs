@@ -24,9 +24,9 @@ public class ExitSceneState : BasePlayerState
         // Locked so that no other state change can interrupt the exit sequence.
         data.IsStateLocked = true;
 
-        if (((PlayerData)data).IsMagnetActive)
+        if (data.IsMagnetActive)
         {
-            ((PlayerData)data).IsMagnetActive = false;    
+            data.IsMagnetActive = false;    
         }
         
         de = Object.FindObjectOfType(typeof(DoorEnd)) as DoorEnd;

@@ -8,7 +8,7 @@ public class FallState : BasePlayerState
 {
     protected override void OnEnter()
     {
-        ((PlayerController)controller).ActivateSlipperyMaterial();
+        controller.ActivateSlipperyMaterial();
     }
 
     protected override void OnExit()
@@ -17,7 +17,7 @@ public class FallState : BasePlayerState
         if (controller == null)
             return;
 
-        ((PlayerController)controller).ResetPhysicsMaterial();
+        controller.ResetPhysicsMaterial();
         base.OnExit();
     }
 

@@ -25,7 +25,7 @@ public class GrapplingHookState : IdleState {
 	protected override void OnEnter() {
 		base.OnEnter();
 		
-		playerData = (PlayerData)data;
+		playerData = data;
 		playerData.OnInventoryShow(false);
 				
 		autoRotate = false;

@@ -29,7 +29,7 @@ public class GrapplingHookTwoState : IdleState {
 		
 		gameObject.animation.CrossFade ("grappling-gun-pullout", 0.5f, PlayMode.StopAll);
 		
-		playerData = (PlayerData)data;
+		playerData = data;
 		playerData.OnInventoryShow(false);
 		
 		// If Activate returns null, entry stops here and Update returns early because no hook was
