@@ -68,7 +68,7 @@ public class PushPullState : BasePlayerState {
         if (ngd == null) {
             ngd = FindObjectOfType(typeof(NodeGraphData)) as NodeGraphData;
             if (ngd != null) {
-                nodegraph = ngd.nodeGraph as NodeGraph;
+                nodegraph = ngd.nodeGraph;
             }
         }
 
@@ -88,7 +88,7 @@ public class PushPullState : BasePlayerState {
         cachedObjectMass = pushObject.rigidbody.mass;
         pushObject.rigidbody.mass = 20;
 
-        pathFinder = gameObject.GetComponent<EntityPathPainter>() as EntityPathPainter;
+        pathFinder = gameObject.GetComponent<EntityPathPainter>();
         pathFinder.ClearRenderer();
         // Pathfinder limits are cached and zeroed so paths found while attached stay on one
         // height; OnExit restores them.
@@ -100,7 +100,7 @@ public class PushPullState : BasePlayerState {
         pathFinder.maxFallHeight = 0;
         pathFinder.maxClimbHeight = 0;
 
-        scrollingCameraTargetAttributes = gameObject.GetComponent<ScrollingCameraTargetAttributes>() as ScrollingCameraTargetAttributes;
+        scrollingCameraTargetAttributes = gameObject.GetComponent<ScrollingCameraTargetAttributes>();
 
         // The node that led here is consumed; the player stays still until a new tap sets a path.
         path.RemoveAllNodes();
@@ -112,7 +112,7 @@ public class PushPullState : BasePlayerState {
         // when left. It decides push versus pull in SetAnimationState.
         this.facingDirection.x = transform.position.x > pushObject.transform.position.x ? -1 : 1;
 
-        animationController = gameObject.GetComponent<PlayerAnimationController>() as PlayerAnimationController;
+        animationController = gameObject.GetComponent<PlayerAnimationController>();
 
         RaycastHit hit;
         // The ray starts 0.25 above the player's origin and is limited to 2 units, so a block
@@ -223,7 +223,7 @@ public class PushPullState : BasePlayerState {
 
         transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(this.facingDirection), Time.deltaTime * movement.rotationSmoothing);
 
-        targetNode = path.CurrentNode as Node;
+        targetNode = path.CurrentNode;
 
         if(targetNode == null) {
             return;

@@ -67,11 +67,11 @@ public class RunState : BasePlayerState
         // until the player reaches the wrong node, so let's just remove it.
         if(path != null && path.Nodes != null && path.Nodes.Count > 1) {
 
-            Node firstNode = path.Nodes[1] as Node;
+            Node firstNode = path.Nodes[1];
             
             if(firstNode.type == Node.Type.Ground) {
 
-                Node secondNode = path.Nodes[0] as Node;
+                Node secondNode = path.Nodes[0];
 
                 float firstNodeDiff = firstNode.position3.x - transform.position.x;
                 float secondNodeDiff = secondNode.position3.x - transform.position.x;
