@@ -162,10 +162,10 @@ public class TeleportState : BasePlayerState
 			
 			// The facing is recomputed for every live teleportable, but it depends only on the
 			// tap, so the last value wins.
-			direction = (ssc.camera.ScreenToWorldPoint((Vector3)fingerPos) - transform.position).normalized;
+			direction = (ssc.camera.ScreenToWorldPoint(fingerPos) - transform.position).normalized;
 			direction = new Vector3(direction.x, 0, 0);
 			
-			Ray ray = ssc.camera.ScreenPointToRay((Vector3)fingerPos);
+			Ray ray = ssc.camera.ScreenPointToRay(fingerPos);
 			RaycastHit[] hits = Physics.RaycastAll(ray);
 		    
 		    foreach(RaycastHit hit in hits)
@@ -291,7 +291,7 @@ public class TeleportState : BasePlayerState
 		teleportData.CurrentTeleportable = teleportable;
 		SuckIn(teleportable);
 		
-		GameObject effect = (GameObject)GameObject.Instantiate(teleportData.hideEffectRef, ((Component)teleportable).gameObject.transform.position, Quaternion.identity);
+		GameObject effect = (GameObject)GameObject.Instantiate(teleportData.hideEffectRef, teleportable.gameObject.transform.position, Quaternion.identity);
 		Vector3 p = effect.transform.position;
 		// The effect is pulled to z = -1 so it draws in front of the gameplay plane at z = 0.
 		p.z = -1f;
@@ -312,7 +312,7 @@ public class TeleportState : BasePlayerState
 		teleportData.LastTeleportable = teleportable;
 		teleportData.CurrentTeleportable = null;
 		
-		((Component)teleportable).transform.position = position;
+		teleportable.transform.position = position;
 		
 		gameObject.animation.Stop();
 		gameObject.animation.CrossFade("remote-take-out", 0.25f, PlayMode.StopSameLayer);
@@ -327,9 +327,9 @@ public class TeleportState : BasePlayerState
 		// scale-to-zero move toward the remote.
 		teleportData.ItemCollected(teleportable);
 		
-		((Component)teleportable).gameObject.collider.enabled = false;
-		((Component)teleportable).gameObject.rigidbody.useGravity = false;
-		((Component)teleportable).gameObject.rigidbody.isKinematic = true;
+		teleportable.gameObject.collider.enabled = false;
+		teleportable.gameObject.rigidbody.useGravity = false;
+		teleportable.gameObject.rigidbody.isKinematic = true;
 		
 		TweenChain chain = new TweenChain();
 		
@@ -338,7 +338,7 @@ public class TeleportState : BasePlayerState
 			Deactivate(teleportable);
 		});
 		
-		Tween suckInTween = Go.to(((Component)teleportable).gameObject.transform, 0.15f, new TweenConfig().scale(new Vector3(0,0,0)).position(teleportData.remoteUsePoint.position));
+		Tween suckInTween = Go.to(teleportable.gameObject.transform, 0.15f, new TweenConfig().scale(new Vector3(0,0,0)).position(teleportData.remoteUsePoint.position));
 		
 		// The delay lets the remote animation start before the object flies in; Deactivate only
 		// runs after the whole chain ends.
@@ -353,8 +353,8 @@ public class TeleportState : BasePlayerState
 	{
 		teleportData.ItemUsed(teleportable);
 		
-		((Component)teleportable).gameObject.SetActive(true);
-		((Component)teleportable).transform.localScale = teleportable.CachedScale;
+		teleportable.gameObject.SetActive(true);
+		teleportable.transform.localScale = teleportable.CachedScale;
 		
 		TweenChain chain = new TweenChain();
 		
@@ -363,12 +363,12 @@ public class TeleportState : BasePlayerState
 			Activate(teleportable);
 		});
 		
-		Tween suckOutTween = Go.from(((Component)teleportable).gameObject.transform, 0.15f, new TweenConfig().scale(new Vector3(0,0,0)));
+		Tween suckOutTween = Go.from(teleportable.gameObject.transform, 0.15f, new TweenConfig().scale(new Vector3(0,0,0)));
 		
 		chain.append(suckOutTween);
 		chain.play();
 		
-		GameObject effect = (GameObject)GameObject.Instantiate(teleportData.showEffectRef, ((Component)teleportable).gameObject.transform.position, Quaternion.identity);
+		GameObject effect = (GameObject)GameObject.Instantiate(teleportData.showEffectRef, teleportable.gameObject.transform.position, Quaternion.identity);
 		Vector3 p = effect.transform.position;
 		p.z = -1f;
 		effect.transform.position = p;
@@ -385,14 +385,14 @@ public class TeleportState : BasePlayerState
 	{
 		canUse = true;
 		isSwapping = false;
-		((Component)teleportable).gameObject.SetActive(false);
+		teleportable.gameObject.SetActive(false);
 	}
 	
 	protected void Activate(Teleportable teleportable)
 	{
-		((Component)teleportable).gameObject.collider.enabled = true;
-		((Component)teleportable).gameObject.rigidbody.useGravity = true;
-		((Component)teleportable).gameObject.rigidbody.isKinematic = false;
+		teleportable.gameObject.collider.enabled = true;
+		teleportable.gameObject.rigidbody.useGravity = true;
+		teleportable.gameObject.rigidbody.isKinematic = false;
 		
 		teleportable.UseItem();
 		
