@@ -156,8 +156,6 @@ public class GrapplingHook : MonoBehaviour {
 		pushTarget = currentTarget.transform.position;
 		pushTarget = new Vector3(pushTarget.x, pushTarget.y, 0);
 		
-		float upDistance = pushTarget.y - player.transform.position.y;
-		
 		// Play the attached animation while in the air after having grapple hooked a target
 		player.animation.CrossFade("grappling-gun-hang", 0.2f, PlayMode.StopAll);
 		// A pull of 10x stays on while attached, and Detach restores 1.

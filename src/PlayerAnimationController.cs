@@ -100,8 +100,7 @@ public class PlayerAnimationController : MonoBehaviour
 
 	public void Shrug()
 	{
-		string animationName = "shrug-right";
-		animation.CrossFade(animationName, 0.25f, PlayMode.StopSameLayer);
+		animation.CrossFade("shrug-right", 0.25f, PlayMode.StopSameLayer);
 	}
 
 	/**

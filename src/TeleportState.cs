@@ -468,12 +468,11 @@ public class TeleportState : BasePlayerState
 
 	private float GetObjectClearance(Vector3 position)
 	{
-		Vector3 testVector = position;
 		RaycastHit resultHit;
 		float clearance = 100;
 		
 		// 4096 is a layer mask, layer 12; with no hit, clearance stays 100.
-		if (Physics.Raycast(testVector, Vector3.up, out resultHit, Mathf.Infinity, 4096))
+		if (Physics.Raycast(position, Vector3.up, out resultHit, Mathf.Infinity, 4096))
 		{
     	    clearance = resultHit.distance;
 		}	

@@ -172,7 +172,7 @@ public class WebLine : MonoBehaviour {
 	{	
 		if (webLineEnd != null)
 		{
-			var tween = Go.to(webLineEnd.transform, 0.2f, new TweenConfig().position(firePoint.transform.position, false).setEaseType(EaseType.Linear).onComplete(onDetachTweenComplete));
+			Go.to(webLineEnd.transform, 0.2f, new TweenConfig().position(firePoint.transform.position, false).setEaseType(EaseType.Linear).onComplete(onDetachTweenComplete));
 		}
 		
 		currentTarget = null;
