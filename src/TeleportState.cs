@@ -471,8 +471,8 @@ public class TeleportState : BasePlayerState
 		RaycastHit resultHit;
 		float clearance = 100;
 		
-		// 4096 is a layer mask, layer 12; with no hit, clearance stays 100.
-		if (Physics.Raycast(position, Vector3.up, out resultHit, Mathf.Infinity, 4096))
+		// With no hit, clearance stays 100.
+		if (Physics.Raycast(position, Vector3.up, out resultHit, Mathf.Infinity, 1 << CollisionLayer.Environment))
 		{
     	    clearance = resultHit.distance;
 		}	
@@ -487,7 +487,7 @@ public class TeleportState : BasePlayerState
 		float sideSide = 0.3f;
 		
 		//if hits something above
-		if (Physics.Raycast(position, Vector3.up, size.y * 0.9f, 4096)) 
+		if (Physics.Raycast(position, Vector3.up, size.y * 0.9f, 1 << CollisionLayer.Environment)) 
 		{
 			Debug.Log("Test up");
 			return false;		
@@ -500,7 +500,7 @@ public class TeleportState : BasePlayerState
 		}
 		
 		//if hits something on left
-		if (Physics.Raycast(position, Vector3.left, sideSide, 4096)) 
+		if (Physics.Raycast(position, Vector3.left, sideSide, 1 << CollisionLayer.Environment)) 
 		{
 			return false;		
 		}
@@ -512,7 +512,7 @@ public class TeleportState : BasePlayerState
 		}
 		
 		//if hits something on right
-		if (Physics.Raycast(position, Vector3.right, sideSide, 4096)) 
+		if (Physics.Raycast(position, Vector3.right, sideSide, 1 << CollisionLayer.Environment)) 
 		{
 			return false;		
 		}
