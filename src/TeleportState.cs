@@ -484,7 +484,7 @@ public class TeleportState : BasePlayerState
 	{
 		// Side probes reach 0.3 units each way, so the spot needs about 0.6 units of free width
 		// regardless of the object's width.
-		float sideSide = 0.3f;
+		float sideReach = 0.3f;
 		
 		//if hits something above
 		if (Physics.Raycast(position, Vector3.up, size.y * 0.9f, 1 << CollisionLayer.Environment)) 
@@ -500,25 +500,25 @@ public class TeleportState : BasePlayerState
 		}
 		
 		//if hits something on left
-		if (Physics.Raycast(position, Vector3.left, sideSide, 1 << CollisionLayer.Environment)) 
+		if (Physics.Raycast(position, Vector3.left, sideReach, 1 << CollisionLayer.Environment)) 
 		{
 			return false;		
 		}
 		
 		//if hits stuff in soft environment
-		if (Physics.Raycast(position, Vector3.left, sideSide, 256)) 
+		if (Physics.Raycast(position, Vector3.left, sideReach, 256)) 
 		{
 			return false;		
 		}
 		
 		//if hits something on right
-		if (Physics.Raycast(position, Vector3.right, sideSide, 1 << CollisionLayer.Environment)) 
+		if (Physics.Raycast(position, Vector3.right, sideReach, 1 << CollisionLayer.Environment)) 
 		{
 			return false;		
 		}
 		
 		//if hits stuff in soft environment
-		if (Physics.Raycast(position, Vector3.right, sideSide, 256)) 
+		if (Physics.Raycast(position, Vector3.right, sideReach, 256)) 
 		{
 			return false;		
 		}
