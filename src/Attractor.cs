@@ -141,7 +141,7 @@ public class Attractor : MonoBehaviour
 	
 				// Force scales with mass, so the acceleration is strength times modifier whatever
 				// the mass: 30 × 0.6 = 18 units/s² in the example above.
-				rigidBody.rigidbody.AddForce(direction * rigidBody.rigidbody.mass * this.strength * modifier);
+				rigidBody.AddForce(direction * rigidBody.mass * this.strength * modifier);
 			}
 		}
 	}

@@ -51,7 +51,7 @@ public class PressurePlate : Switch {
 		if (state == State.One) {
 			Go.to(button.transform, 0.1f, new TweenConfig().localPosition( buttonUpPosition+buttonDownOffset, false).setEaseType(EaseType.ElasticOut));
 		} else {
-			Go.to(button.transform.transform, 0.1f, new TweenConfig().localPosition( buttonUpPosition, false).setEaseType(EaseType.ElasticOut));
+			Go.to(button.transform, 0.1f, new TweenConfig().localPosition( buttonUpPosition, false).setEaseType(EaseType.ElasticOut));
 		}
 	}
 	
