@@ -52,6 +52,6 @@ public class AlienAlertState : BaseEnemyState
 			yield return null;
 		}
 		yield return null;
-		this.data.State = 8;
+		this.data.State = (int)EnemyState.Dash;
 	}
 }

@@ -31,16 +31,16 @@ public class AlienAnimationController2D : EntityAnimationController2D {
 	{
 		switch(state)
 		{
-			case 1:
+			case (int)EnemyState.Walk:
 				this.spriteAnimation.Play("Walk");
 				break;
-			case 6:
+			case (int)EnemyState.Alert:
 				this.spriteAnimation.Play("Alert");
 				break;
-			case 8: // attack pose
+			case (int)EnemyState.Dash: // attack pose
 				this.spriteAnimation.Play("Attack");
 				break;
-			case 0:
+			case (int)EnemyState.Idle:
 				this.spriteAnimation.Play("Idle");
 				break;
 		}

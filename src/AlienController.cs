@@ -61,7 +61,7 @@ public class AlienController : EnemyController {
 		// Sets the facing before entering state 0, so the idle state starts with a valid
 		// direction.
 		this.data.Movement.direction = DirectionToVector3(((AlienMovement)this.data.Movement).startDirection); 
-		this.data.State = 0;
+		this.data.State = (int)EnemyState.Idle;
 	}	
 	#endregion
 	
@@ -85,19 +85,19 @@ public class AlienController : EnemyController {
 	{
 		switch(state)
 		{
-			case 1:
+			case (int)EnemyState.Walk:
 				this.currentState = this.walkState;
 				break;
-			case 0:
+			case (int)EnemyState.Idle:
 				this.currentState = this.idleState;
 				break;
-			case 10:
+			case (int)EnemyState.Turn:
 				this.currentState = this.turnState;
 				break;
-			case 6: // alert
+			case (int)EnemyState.Alert:
 				this.currentState = this.alertState;
 				break;
-			case 8: // dash
+			case (int)EnemyState.Dash:
 				this.currentState = this.dashState;
 				break;
 		}

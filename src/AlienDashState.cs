@@ -55,7 +55,7 @@ public class AlienDashState : CockroachWalkState
 	void HandleSpriteAnimationComplete (tk2dAnimatedSprite sprite, int clipId)
 	{
 		this.spriteAnimation.animationCompleteDelegate = null;
-        this.data.State = 0;
+        this.data.State = (int)EnemyState.Idle;
 	}
 
 	protected override void OnExit ()
@@ -68,7 +68,7 @@ public class AlienDashState : CockroachWalkState
 	{
 		// State 10 is the turn state; the alien turns around when it lands on an enemy during the
 		// dash.
-		this.data.State = 10;
+		this.data.State = (int)EnemyState.Turn;
 		base.OnHitEnemy (gameObject);
 	}
 	#endregion

@@ -27,7 +27,7 @@ public class AlienIdleState : BaseEnemyState
 		}
         // After a dash (8) the view frustum stays off during idle, so the alien does not re-spot
         // the player at once.
-        if (this.data.PreviousState == 8)
+        if (this.data.PreviousState == (int)EnemyState.Dash)
         {
             this.viewFrustrum.enabled = false;
         }
@@ -61,12 +61,12 @@ public class AlienIdleState : BaseEnemyState
 			// Setting State repeatedly is avoided only because the state change exits this state.
 			if(this.isFirstTurn)
 			{
-				this.data.State = 1;
+				this.data.State = (int)EnemyState.Walk;
 				this.isFirstTurn = false;
 			}
 			else
 			{
-				this.data.State = 10;
+				this.data.State = (int)EnemyState.Turn;
 			}
 		}
 	}

@@ -42,12 +42,12 @@ public class AlienStatic : IEnemy
 		isActive = val;
 		if(val)
 		{
-			data.State = 0;
+			data.State = (int)EnemyState.Idle;
 			StartCoroutine(PlayAndWaitForAnimation());
 		}
 		else
 		{
-			data.State = 18;
+			data.State = (int)EnemyState.Wait;
 		}
 	}
 	
@@ -156,7 +156,7 @@ public class AlienStatic : IEnemy
 			this.spriteAnimation.animationEventDelegate = HandleSpriteAnimationEvent;
 			this.spriteAnimation.animationCompleteDelegate = HandleSpriteAnimationComplete;
 			this.spriteAnimation.Play("Attack");
-			this.data.State = 13;
+			this.data.State = (int)EnemyState.Attack;
         }
     }
 	
@@ -179,7 +179,7 @@ public class AlienStatic : IEnemy
 	/// </summary>
 	void HandleSpriteAnimationComplete (tk2dAnimatedSprite sprite, int clipId)
 	{
-		this.data.State = 0;
+		this.data.State = (int)EnemyState.Idle;
 		this.spriteAnimation.animationCompleteDelegate = null;
 		this.spriteAnimation.Play("Idle");
 		this.StartCoroutine(PauseDuration());

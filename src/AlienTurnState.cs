@@ -61,7 +61,7 @@ public class AlienTurnState : BaseEnemyState
         // walk, and walk follows that path.
         Path path = this.pathFinder.GetPathToEndOfPlatform(this.movement.direction);
         this.data.CurrentPath = path;
-        this.data.State = 1;
+        this.data.State = (int)EnemyState.Walk;
 
     }
 	#endregion
