@@ -23,7 +23,7 @@ public class BatAttackState : BaseEnemyState
 	
 		batController.CurrentTarget = movement.target;
 		// Reads back the value just stored, so target equals movement.target.
-		target = ((BatController)controller).CurrentTarget;
+		target = batController.CurrentTarget;
 		
 		rigidbody.mass = 1f;
 		

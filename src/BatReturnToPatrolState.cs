@@ -27,7 +27,7 @@ public class BatReturnToPatrolState : BaseEnemyState
 		{
 			// Fades the frustum back to its spawn alpha over 2 seconds after a 0.4 second delay.
 			Color cachedColor = vf.renderer.material.color;
-			cachedColor.a = ((BatController)controller).cachedMaterialAlpha;
+			cachedColor.a = batController.cachedMaterialAlpha;
 			
 			TweenConfig tc = new TweenConfig();
             MaterialColorTweenProperty tp = new MaterialColorTweenProperty(cachedColor,  MaterialColorType.Color, false);

@@ -59,15 +59,15 @@ public class BeeAnimationController2D : EntityAnimationController2D
 	public void UpdateFacingDirection()
 	{
 		Vector3 direction = data.Movement.direction;
-		Vector3 forward = ((Component)spriteAnimation).gameObject.transform.right;
+		Vector3 forward = spriteAnimation.gameObject.transform.right;
 
 		if(direction.x > 0 && forward.x < 0)
 		{
-			((Component)spriteAnimation).gameObject.transform.rotation = Quaternion.LookRotation(Vector3.forward);
+			spriteAnimation.gameObject.transform.rotation = Quaternion.LookRotation(Vector3.forward);
 		}
 		else if(direction.x < 0 && forward.x > 0)
 		{
-			((Component)spriteAnimation).gameObject.transform.rotation = Quaternion.LookRotation(Vector3.back);
+			spriteAnimation.gameObject.transform.rotation = Quaternion.LookRotation(Vector3.back);
 		}
 	}
 
