@@ -6,7 +6,7 @@ using System.Collections;
 /// </summary>
 public class CockroachWalkState : PathedWalkState
 {
-	protected ViewFrustrum cw;
+	protected ViewFrustrum viewCone;
 	
 	public CockroachWalkState() : base() 
 	{
@@ -18,8 +18,8 @@ public class CockroachWalkState : PathedWalkState
 	/// state left it.
 	/// </summary>
 	protected override void OnEnter () {
-		if (cw == null) {
-			cw = gameObject.GetComponentInChildren<ViewFrustrum>();
+		if (viewCone == null) {
+			viewCone = gameObject.GetComponentInChildren<ViewFrustrum>();
 		}
 		
 		controller.StartCoroutine(YieldAndEnable());
@@ -35,6 +35,6 @@ public class CockroachWalkState : PathedWalkState
 	/// </summary>
 	private IEnumerator YieldAndEnable() {
 		yield return null;
-		cw.enabled = true;
+		viewCone.enabled = true;
 	}
 }
