@@ -6,7 +6,7 @@ using UnityEngine;
 public class BatPatrolState : FollowSplineState
 {
 	private BatController batController;
-	private Transform batControllerTransform;
+	private Transform animationsTransform;
 
 	private float parentRotation;
 
@@ -15,7 +15,7 @@ public class BatPatrolState : FollowSplineState
 		base.OnEnter();
 		
 		batController = (BatController)controller;
-		batControllerTransform = batController.animations.transform;
+		animationsTransform = batController.animations.transform;
 		
 		Debug.Log("Patrol State");
 		
@@ -46,9 +46,9 @@ public class BatPatrolState : FollowSplineState
 		}
 
 		// Eases roll back to zero at a rate of five per second, scaled by frame time.
-		batControllerTransform.rotation = Quaternion.Slerp(batControllerTransform.rotation, Quaternion.Euler(batControllerTransform.rotation.eulerAngles.x, batControllerTransform.rotation.eulerAngles.y, 0f), Time.deltaTime * 5f);
+		animationsTransform.rotation = Quaternion.Slerp(animationsTransform.rotation, Quaternion.Euler(animationsTransform.rotation.eulerAngles.x, animationsTransform.rotation.eulerAngles.y, 0f), Time.deltaTime * 5f);
 		
-		batControllerTransform.localRotation = Quaternion.Slerp(batControllerTransform.localRotation, Quaternion.Euler(angle, batControllerTransform.localRotation.eulerAngles.y, batControllerTransform.localRotation.eulerAngles.z), Time.deltaTime * 5f);
+		animationsTransform.localRotation = Quaternion.Slerp(animationsTransform.localRotation, Quaternion.Euler(angle, animationsTransform.localRotation.eulerAngles.y, animationsTransform.localRotation.eulerAngles.z), Time.deltaTime * 5f);
 
 
 	}
