@@ -59,13 +59,13 @@ public class BeeAnimationController2D : EntityAnimationController2D
 	public void UpdateFacingDirection()
 	{
 		Vector3 direction = data.Movement.direction;
-		Vector3 forward = spriteAnimation.gameObject.transform.right;
+		Vector3 facing = spriteAnimation.gameObject.transform.right;
 
-		if(direction.x > 0 && forward.x < 0)
+		if(direction.x > 0 && facing.x < 0)
 		{
 			spriteAnimation.gameObject.transform.rotation = Quaternion.LookRotation(Vector3.forward);
 		}
-		else if(direction.x < 0 && forward.x > 0)
+		else if(direction.x < 0 && facing.x > 0)
 		{
 			spriteAnimation.gameObject.transform.rotation = Quaternion.LookRotation(Vector3.back);
 		}

@@ -67,24 +67,24 @@ public class RocketAlertState : BaseEnemyState
 
         // The aim point is 1.5 units above the target's position.
         direction = (movement.lastKnownTargetPosition + offset) - transform.position;
-        Quaternion fromRotation = Quaternion.LookRotation(direction, Vector3.up);
+        Quaternion lookRotation = Quaternion.LookRotation(direction, Vector3.up);
 
         // The extra quarter turns line the model up with the look direction; their sign flips with
         // the side the target is on.
         if (direction.x < 0)
         {
-            fromRotation *= Quaternion.AngleAxis(90, Vector3.up);
-            fromRotation *= Quaternion.AngleAxis(90, Vector3.forward);
+            lookRotation *= Quaternion.AngleAxis(90, Vector3.up);
+            lookRotation *= Quaternion.AngleAxis(90, Vector3.forward);
         }
         else
         {
-            fromRotation *= Quaternion.AngleAxis(-90, Vector3.up);
-            fromRotation *= Quaternion.AngleAxis(-90, Vector3.forward);
+            lookRotation *= Quaternion.AngleAxis(-90, Vector3.up);
+            lookRotation *= Quaternion.AngleAxis(-90, Vector3.forward);
         }
 
         // A fixed 0.1 lerp each frame eases toward the aim, so the turn rate depends on the frame
         // rate.
-        transform.rotation = Quaternion.Lerp(transform.rotation, fromRotation, 0.1f);
+        transform.rotation = Quaternion.Lerp(transform.rotation, lookRotation, 0.1f);
 
 		if((Time.realtimeSinceStartup - startTime) > alertDuration){
 			data.State = (int)EnemyState.Dash;

@@ -22,18 +22,18 @@ public class RocketDashState : BaseEnemyState
 		// The direction never updates, so the rocket keeps going in a straight line after the
 		// player moves.
 		rigidbody.MovePosition(transform.position + (direction * movement.runSpeed * Time.deltaTime));
-        Quaternion fromRotation = Quaternion.LookRotation(direction, Vector3.up);
+        Quaternion lookRotation = Quaternion.LookRotation(direction, Vector3.up);
         if (direction.x < 0)
         {
-            fromRotation *= Quaternion.AngleAxis(90, Vector3.up);
-            fromRotation *= Quaternion.AngleAxis(90, Vector3.forward);
+            lookRotation *= Quaternion.AngleAxis(90, Vector3.up);
+            lookRotation *= Quaternion.AngleAxis(90, Vector3.forward);
         }
         else
         {
-            fromRotation *= Quaternion.AngleAxis(-90, Vector3.up);
-            fromRotation *= Quaternion.AngleAxis(-90, Vector3.forward);
+            lookRotation *= Quaternion.AngleAxis(-90, Vector3.up);
+            lookRotation *= Quaternion.AngleAxis(-90, Vector3.forward);
         }
 
-        transform.rotation = Quaternion.Lerp(transform.rotation, fromRotation, 0.1f);
+        transform.rotation = Quaternion.Lerp(transform.rotation, lookRotation, 0.1f);
 	}
 }
