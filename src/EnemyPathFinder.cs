@@ -99,15 +99,12 @@ public class EnemyPathFinder : EntityPathFinder
 		var start = nodeGraphData.nodeGraph.FindNearestNode(transform.position, Node.Type.Ground, true, false);
 		var finish = nodeGraphData.nodeGraph.FindNearestNode(target, Node.Type.Ground, true, false);
 		var path = PathFinder.FindPath(nodeGraphData.nodeGraph,
-										nodeGraphData.nodeGraph.FindNearestNode(transform.position, Node.Type.Ground, true, false),
-										nodeGraphData.nodeGraph.FindNearestNode(target, Node.Type.Ground, true, false),
+										start,
+										finish,
 										ignoredObstruction,
 										ValidatePathNode);
 
-
-        var newPath = path;
-
-        return newPath;
+        return path;
 	}
 	
 	/// <summary>
