@@ -491,7 +491,7 @@ public class EntityPathPainter : MonoBehaviour
 			if ((direction == FingerGestures.SwipeDirection.Left && climbLinked.climbDirection == ClimbNode.Direction.left) || (direction == FingerGestures.SwipeDirection.Right && climbLinked.climbDirection == ClimbNode.Direction.right))
 			{
 				if (climbLinked.climbHeight > 2f) { return false; }
-				target = climbLinked as Node;
+				target = climbLinked;
 				return true;			
 			}
 		}		

@@ -233,9 +233,7 @@ namespace LANROTO.PathFinding {
 		
 		
 		private void UpdateAreas() {
-			Platform platform;
-			foreach (Platform dynamicPlatform in dynamicPlatforms) {
-				platform = dynamicPlatform;
+			foreach (Platform platform in dynamicPlatforms) {
 				if (!previousPlatformBounds.ContainsKey(platform) || platform.colliders.Count == 0) {
 					continue;
 				}
@@ -335,9 +333,7 @@ namespace LANROTO.PathFinding {
 		private void UpdatePreviousPlatformBounds() {
 			previousPlatformBounds.Clear();
 			bool hasColliders = false;
-			Platform platform;
-			foreach (Platform dynamicPlatform in dynamicPlatforms) {
-				platform = dynamicPlatform;
+			foreach (Platform platform in dynamicPlatforms) {
 				hasColliders = platform.colliders.Count > 0;
 				if (!hasColliders) {
 					continue;
