@@ -418,11 +418,11 @@ public class PushPullObject : MonoBehaviour, IStateHandler
     {
         contacts.Cleanup();
 
-        // foundGround is true when there is no bottom contact, meaning the box has left the
+        // isCurrentlyFalling is true when there is no bottom contact, meaning the box has left the
         // ground.
-        var foundGround = !this.contacts.CollisionOnSide(Contacts.Side.Bottom);
+        var isCurrentlyFalling = !this.contacts.CollisionOnSide(Contacts.Side.Bottom);
 
-        if (foundGround)
+        if (isCurrentlyFalling)
         {
             if (this.lastLeftGround == -1)
             {
