@@ -61,8 +61,7 @@ public class MovingPlatform : MonoBehaviour, IStateHandler
                 deathCollider.Active = value;
                 if(_isMoving != value)
                 {
-                    int newState = 0;
-                    newState = value ? 1 : 0;
+                    int newState = value ? 1 : 0;
                     
                     #region State Event Dispatching
                     if(_stateChange != null) _stateChange(newState);
