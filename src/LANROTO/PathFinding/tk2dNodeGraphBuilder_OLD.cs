@@ -575,9 +575,9 @@ namespace LANROTO.PathFinding
 			}
 			// Otherwise the destination lies one column in the climb direction and climbHeight
 			// rows up, so a right climb at (4,2) with climbHeight 3 links to the node at (5,5).
-			float adjacentLeftPosX = climbNode.position2.x+(climbNode.climbDirection==ClimbNode.Direction.left?-1:1);
-			float adjacentLeftPosY = climbNode.position2.y+climbNode.climbHeight;
-			if(target.position2.x == adjacentLeftPosX && target.position2.y == adjacentLeftPosY){
+			float adjacentPosX = climbNode.position2.x+(climbNode.climbDirection==ClimbNode.Direction.left?-1:1);
+			float adjacentPosY = climbNode.position2.y+climbNode.climbHeight;
+			if(target.position2.x == adjacentPosX && target.position2.y == adjacentPosY){
 				LinkNodeFromTo(climbNode,target);
 				return true;
 			}
