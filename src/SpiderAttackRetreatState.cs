@@ -68,8 +68,6 @@ public class SpiderAttackRetreatState : EnemySpiderState {
 	/// lift. Only the spider's transform is tweened.
 	/// </summary>
 	private void Retreat(AbstractTween tween){
-		SpiderData spiderData = (SpiderData)data;
-
 		gameObject.collider.enabled = false;
 		spiderData.spiderTarget.collider.enabled = false;
 		spiderData.spiderTarget.rigidbody.mass = 1;

@@ -12,10 +12,8 @@ public class SpiderIdleState : EnemySpiderState
 	protected override void OnEnter(){
 		base.OnEnter ();
 
-		spiderData = (SpiderData)data;
 		startTime = Time.timeSinceLevelLoad;
-		SpiderMovement m = (SpiderMovement)movement;
-		duration = Random.Range(m.idleDurationRange.x, m.idleDurationRange.y);
+		duration = Random.Range(spiderMovement.idleDurationRange.x, spiderMovement.idleDurationRange.y);
 	}
 
 	public override void Update(){
