@@ -62,6 +62,6 @@ public class BossThreatState : BaseBossState
 	private bool checkTime()
 	{
 		// True once more than chaseTime seconds have passed since this state was entered.
-		return Time.timeSinceLevelLoad - enterTime > ((BossData)data).chaseTime;
+		return Time.timeSinceLevelLoad - enterTime > bossData.chaseTime;
 	}
 }

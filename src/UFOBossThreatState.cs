@@ -44,6 +44,6 @@ public class UFOBossThreatState : BaseBossState
 	private bool checkTime()
 	{
 		// Time in this state must exceed chaseTime.
-		return Time.timeSinceLevelLoad - enterTime > ((BossData)data).chaseTime;
+		return Time.timeSinceLevelLoad - enterTime > bossData.chaseTime;
 	}
 }
