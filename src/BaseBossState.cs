@@ -26,8 +26,7 @@ public abstract class BaseBossState : BaseEnemyState
 
 	protected override void OnEnter()
 	{
-		EnemyState state = (EnemyState)data.State;
-		stateName = state.ToString();
+		stateName = ((EnemyState)data.State).ToString();
 		
 		// Cleared on entry and set on exit so running tweens or coroutines can tell the state has
 		// ended.

@@ -28,9 +28,8 @@ public abstract class EnemySpiderState : BaseEnemyState
 
 	protected override void OnEnter ()
 	{
-		EnemyState s = (EnemyState)data.State;
 		// Used only for naming.
-		stateName = s.ToString ();
+		stateName = ((EnemyState)data.State).ToString ();
 		wasKilled = false;
 		spiderData = data as SpiderData;
 		spiderMovement = (SpiderMovement)movement;
